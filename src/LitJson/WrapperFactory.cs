@@ -1,0 +1,14 @@
+#region Header
+/**
+ * WrapperFactory.cs
+ *   Delegate Type for wrapper factories.
+ **/
+#endregion
+
+namespace LitJson
+{
+    /// <summary>
+    /// Takes no arguments and returns an IJsonWrapper.
+    /// </summary>
+    public delegate IJsonWrapper WrapperFactory ();
+}

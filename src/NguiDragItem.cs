@@ -1,0 +1,96 @@
+using UnityEngine;
+
+/// <summary>
+/// Moves the crop frame within the original picture and passes its lower left corner to the shader.
+/// </summary>
+public class NguiDragItem : MonoBehaviour
+{
+	[SerializeField]
+	private GameObject _oriImage;
+	private Transform _transform;
+	private UITexture _imageTex;
+	private UITexture _oriImageTex;
+
+	private UIRoot mRoot;
+
+	private NguiShaderTest test;
+    
+
+
+	void Start () {
+		_transform = this.transform;
+		_imageTex = _transform.GetComponent<UITexture>();
+		_oriImageTex = _oriImage.GetComponent<UITexture>();
+
+		mRoot = _oriImage.transform.root.GetComponent<UIRoot>();
+
+		test = _oriImage.GetComponent<NguiShaderTest>();
+	}
+
+	void Update () {
+		
+	}
+	 
+	public void OnDragStart ()
+	{
+	}
+
+	public void OnDrag (Vector2 v2)
+	{
+		//获取方框的相对画布的偏移量
+		Vector2 pos = v2;
+		CheckPos(pos);
+	}
+
+	public void OnDragEnd ()
+	{
+
+	}
+
+	/// <summary>
+	/// 移动时拿到这次拖拽的起始位置
+	/// </summary>
+	/// <param name="v2"></param>
+	private void CheckPos(Vector2 v2)
+	{
+
+		var temp = _transform.localPosition + _imageTex.localCorners[0];
+		var temp4 = _transform.localPosition + _imageTex.localCorners[2];
+
+		// The NGUI drag delta is in screen pixels; pixelSizeAdjustment turns it into UI units.
+		float x = v2.x * mRoot.pixelSizeAdjustment;
+		float y = v2.y * mRoot.pixelSizeAdjustment;
+
+		Vector2 tempv2 = new Vector2(temp.x, temp.y);
+		Vector2 tempv4 = new Vector2(temp4.x, temp4.y);
+
+		// Each clamp acts only when moving toward that edge, so a frame already outside can still
+		// move back.
+		if (tempv2.x + x <= _oriImageTex.localCorners[0].x && x < 0)
+		{
+			// Left edge: shrinks the step so the frame's lower left corner stops at the picture's
+			// corner.
+			x = _oriImageTex.localCorners[0].x - tempv2.x;
+		}
+	    if (tempv2.y + y <= _oriImageTex.localCorners[0].y && y < 0)
+	    {
+	        y = _oriImageTex.localCorners[0].y - tempv2.y;
+	    }
+        // Right and top edges are checked with the frame's upper right corner against the
+        // picture's.
+        if (tempv4.x + x >= _oriImageTex.localCorners[2].x && x>0)
+        {
+            x = _oriImageTex.localCorners[2].x - tempv4.x;
+        }
+        if (tempv4.y + y >= _oriImageTex.localCorners[2].y && y>0)
+        {
+            y = _oriImageTex.localCorners[2].y - tempv4.y;
+        }
+
+
+        _transform.localPosition += _transform.InverseTransformDirection(new Vector3(x, y, 0));
+		var temp2 = _transform.localPosition + _imageTex.localCorners[0];
+		// The corner is read after the move so the shader gets the clamped position.
+		test.SetPos(new Vector2(temp2.x, temp2.y));
+	}
+}
