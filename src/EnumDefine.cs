@@ -1,10 +1,5 @@
 using UnityEngine;
 
-public enum ShareType
-{
-    share = 0, 
-    save = 1
-}
 /// <summary>
 /// 场景编号
 /// </summary>

@@ -66,4 +66,14 @@ public static class Extension {
 		uiTex.width = width;
 		uiTex.height = height;
 	}
+
+	public static Color32 ToColor32(this Color c)
+	{
+		return c;
+	}
+
+	public static Color ToColor(this Color32 c)
+	{
+		return c;
+	}
 }

@@ -102,7 +102,7 @@ public class MoreView : MonoBehaviour {
         }
         else if(UnityEngine.Application.internetReachability == UnityEngine.NetworkReachability.ReachableViaLocalAreaNetwork)
         {
-            PopupManager.ProgBar("卖力下载中……");
+            PopupManager.ProgBar("卖力下载中……", null);
             Singleton<AssetManager>.Instance.DownloadAllProductsAndPavings();
             // The callback is set after the download starts, so progress reported before this line
             // does not reach the bar.
@@ -111,7 +111,7 @@ public class MoreView : MonoBehaviour {
         else
         {
             PopupManager.ShowTitleBtns("下载全部产品资源数据，需要耗费\n您的部分流量和等待时间哦~","耐心下载","残忍离开",() => {
-                PopupManager.ProgBar("卖力下载中……");
+                PopupManager.ProgBar("卖力下载中……", null);
                 Singleton<AssetManager>.Instance.DownloadAllProductsAndPavings();
                 Singleton<AssetManager>.Instance.ProgressCallback = f => PopupManager.progressBarValue = f;
             });

@@ -10,6 +10,7 @@ public class MouseOrbitZoom1 : MonoBehaviour {
     FovRange _FovRange;
 
     public static bool IsPause { get; set; }
+    public static bool IsRotating { get; private set; }
     public Transform target;
     public float distance;
     public float xSpeed = 100.0f;
@@ -88,6 +89,7 @@ public class MouseOrbitZoom1 : MonoBehaviour {
         // remaining gap closes each frame.
         _rotation = Quaternion.Lerp(_currentRotation, _desiredRotation, Time.deltaTime * zoomDampening);
 
+        IsRotating = _rotation != _currentRotation;
         transform.rotation = _rotation;
 	}
 

@@ -258,7 +258,7 @@ public class PrintPanel : MonoBehaviour {
         Printer.last = null;
 		if(null == backEvent)
 		{
-			if(SceneShare.instance.shareType == SceneShare.ShareType.system)
+			if(SceneShare.instance.shareType == ShareType.save)
 			{
 				ShareTo.instance.Show();
 			}

@@ -67,7 +67,7 @@ public class SceneHotspot : MonoBehaviour
 				float z = float.Parse(list[i].world_position_z);
 				Vector3 pos = new Vector3(x, y, z);
 
-				if (list[i].GetHotSpotType() == HotSpotType.Place)
+				if (list[i].GetHotSpotType() == HotSpotType.Navigation)
 				{
 					NavigateSpots ns = _NavigateSpot(list[i], pos);
 					Singleton<HotspotManager>.Instance.AddToHotSpotDict(ns.transform, ns.model);

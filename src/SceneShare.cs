@@ -121,7 +121,7 @@ public class SceneShare : MonoBehaviour
         ScreenshotUtility.CaptureScreenWithoutUI((Texture2D image) =>
        { 
             ViewManager.Hide(ViewName.SceneView);
-            AppConfig.RoomRoot.gameObject.SetActive(false);
+            AppConfig.RoomSceneMeshRoot.gameObject.SetActive(false);
        }, false);
   
     }

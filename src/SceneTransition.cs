@@ -44,7 +44,7 @@ public class SceneTransition : MonoBehaviour
 		if (!_isOpen)
 		{
 			_obj.SetActive(false);
-			_image.mainTexture = UIManager.defaule;
+			_image.mainTexture = UIManager.defauleGray;
 		}
 	}
 }

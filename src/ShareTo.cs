@@ -247,7 +247,7 @@ public class ShareTo : MonoBehaviour
                 {
                     PopupManager.ShowLoading("正在上传全景到云端，请稍后……");
                     //有剩余上传额度 就上传
-                    LocalPanoramaModel.GetLast().Submit((PanoramaListItem item) =>
+                    LocalPanoramaModel.GetLast().OnUpload((PanoramaListItem item) =>
                     {
                         Loading.Close();
                         if (callback != null)
@@ -269,7 +269,7 @@ public class ShareTo : MonoBehaviour
                                 Loading.Close();
                                 if (keyValue.Key)
                                 {
-                                    LocalPanoramaModel.GetLast().Submit((PanoramaListItem item) =>
+                                    LocalPanoramaModel.GetLast().OnUpload((PanoramaListItem item) =>
                                     {
                                         if (callback != null)
                                         {

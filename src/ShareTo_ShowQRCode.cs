@@ -150,7 +150,7 @@ public class ShareTo_ShowQRCode : MonoBehaviour
         PopupManager.ProgBar("全景打开中……", () =>
         {
             AppConfig.RoomSceneMeshRoot.gameObject.SetActive(false);
-            FullShotViewModel.instance.backDel = () =>
+            FullShotPreviewView.instance.backEvent = () =>
                {
                    AppConfig.RoomSceneMeshRoot.gameObject.SetActive(true);
                };

@@ -246,7 +246,7 @@ namespace com.sytelor
             else if (TouchManager.IsSingleTouchStationary)        // 单指触碰保持不动
             {
                 // 点击多个区域时的区域高亮
-                if (!MouseOrbitZoom.IsRotating && !PanoramaCameraController.IsRotating && !AppConfig.IsAutoRotateCamera && 
+                if (!MouseOrbitZoom1.IsRotating && !PanoramaCameraController.IsRotating && !AppConfig.IsAutoRotateCamera && 
                     !AppConfig.IsEnableTileRotation && !AppConfig.IsEnableTileGap && !AppConfig.IsEnableTileOffset && 
                     !AppConfig.IsEnableMesh)
                 {

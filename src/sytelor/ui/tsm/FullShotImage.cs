@@ -325,7 +325,7 @@ namespace sytelor.ui.tsm
                 _localModel.DeleteAssect();
                 _localModel = null;
                 // The default texture replaces the picture of the deleted local panorama.
-                _image.mainTexture = UIManager.defaule;
+                _image.mainTexture = UIManager.defauleGray;
 
                 if (null != FullShotView.instance)
                 {

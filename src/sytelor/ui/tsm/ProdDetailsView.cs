@@ -78,7 +78,7 @@ namespace sytelor.ui.tsm
 			// A default placeholder means the grid had no picture yet, so loading is shown until
 			// the 1024 version arrives.
 			bool isDefault = false;
-			if (UIManager.defaule == tex)
+			if (UIManager.defauleGray == tex)
 			{
 				PopupManager.ShowLoading("正在加载，请稍候……", false);
 				isDefault = true;
@@ -370,7 +370,7 @@ namespace sytelor.ui.tsm
 				PopupManager.ShowLoading("加入收藏……", false);
 				ModelManager.OnAddGoodsFavourite((item) =>
 				{
-					PopupManager.CloseLoading("已加入收藏");
+					PopupManager.CloseLoading("已加入收藏", 1f);
 				}, _model.id);
 			}
 			else
@@ -378,7 +378,7 @@ namespace sytelor.ui.tsm
 				PopupManager.ShowLoading("取消收藏……", false);
 				ModelManager.OnDeleteGoodsFavourite((item) =>
 				{
-					PopupManager.CloseLoading("已取消收藏");
+					PopupManager.CloseLoading("已取消收藏", 1f);
 				}, _model.id);
 			}
 

@@ -1,5 +1,4 @@
 using com.sytelor;
-using sytelor.unity.ui;
 using System.Collections.Generic;
 using UnityEngine;
 

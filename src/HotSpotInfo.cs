@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class HotSpotInfo : MonoBehaviour
+{
+	public string RoomSceneCode;
+}

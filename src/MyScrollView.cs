@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class MyScrollView : MonoBehaviour
+{
+	public float value { get; set; }
+}

@@ -1,0 +1,7 @@
+namespace com.sytelor
+{
+    public class AddPaveSchemeResponseModel : BaseResponseModel
+    {
+        public PaveSchemeDictItem dictItem;
+    }
+}

@@ -1,0 +1,7 @@
+namespace com.sytelor
+{
+    public class CountResponseModel : BaseResponseModel
+    {
+        public string count;
+    }
+}

@@ -1,0 +1,8 @@
+namespace com.sytelor
+{
+    public class HouseSceneCityItem
+    {
+        public string id;
+        public string name;
+    }
+}

@@ -1,0 +1,6 @@
+namespace com.sytelor
+{
+    public class HouseSceneTypeResponseModel : ListResponseModel<HouseSceneTypeItem>
+    {
+    }
+}

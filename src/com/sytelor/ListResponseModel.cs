@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace com.sytelor
+{
+    public class ListResponseModel<T> : BaseResponseModel
+    {
+        public List<T> list;
+    }
+}

@@ -1,0 +1,7 @@
+namespace com.sytelor
+{
+    public class NavigationRoomResponseModel : BaseResponseModel
+    {
+        public RoomSceneListItem item;
+    }
+}

@@ -1,0 +1,7 @@
+namespace com.sytelor
+{
+    public class PaveSchemeDictItem
+    {
+        public PaveSchemeListItem item;
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace com.sytelor
+{
+    public class PavingAreaController : MonoBehaviour
+    {
+        public bool SupportScale = true;
+    }
+}

@@ -1,0 +1,9 @@
+namespace com.sytelor
+{
+    public enum PavingType
+    {
+        Thumbnail,
+        Mask,
+        Gap
+    }
+}

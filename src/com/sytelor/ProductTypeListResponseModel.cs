@@ -1,0 +1,6 @@
+namespace com.sytelor
+{
+    public class ProductTypeListResponseModel : ListResponseModel<ProductTypeItem>
+    {
+    }
+}

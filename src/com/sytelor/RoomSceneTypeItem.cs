@@ -1,0 +1,8 @@
+namespace com.sytelor
+{
+    public class RoomSceneTypeItem
+    {
+        public string id;
+        public string name;
+    }
+}

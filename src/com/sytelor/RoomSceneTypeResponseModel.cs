@@ -1,0 +1,6 @@
+namespace com.sytelor
+{
+    public class RoomSceneTypeResponseModel : ListResponseModel<RoomSceneTypeItem>
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace com.sytelor
+{
+    public class SceneStyleItem
+    {
+        public string id;
+        public string name;
+    }
+}

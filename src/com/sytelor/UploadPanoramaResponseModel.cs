@@ -1,0 +1,7 @@
+namespace com.sytelor
+{
+    public class UploadPanoramaResponseModel : BaseResponseModel
+    {
+        public PanoramaListItem item;
+    }
+}

@@ -1,0 +1,151 @@
+// Stands in for the Unity player: creates the start objects, runs the frame loop, feeds input and prints the screen.
+using System;
+using System.Globalization;
+using System.IO.Enumeration;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+
+public class PlayerSession
+{
+	/// <summary>Game time run after each command so the UI settles (15 frames).</summary>
+	public const float SettleSeconds = 0.5f;
+
+	/// <summary>A drag is spread over this many frames.</summary>
+	public const int DragFrames = 5;
+
+	private readonly Transform _uiRoot;
+
+	public bool Quit { get; private set; }
+
+	public PlayerSession(string server = null, string dataDir = null)
+	{
+		Host.Reset();
+		if (dataDir != null) Host.DataPath = dataDir;
+		com.sytelor.ModelManager.ServerUrl = server; // null: read from Resources/settings again
+		var root = new GameObject("UI Root");
+		root.AddComponent<UIRoot>();
+		_uiRoot = root.transform;
+		var uiCam = new GameObject("Camera");
+		uiCam.transform.parent = _uiRoot;
+		uiCam.AddComponent<Camera>();
+		uiCam.AddComponent<UICamera>();
+		var mainCam = new GameObject("Main Camera");
+		mainCam.tag = "MainCamera";
+		mainCam.AddComponent<Camera>();
+		new GameObject("InitApp").AddComponent<InitApp>();
+		Host.Run(SettleSeconds);
+	}
+
+	/// <summary>Runs one command line and returns what it prints ("" when nothing).</summary>
+	public string Run(string commandLine)
+	{
+		var parts = commandLine.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+		if (parts.Length == 0 || parts[0].StartsWith("#")) return "";
+		string cmd = parts[0], arg = parts.Length > 1 ? parts[1] : null, rest = parts.Length > 2 ? parts[2] : null;
+		try
+		{
+			switch (cmd)
+			{
+				case "screen": return Screen();
+				case "quit": Quit = true; return "";
+				case "wait": Host.Run(Num(arg)); return "";
+				case "tap":
+					var pos = new Vector3(Num(arg), Num(rest), 0);
+					Host.SetPointer(pos, true);
+					Host.Step();
+					Host.SetPointer(pos, false);
+					break;
+				case "click": case "press": case "longpress": case "dblclick": case "drag": case "type":
+					if (arg == null) return "usage: " + cmd + " PATH";
+					var go = Find(arg);
+					if (go == null) return "no object at " + arg;
+					if (cmd != "type" && !UICamera.CanTouch(go)) return arg + " takes no touches";
+					if (cmd == "click") UICamera.Click(go);
+					else if (cmd == "press") { UICamera.Press(go, true); Host.Run(SettleSeconds); UICamera.Press(go, false); }
+					else if (cmd == "longpress") UICamera.LongPress(go);
+					else if (cmd == "dblclick") UICamera.DoubleClick(go);
+					else if (cmd == "drag")
+					{
+						var d = (rest ?? "").Split(' ', StringSplitOptions.RemoveEmptyEntries);
+						if (d.Length != 2) return "usage: drag PATH DX DY";
+						var step = new Vector2(Num(d[0]), Num(d[1])) / DragFrames;
+						UICamera.DragStart(go);
+						for (int i = 0; i < DragFrames; i++) { UICamera.DragMove(go, step); Host.Step(); }
+						UICamera.DragEnd(go);
+					}
+					else
+					{
+						var input = go.GetComponent<UIInput>();
+						if (input == null) return "no UIInput at " + arg;
+						string text = rest ?? "";
+						if (text.Length >= 2 && text[0] == '"' && text[^1] == '"') text = text[1..^1];
+						input.value = text;
+						input.Submit();
+					}
+					break;
+				default: return "unknown command: " + cmd;
+			}
+			Host.Run(SettleSeconds);
+			return "";
+		}
+		catch (Exception e)
+		{
+			while (e is TargetInvocationException && e.InnerException != null) e = e.InnerException;
+			return "error: " + e.GetType().Name + ": " + e.Message;
+		}
+		finally
+		{
+			if (Host.QuitRequested) Quit = true;
+		}
+	}
+
+	/// <summary>The active objects under the UI root as an indented tree, with what their widgets show.</summary>
+	public string Screen()
+	{
+		var sb = new StringBuilder();
+		Print(_uiRoot, 0, sb);
+		return sb.ToString().TrimEnd();
+	}
+
+	private static void Print(Transform t, int depth, StringBuilder sb)
+	{
+		if (!t.gameObject.activeSelf) return;
+		sb.Append(' ', depth * 2).Append(t.name);
+		foreach (var c in t.GetComponents<Component>())
+		{
+			if (c is UILabel l) sb.Append(" \"").Append(l.text).Append('"');
+			else if (c is UISprite s) sb.Append(string.IsNullOrEmpty(s.spriteName) ? "" : " sprite=" + s.spriteName).Append(s.fillAmount < 1 ? " fill=" + s.fillAmount.ToString("0.##", CultureInfo.InvariantCulture) : "");
+			else if (c is UITexture x && x.mainTexture != null) sb.Append(" texture=").Append(string.IsNullOrEmpty(x.mainTexture.name) ? "?" : x.mainTexture.name);
+			else if (c is UIProgressBar p) sb.Append(" value=").Append(p.value.ToString("0.##", CultureInfo.InvariantCulture));
+			else if (c is UIInput i) sb.Append(" input=\"").Append(i.value).Append('"');
+		}
+		sb.AppendLine();
+		for (int i = 0; i < t.childCount; i++) Print(t.GetChild(i), depth + 1, sb);
+	}
+
+	/// <summary>The active object at PATH under the UI root; a segment may use * and ? wildcards.</summary>
+	private GameObject Find(string path)
+	{
+		var t = Find(_uiRoot, path.Split('/', StringSplitOptions.RemoveEmptyEntries), 0);
+		return t == null ? null : t.gameObject;
+	}
+
+	private static Transform Find(Transform t, string[] segments, int i)
+	{
+		if (i == segments.Length) return t;
+		for (int c = 0; c < t.childCount; c++)
+		{
+			var child = t.GetChild(c);
+			if (!child.gameObject.activeSelf || !FileSystemName.MatchesSimpleExpression(segments[i], child.name, false)) continue;
+			var found = Find(child, segments, i + 1);
+			if (found != null) return found;
+		}
+		return null;
+	}
+
+	private static float Num(string s)
+	{
+		return float.Parse(s ?? "", CultureInfo.InvariantCulture);
+	}
+}
