@@ -124,7 +124,7 @@ public class MouseOrbitZoom1 : MonoBehaviour {
             // Each scroll unit changes the FOV by 30 degrees. The FOV is then held inside
             // _FovRange, which defaults to 50–100.
             _cameras[i].fieldOfView += -Input.GetAxis("Mouse ScrollWheel") * 30;
-            _lastTime = Time.realtimeSinceStartup;
+            if (Input.GetAxis("Mouse ScrollWheel") != 0) _lastTime = Time.realtimeSinceStartup;
             _cameras[i].fieldOfView = Mathf.Clamp(_cameras[i].fieldOfView, _FovRange.min, _FovRange.max);
         }
     }

@@ -67,6 +67,7 @@ public class Preview : MonoBehaviour
 		// Scheme button visibility is rechecked every time the screen is enabled, since the
 		// current room may have changed.
 		_SchemeState();
+		_SetRoomShowState();
 	}
 
 	void Start()

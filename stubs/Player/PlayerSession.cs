@@ -52,10 +52,23 @@ public class PlayerSession
 				case "wait": Host.Run(Num(arg)); return "";
 				case "tap":
 					var pos = new Vector3(Num(arg), Num(rest), 0);
+					Host.SetPointer(pos, false);
+					Host.Step();
 					Host.SetPointer(pos, true);
 					Host.Step();
 					Host.SetPointer(pos, false);
 					break;
+				case "swipe":
+					var xy = ((arg ?? "") + " " + rest).Split(' ', StringSplitOptions.RemoveEmptyEntries);
+					if (xy.Length != 4) return "usage: swipe X Y DX DY";
+					var from = new Vector3(Num(xy[0]), Num(xy[1]), 0);
+					var by = new Vector3(Num(xy[2]), Num(xy[3]), 0);
+					Host.SetPointer(from, false);
+					for (int i = 0; i <= DragFrames; i++) Host.SetPointer(from + by * ((float)i / DragFrames), true);
+					Host.SetPointer(from + by, false);
+					break;
+				case "wheel": Host.SetScroll(Num(arg)); break;
+				case "inspect": return Inspect(arg + (rest == null ? "" : " " + rest));
 				case "click": case "press": case "longpress": case "dblclick": case "drag": case "type":
 					if (arg == null) return "usage: " + cmd + " PATH";
 					var go = Find(arg);
@@ -123,6 +136,55 @@ public class PlayerSession
 		sb.AppendLine();
 		for (int i = 0; i < t.childCount; i++) Print(t.GetChild(i), depth + 1, sb);
 	}
+
+	/// <summary>A scene object (PATH from a scene root, active or not): its components with their plain serialized
+	/// values, and its renderer's material (shader name and set properties).</summary>
+	private static string Inspect(string path)
+	{
+		var segments = path.Split('/', StringSplitOptions.RemoveEmptyEntries);
+		Transform t = null;
+		foreach (var root in Host.Roots)
+			if (t == null && segments.Length > 0 && FileSystemName.MatchesSimpleExpression(segments[0], root.name, false)) t = FindAny(root.transform, segments, 1);
+		if (t == null) return "no object at " + path;
+		var sb = new StringBuilder(path).Append(t.gameObject.activeInHierarchy ? "" : " (inactive)");
+		foreach (var c in t.GetComponents<Component>())
+		{
+			sb.Append("\n  ").Append(c.GetType().Name).Append(c is Behaviour b && !b.enabled ? " (disabled)" : "");
+			if (c is Transform tr) sb.Append(" position=").Append(Fmt(tr.position)).Append(" rotation=").Append(Fmt(tr.eulerAngles)).Append(" scale=").Append(Fmt(tr.localScale));
+			for (var type = c.GetType(); type != typeof(Component) && type != null; type = type.BaseType)
+				foreach (var f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsNotSerialized && Plain(f.FieldType)) sb.Append(' ').Append(f.Name).Append('=').Append(Fmt(f.GetValue(c)));
+			if (c is Renderer r && r.sharedMaterial != null)
+			{
+				sb.Append("\n    material ").Append(r.sharedMaterial.shader?.name);
+				foreach (var kv in r.sharedMaterial._p) sb.Append(' ').Append(kv.Key).Append('=').Append(Fmt(kv.Value));
+			}
+		}
+		return sb.ToString();
+	}
+
+	private static Transform FindAny(Transform t, string[] segments, int i)
+	{
+		if (i == segments.Length) return t;
+		for (int c = 0; c < t.childCount; c++)
+			if (FileSystemName.MatchesSimpleExpression(segments[i], t.GetChild(c).name, false) && FindAny(t.GetChild(c), segments, i + 1) is { } found) return found;
+		return null;
+	}
+
+	private static bool Plain(Type t) => t.IsPrimitive || t.IsEnum || t == typeof(string) || t == typeof(Vector2) || t == typeof(Vector3) || t == typeof(Vector4) || t == typeof(Color);
+
+	private static string Fmt(object v) => v switch
+	{
+		null => "null",
+		float f => f.ToString("0.###", CultureInfo.InvariantCulture),
+		Vector3 p => "(" + Fmt(p.x) + "," + Fmt(p.y) + "," + Fmt(p.z) + ")",
+		Vector4 p => "(" + Fmt(p.x) + "," + Fmt(p.y) + "," + Fmt(p.z) + "," + Fmt(p.w) + ")",
+		Color p => "(" + Fmt(p.r) + "," + Fmt(p.g) + "," + Fmt(p.b) + "," + Fmt(p.a) + ")",
+		Texture x => "texture:" + x.name,
+		Enum e when e.GetType().DeclaringType == typeof(Material) => "null",
+		string x => "\"" + x + "\"",
+		_ => Convert.ToString(v, CultureInfo.InvariantCulture)
+	};
 
 	/// <summary>The active object at PATH under the UI root; a segment may use * and ? wildcards.</summary>
 	private GameObject Find(string path)

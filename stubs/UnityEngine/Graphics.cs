@@ -122,7 +122,7 @@ namespace UnityEngine
 	public class Material : Object
 	{
 		Shader _shader;
-		Dictionary<string, object> _p = new Dictionary<string, object>();
+		internal Dictionary<string, object> _p = new Dictionary<string, object>();
 		public Material(Shader shader) { _shader = shader; name = shader?.name ?? ""; }
 		public Material(Material source) { _shader = source._shader; name = source.name; _p = new Dictionary<string, object>(source._p); }
 		internal override Object CloneAsset() => new Material(this);
@@ -189,7 +189,7 @@ namespace UnityEngine
 		{
 			if (_frame == null || _frame.width != pixelWidth || _frame.height != pixelHeight) _frame = new RenderTexture(pixelWidth, pixelHeight, 24);
 			foreach (var c in gameObject._components.ToArray())
-				if (c is MonoBehaviour mb && mb._onEnabled && mb && Host.FindMethod(mb.GetType(), "OnRenderImage", 2) is { } m) Host.CallWith(mb, m, _frame, targetTexture);
+				if (c is MonoBehaviour mb && mb._onEnabled && mb._started && mb && Host.FindMethod(mb.GetType(), "OnRenderImage", 2) is { } m) Host.CallWith(mb, m, _frame, targetTexture);
 		}
 		float HalfH(float z) => orthographic ? orthographicSize : z * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 
 namespace com.sytelor
@@ -42,9 +43,22 @@ namespace com.sytelor
             Read()._isChanged = true;
         }
 
+        /// <summary>
+        /// A changed room leaves its picture (the 3D view at half size) in User/&lt;code&gt;.png before it closes.
+        /// </summary>
         public static void SaveImage(Action onSaved)
         {
-            throw new NotImplementedException("job 7");
+            if (AppConfig.CurrentRoomSceneInstance == null || !CanSave())
+            {
+                if (onSaved != null) onSaved();
+                return;
+            }
+            string file = AppConfig.User_DataDirectory + AppConfig.CurrentRoomSceneInstance.code + ".png";
+            ScreenshotUtility.CaptureScreenWithoutUI(tex =>
+            {
+                if (tex != null) File.WriteAllBytes(file, tex.EncodeToPNG());
+                if (onSaved != null) onSaved();
+            }, true);
         }
     }
 }

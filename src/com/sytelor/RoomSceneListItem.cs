@@ -30,6 +30,9 @@ namespace com.sytelor
 
         internal static string RecordDirectory { get { return AssetUtility.CacheDirectory + "Scenes/"; } }
 
+        // The start scene's camera: the open room's "Main Camera" stands in for it until the room closes.
+        private static Camera _startCamera;
+
         public bool IsDownLoad()
         {
             return AssetUtility.IsCached(asset, 0) && File.Exists(RecordDirectory + id + ".json");
@@ -59,14 +62,49 @@ namespace com.sytelor
             }, progress);
         }
 
+        /// <summary>
+        /// Loads the downloaded asset (a room prefab: "SceneRender" with its cameras and boxes, "Mesh" with the
+        /// paving areas) and makes it the open room, with the furniture as RoomSceneInfo keeps it.
+        /// </summary>
         public void OpenRoomScene(Action onOpened)
         {
-            throw new NotImplementedException("job 7");
+            AssetBundle bundle = AssetBundle.LoadFromFile(AssetUtility.CachePath(asset, 0));
+            if (bundle == null)
+            {
+                Loading.Close();
+                PopupManager.Prompt("场景加载失败，请重新下载");
+                return;
+            }
+            if (Camera.main != null)
+            {
+                _startCamera = Camera.main;
+                _startCamera.enabled = false;
+            }
+            GameObject room = UnityEngine.Object.Instantiate(bundle.LoadAllAssets<GameObject>()[0]);
+            bundle.Unload(false);
+            room.name = code;
+            AppConfig.CurrentRoomSceneInstance = this;
+            AppConfig.RoomSceneMeshRoot = room.transform.Find("Mesh");
+            AppConfig.IsNewScene = room.GetComponentInChildren<SceneRender>() != null;
+            bool noFurniture = RoomSceneInfo.Read().IsNoFurniture;
+            room.transform.Find("SceneRender/Box Group").gameObject.SetActive(!noFurniture);
+            room.transform.Find("SceneRender/No Furniture Group").gameObject.SetActive(noFurniture);
+            if (onOpened != null) onOpened();
         }
 
         public void CloseRoomScene(Action onClosed, bool saveImage)
         {
-            throw new NotImplementedException("job 7");
+            if (AppConfig.RoomSceneMeshRoot != null)
+            {
+                GameObject room = AppConfig.RoomSceneMeshRoot.parent.gameObject;
+                room.SetActive(false);
+                UnityEngine.Object.Destroy(room);
+            }
+            AppConfig.RoomSceneMeshRoot = null;
+            AppConfig.CurrentRoomSceneInstance = null;
+            if (_startCamera != null) _startCamera.enabled = true;
+            Resources.UnloadUnusedAssets();
+            if (onClosed != null) onClosed();
         }
 
         public void ResetRoomScene(Action onReset)
