@@ -129,6 +129,7 @@ public class SceneMainMenuBtn : MonoBehaviour
     void OnDestroy()
     {
         _last = null;
+        list.Remove(this);
     }
 
 }

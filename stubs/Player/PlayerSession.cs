@@ -124,7 +124,8 @@ public class PlayerSession
 		for (int i = 0; i < t.childCount; i++) Print(t.GetChild(i), depth + 1, sb);
 	}
 
-	/// <summary>The active object at PATH under the UI root; a segment may use * and ? wildcards.</summary>
+	/// <summary>The active object at PATH under the UI root; a segment may use * and ? wildcards, and end in [n]
+	/// to take the n-th (from 0) active child that matches it (list items of the same name).</summary>
 	private GameObject Find(string path)
 	{
 		var t = Find(_uiRoot, path.Split('/', StringSplitOptions.RemoveEmptyEntries), 0);
@@ -134,12 +135,16 @@ public class PlayerSession
 	private static Transform Find(Transform t, string[] segments, int i)
 	{
 		if (i == segments.Length) return t;
+		string seg = segments[i];
+		int nth = -1, b = seg.LastIndexOf('[');
+		if (b > 0 && seg.EndsWith("]") && int.TryParse(seg[(b + 1)..^1], out int n)) { nth = n; seg = seg[..b]; }
 		for (int c = 0; c < t.childCount; c++)
 		{
 			var child = t.GetChild(c);
-			if (!child.gameObject.activeSelf || !FileSystemName.MatchesSimpleExpression(segments[i], child.name, false)) continue;
+			if (!child.gameObject.activeSelf || !FileSystemName.MatchesSimpleExpression(seg, child.name, false)) continue;
+			if (nth > 0) { nth--; continue; }
 			var found = Find(child, segments, i + 1);
-			if (found != null) return found;
+			if (found != null || nth == 0) return found;
 		}
 		return null;
 	}

@@ -517,8 +517,9 @@ namespace sytelor.ui.tsm
             //改变城市的时候重置楼盘名称
             DesginView.instance.cityId = id;
             DesginMainMenuPanel.instance.SetCityName(str);
-            // A new city makes the estate choice out of date, so the estate label goes back to its
-            // title; DesginView.instance.estateId keeps its value.
+            // A new city makes the estate choice out of date, so the estate filter and its label go
+            // back to "全部".
+            DesginView.instance.estateId = string.Empty;
             DesginMainMenuPanel.instance.SetEstateName("全部");
         }
         #endregion

@@ -167,7 +167,7 @@ namespace sytelor.ui.tsm
         void OnDestroy()
         {
             _last = null;
-            list = null;
+            list.Remove(this);
         }
     }
 }
