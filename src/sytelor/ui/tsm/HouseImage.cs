@@ -33,6 +33,7 @@ namespace sytelor.ui.tsm
 			_model.OpenRoomScene(code, go =>
 			{
 				ViewManager.Show(ViewName.SceneView);
+				SceneHotspot.instance.InstSpot();
 				ViewManager.Hide(ViewName.DesginView);
 				Preview.instance.ShowMapBtn();
 				Loading.Close();

@@ -55,6 +55,7 @@ namespace sytelor.ui.tsm
 			room.OpenRoomScene(delegate
 			{
 				ViewManager.Show(ViewName.SceneView);
+				SceneHotspot.instance.InstSpot();
 				ViewManager.Hide(ViewName.DesginView);
 				Loading.Close();
 			});
