@@ -54,7 +54,9 @@ public class RoomViewTests
 		Assert.DoesNotContain("去卧室", p.Screen());
 		Assert.Equal("R102", AppConfig.CurrentRoomSceneInstance.code);
 
+		RoomSceneInfo.SaveSchemeInfo(GameObject.Find("R102/Mesh/DPH/Floor"));
 		Do(p, "click SceneView/Preview/Root/Back");
+		Assert.True(File.Exists(AppConfig.User_DataDirectory + "R102.png"));
 		Assert.Contains("DesginView", p.Screen());
 		Assert.DoesNotContain("SceneView", p.Screen());
 		Assert.StartsWith("no object", p.Run("inspect R102"));
