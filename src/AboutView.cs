@@ -21,6 +21,7 @@ public class AboutView : UnityEngine.MonoBehaviour {
             }
         });
 
+        UIEventListener.Get(_phone.gameObject).onClick += _OnCall;
         UIEventListener.Get(_openUrl).onClick += _OnOpenUrl;
     }
 

@@ -170,6 +170,7 @@ public class MoreView : MonoBehaviour {
         ViewManager.Delete(ViewName.DesginView);
         ViewManager.Delete(ViewName.FullShotView);
         ViewManager.Delete(ViewName.SceneView);
+        ViewManager.Delete(ViewName.ShopInfoView);
         ModelManager.onLogoutEvent -= _QuitEvent;
     }
 

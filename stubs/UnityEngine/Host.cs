@@ -53,6 +53,7 @@ namespace UnityEngine
 		public static string ResourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");
 		public static string DataPath = Path.Combine(AppContext.BaseDirectory, "data");
 		public static bool QuitRequested { get; internal set; }
+		public static NetworkReachability Network = NetworkReachability.ReachableViaLocalAreaNetwork;   // Application.internetReachability
 		public static event Action<string> Output;
 		internal static void Print(string s) { if (Output != null) Output(s); else Console.WriteLine(s); }
 		public static IReadOnlyList<GameObject> Roots => _roots.Where(g => g).ToList();
@@ -67,7 +68,7 @@ namespace UnityEngine
 			Time.time = Time.unscaledTime = Time.realtimeSinceStartup = 0; Time.frameCount = 0; Time.timeScale = 1f;
 			Time.deltaTime = Time.unscaledDeltaTime = Time.Step;
 			Input.ResetState(); Screen.ResetState(); Shader.ResetGlobals(); Resources.ClearCache(); Net.ResetState();
-			QuitRequested = false;
+			QuitRequested = false; Network = NetworkReachability.ReachableViaLocalAreaNetwork;
 		}
 
 		public static void Run(float seconds) { int n = seconds <= 0 ? 0 : Math.Max(1, (int)Math.Ceiling(seconds * 30f - 1e-3f)); for (int i = 0; i < n; i++) Step(); }

@@ -48,7 +48,7 @@ namespace UnityEngine
 		public static string version => "1.0.0";
 		public static int targetFrameRate { get; set; } = 30;
 		public static RuntimePlatform platform => RuntimePlatform.WindowsPlayer;
-		public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
+		public static NetworkReachability internetReachability => Host.Network;
 		public static void OpenURL(string url) => Host.Print("OpenURL " + url);
 		public static void Quit() => Host.QuitRequested = true;
 	}

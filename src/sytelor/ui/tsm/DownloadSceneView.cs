@@ -55,7 +55,7 @@ namespace sytelor.ui.tsm {
         private void _Cancel() {
             DownloadedScene.CancelSeleAll();
             DownloadedScene.SwitchTag(false);
-            _SelectAllState(false);
+            CancelSelectAllState();
         }
 
         private void _OnClear(GameObject g) {
