@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 
@@ -6,10 +7,13 @@ namespace com.sytelor
 {
     /// <summary>
     /// Server files (paths under /files) are downloaded once into CacheDirectory, then read from it.
-    /// A size above 0 asks the server for that picture size and caches it as name_size.ext.
+    /// A size above 0 asks the server for that picture size and caches it as name_size.ext. A file once loaded gives
+    /// the same texture again (PavingManager tells a repeated paving by its textures).
     /// </summary>
     public static class AssetUtility
     {
+        private static readonly Dictionary<string, Texture2D> _loaded = new Dictionary<string, Texture2D>();
+
         public static string CacheDirectory { get { return Application.persistentDataPath + "/Cache/"; } }
 
         public static string CachePath(string path, int size)
@@ -45,8 +49,10 @@ namespace com.sytelor
         private static void _Load(string path, string file, Action<Texture2D> callback)
         {
             string name = Path.GetFileNameWithoutExtension(file);
-            if (File.Exists(file)) callback(TextureUtility.Load(File.ReadAllBytes(file), name));
-            else ModelManager.Download(path, file, data => callback(data == null ? null : TextureUtility.Load(data, name)));
+            Texture2D tex;
+            if (_loaded.TryGetValue(file, out tex) && tex != null) callback(tex);
+            else if (File.Exists(file)) callback(_loaded[file] = TextureUtility.Load(File.ReadAllBytes(file), name));
+            else ModelManager.Download(path, file, data => callback(data == null ? null : _loaded[file] = TextureUtility.Load(data, name)));
         }
     }
 }

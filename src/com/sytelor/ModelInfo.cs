@@ -74,18 +74,26 @@ namespace com.sytelor
         }
 
         /// <summary>
-        /// Saves a scheme of the open room under name, over schemeId when it is not empty. The thumbnail (PNG) and
-        /// the scheme content are sent when given.
+        /// Saves a scheme of the open room under name, over schemeId when it is not empty. isUpload sends the room's
+        /// paving (RoomSceneInfo) and a thumbnail (PNG) of the 3D view with it.
         /// </summary>
-        public static void AddPaveScheme(Action<KeyValuePair<bool, AddPaveSchemeResponseModel>> callback, string name, bool isUpload, string schemeId, byte[] thumbnail = null, string content = "")
+        public static void AddPaveScheme(Action<KeyValuePair<bool, AddPaveSchemeResponseModel>> callback, string name, bool isUpload, string schemeId)
         {
             WWWForm form = new WWWForm();
             form.AddField("room_id", AppConfig.CurrentRoomSceneInstance == null ? string.Empty : AppConfig.CurrentRoomSceneInstance.id);
             form.AddField("name", name ?? string.Empty);
             form.AddField("id", schemeId ?? string.Empty);
-            form.AddField("content", content ?? string.Empty);
-            if (thumbnail != null) form.AddBinaryData("thumbnail", thumbnail, "thumbnail.png", "image/png");
-            ModelManager.Request(nameof(AddPaveScheme), callback, form);
+            form.AddField("content", isUpload ? RoomSceneInfo.GetSchemeContent() : string.Empty);
+            if (!isUpload)
+            {
+                ModelManager.Request(nameof(AddPaveScheme), callback, form);
+                return;
+            }
+            ScreenshotUtility.CaptureScreenWithoutUI(tex =>
+            {
+                if (tex != null) form.AddBinaryData("thumbnail", tex.EncodeToPNG(), "thumbnail.png", "image/png");
+                ModelManager.Request(nameof(AddPaveScheme), callback, form);
+            }, true);
         }
 
         public static void GetPanoramaCount(Action<KeyValuePair<bool, PanoramaCountResponseModel>> callback, bool isRefresh)

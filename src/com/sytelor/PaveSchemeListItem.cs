@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using LitJson;
 using UnityEngine;
 
 namespace com.sytelor
@@ -19,9 +21,24 @@ namespace com.sytelor
             AssetUtility.LoadImage(thumbnail, 0, callback);
         }
 
+        /// <summary>
+        /// Reads the paving saved in content (RoomSceneInfo.GetSchemeContent); isApply paves the open room's areas with it
+        /// again, without recording.
+        /// </summary>
         public void GetPaveSchemeInfoFromFile(bool isApply, Action onDone)
         {
-            throw new NotImplementedException("job 13");
+            var list = string.IsNullOrEmpty(content) ? new List<RoomSceneSchemeModel>() : JsonMapper.ToObject<List<RoomSceneSchemeModel>>(content);
+            if (isApply && AppConfig.RoomSceneMeshRoot != null)
+            {
+                foreach (Renderer area in AppConfig.RoomSceneMeshRoot.GetComponentsInChildren<Renderer>(true))
+                {
+                    RoomSceneSchemeModel model = list.Find(m => m.area == area.name);
+                    if (model == null) continue;
+                    var p = model.products;
+                    PavingManager.Instance.OnPavingTile(model.pavingType, area.transform, p[0], p[1], p[2], p[3], false, ShaderUtility.GetGapImageType(area.sharedMaterial));
+                }
+            }
+            if (onDone != null) onDone();
         }
     }
 }

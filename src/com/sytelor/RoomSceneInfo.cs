@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using LitJson;
 using UnityEngine;
 
 namespace com.sytelor
@@ -35,6 +36,14 @@ namespace com.sytelor
             RoomSceneInfo info = Read();
             info._schemes[model.area] = model;
             info._isChanged = true;
+        }
+
+        /// <summary>
+        /// The paving of the open room's areas as a scheme's content (PaveSchemeListItem reads it back).
+        /// </summary>
+        public static string GetSchemeContent()
+        {
+            return JsonMapper.ToJson(new List<RoomSceneSchemeModel>(Read()._schemes.Values));
         }
 
         public static void SaveSchemeInfo(GameObject area)

@@ -9,6 +9,10 @@ namespace com.sytelor
         public PavingTypeItem pavingType;
         public List<NewGoodsListItem> products;
 
+        public RoomSceneSchemeModel()
+        {
+        }
+
         public RoomSceneSchemeModel(GameObject area, PavingTypeItem pavingType, List<NewGoodsListItem> products)
         {
             this.area = area.name;

@@ -1,0 +1,158 @@
+using System;
+using com.sytelor;
+using UnityEngine;
+using Xunit;
+
+// Jobs 8, 9, 12, 13: paving, grout, scene settings and schemes; rules of PavingManager and ShaderUtility.
+public class PavingTests
+{
+	static PavingTypeItem Pattern(string channels, string method) => new PavingTypeItem
+	{
+		id = "3", name = "人字拼", display_channel_number = channels, thumbnail_name = "RZ.png", mask_name = "RZ_mask.png", gap_name = "RZ_gap_v.png",
+		product_type_id = "1", shader_name = "SYTELOR/Opaque/MRGB", method_name = method, mask_scale_times = "2,2", mask_offset = ",3", mask_rotation = "0",
+		gap_scale_times = "1,1", gap_offset = "1,2,3", gap_rotation = "0", main_offset = "", red_offset = "0.5,0.25", red_rotation = "90",
+		green_offset = "0,0", green_rotation = "0", blue_offset = "0,0", blue_rotation = "0"
+	};
+
+	static GoodsListItem Good(string id, string h, string v) => new GoodsListItem { id = id, name = id, picture = "images/goods/" + id + ".png", horizontal = h, vertical = v };
+
+	static Renderer Area(string group, string name, Vector3 size)
+	{
+		Transform g = AppConfig.RoomSceneMeshRoot.Find(group);
+		if (g == null) { g = new GameObject(group).transform; g.parent = AppConfig.RoomSceneMeshRoot; }
+		var go = new GameObject(name);
+		go.transform.parent = g;
+		go.AddComponent<BoxCollider>().size = size;
+		go.AddComponent<PavingAreaScheme>();
+		var r = go.AddComponent<MeshRenderer>();
+		r.sharedMaterial = new Material(Shader.Find("SYTELOR/Opaque/M"));
+		return r;
+	}
+
+	static void Pave(PavingTypeItem type, Renderer area, GoodsListItem main, GoodsListItem red)
+	{
+		PavingManager.Instance.OnPavingTile(type, area.transform, new NewGoodsListItem(main, 0), red == null ? null : new NewGoodsListItem(red, 0), null, null);
+		Host.Run(1);
+	}
+
+	static PlayerSession Room()
+	{
+		var p = TestGame.Start();
+		AppConfig.CurrentRoomSceneInstance = new RoomSceneListItem { id = "1", code = Guid.NewGuid().ToString() };
+		AppConfig.RoomSceneMeshRoot = new GameObject("Room").transform;
+		return p;
+	}
+
+	[Fact]
+	public void PavingWritesTheFactoryOfMethodNameIntoAllowedAreasOnly()
+	{
+		Room();
+		Renderer floor = Area("DPH", "Floor", new Vector3(4, 0.02f, 5)), wall = Area("QYXBottom", "Wall", new Vector3(4, 3, 0.02f));
+		GoodsListItem white = Good("101", "800", "800"), grey = Good("102", "600", "1200");
+		Material m = floor.sharedMaterial;
+
+		Pave(Pattern("2", "PH"), floor, white, grey);
+		Assert.Equal("SYTELOR/Opaque/MRGB", m.shader.name);
+		Assert.Equal("101_1024", m.mainTexture.name);
+		Assert.Equal("102_1024", ShaderUtility.GetRedTexture(m).name);
+		Assert.Same(m.mainTexture, ShaderUtility.GetGreenTexture(m));
+		Assert.Equal("RZ_mask", ShaderUtility.GetMaskTexture(m).name);
+		Assert.Equal("RZ_gap_v", ShaderUtility.GetGapTexture(m).name);
+		Assert.Equal(new Vector2(5, 6.25f), m.GetTextureScale("_MainTex"));
+		Assert.Equal(new Vector2(5, 6.25f), ShaderUtility.GetRedScale(m));
+		Assert.Equal(new Vector2(2.5f, 3.125f), ShaderUtility.GetMaskScale(m));
+		// "x,y" strings: an empty part is 0, any other count of parts gives (0,0)
+		Assert.Equal(new Vector2(0, 3), ShaderUtility.GetMaskOffset(m));
+		Assert.Equal(Vector2.zero, ShaderUtility.GetGapOffset(m));
+		Assert.Equal(new Vector2(0.5f, 0.25f), ShaderUtility.GetRedOffset(m));
+		Assert.Contains("\"area\":\"Floor\"", RoomSceneInfo.GetSchemeContent());
+
+		// A wall is no area of a floor tile's type: it stays as it was.
+		Pave(Pattern("2", "PH"), wall, white, grey);
+		Assert.Equal("SYTELOR/Opaque/M", wall.sharedMaterial.shader.name);
+		Assert.Null(wall.sharedMaterial.mainTexture);
+		Assert.DoesNotContain("Wall", RoomSceneInfo.GetSchemeContent());
+
+		// No such method: QD, each channel at its own product's size.
+		Pave(Pattern("2", "NoSuch"), floor, white, grey);
+		Assert.Equal(6.667f, ShaderUtility.GetRedScale(m).x, 3);
+		Assert.Equal(4.167f, ShaderUtility.GetRedScale(m).y, 3);
+		Pave(Pattern("2", "YX"), floor, white, grey);
+		Assert.Equal(new Vector2(5, 1), m.GetTextureScale("_MainTex"));
+		// An edge of a floor tile's type is laid as YX whatever the method.
+		Renderer edge = Area("DPH", "BDX01", new Vector3(4, 0.02f, 0.1f));
+		Pave(Pattern("2", "PH"), edge, white, grey);
+		Assert.Equal(new Vector2(5, 1), edge.sharedMaterial.GetTextureScale("_MainTex"));
+
+		// The same pattern, area and textures again are skipped; another red product is laid.
+		PavingTypeItem same = Pattern("2", "PH");
+		Pave(same, floor, white, grey);
+		ShaderUtility.SetMaskTexture(m, null);
+		Pave(same, floor, white, grey);
+		Assert.Null(ShaderUtility.GetMaskTexture(m));
+		Pave(same, floor, white, Good("103", "200", "1000"));
+		Assert.Equal("103_1024", ShaderUtility.GetRedTexture(m).name);
+		Assert.NotNull(ShaderUtility.GetMaskTexture(m));
+	}
+
+	static object Channel(string name) => typeof(PavingManager).GetProperty(name).GetValue(null);
+
+	[Fact]
+	public void ChannelsKeepProductsUpToThePatternsChannelCountAndGapNamesTakeTheirDirection()
+	{
+		GoodsListItem a = Good("101", "800", "800");
+		PavingManager.PavingTypeItem = null;
+		PavingManager.ProductItem_Blue = a;
+		Assert.Same(a, Channel("ProductItem_Blue"));
+		PavingManager.PavingTypeItem = Pattern("2", "PH");
+		PavingManager.ProductItem_Red = a;
+		PavingManager.ProductItem_Green = a;
+		PavingManager.ProductItem_Blue = a;
+		Assert.Same(a, Channel("ProductItem_Red"));
+		Assert.Null(Channel("ProductItem_Green"));
+		Assert.Null(Channel("ProductItem_Blue"));
+		PavingManager.PavingTypeItem = Pattern("4", "PH");
+		PavingManager.ProductItem_Blue = a;
+		Assert.Same(a, Channel("ProductItem_Blue"));
+		PavingManager.PavingTypeItem = Pattern("1", "QD");
+		PavingManager.ProductItem_Red = a;
+		Assert.Null(Channel("ProductItem_Red"));
+		PavingManager.PavingTypeItem = Pattern("两", "QD");
+		Assert.Throws<FormatException>(() => PavingManager.ProductItem_Red = a);
+		PavingManager.PavingTypeItem = null;
+
+		PavingManager pm = PavingManager.Instance;
+		Assert.Equal("a_v.png", pm.ResetGapImageName("a_v.png", 1));
+		Assert.Equal("a_heng_v.png", pm.ResetGapImageName("a_v.png", 2));
+		Assert.Equal("a_shu_v.png", pm.ResetGapImageName("a_v.png", 3));
+		Assert.Equal("b_heng.png", pm.ResetGapImageName("b.png", 2));
+		Assert.Equal("x_shu.y_shu.png", pm.ResetGapImageName("x.y.png", 3));
+		Assert.Equal("", pm.ResetGapImageName("b.png", 4));
+	}
+
+	[Fact]
+	public void ShaderValuesKeepTheirRanges()
+	{
+		var m = new Material(Shader.Find("SYTELOR/Opaque/M"));
+		ShaderUtility.SetGapWidth(m, 0.5f);
+		Assert.Equal(0.4f, m.GetFloat("_GapWidth"), 5);
+		Assert.Equal(0.5f, ShaderUtility.GetGapWidth(m), 5);
+		ShaderUtility.SetGapWidth(m, 1.5f);
+		Assert.Equal(0.8f, m.GetFloat("_GapWidth"), 5);
+		ShaderUtility.SetGlobalScale(m, 0);
+		Assert.Equal(10f, m.GetFloat("_GlobalScale"), 5);
+		ShaderUtility.SetGlobalScale(m, 0.5f);
+		Assert.Equal(5.05f, m.GetFloat("_GlobalScale"), 5);
+		Assert.Equal(0.5f, ShaderUtility.GetGlobalScale(m), 5);
+		ShaderUtility.SetGlobalScale(m, 2);
+		Assert.Equal(0.1f, m.GetFloat("_GlobalScale"), 5);
+		Assert.Equal(1f, ShaderUtility.GetGlobalScale(new Material(Shader.Find("Plain"))));
+		ShaderUtility.AddToGlobalRotation(m, 300);
+		ShaderUtility.AddToGlobalRotation(m, 300);
+		Assert.Equal(240f, ShaderUtility.GetGlobalRotation(m), 3);
+		ShaderUtility.AddToGlobalRotation(m, 600);
+		Assert.Equal(480f, ShaderUtility.GetGlobalRotation(m), 3);
+		ShaderUtility.AddToGlobalRotation(m, -600);
+		Assert.Equal(-120f, ShaderUtility.GetGlobalRotation(m), 3);
+	}
+}
