@@ -95,6 +95,105 @@ public class PavingTests
 		Assert.NotNull(ShaderUtility.GetMaskTexture(m));
 	}
 
+	const string Edit = "SceneView/Edit/", Floor = "inspect R101/Mesh/DPH/Floor";
+
+	static void Do(PlayerSession p, string command) => Assert.Equal("", p.Run(command));
+
+	// From the start: log in, open the room R101 from the design centre, switch to edit mode; the first product and
+	// its first pattern (正铺) are chosen by themselves.
+	static PlayerSession EditRoom()
+	{
+		var p = TestGame.LogIn();
+		AppConfig.IsEnableTileGap = false; // the app's statics outlive a test's session
+		Do(p, "click MainView/Buttons/Scene");
+		Do(p, "click DesginView/Scenes/Grid/Item2");
+		Do(p, "wait 2");
+		Do(p, "click SceneView/Preview/Switch");
+		return p;
+	}
+
+	// Pattern 人字拼 (two channels) with 白玉抛光砖 and 灰韵抛光砖 in the second slot, laid on the floor.
+	static void PaveFloorHerringbone(PlayerSession p)
+	{
+		Do(p, "click " + Edit + "ProductPanel/Root/CurrentPave");
+		Do(p, "click " + Edit + "PavePanel/Root/Categories/Grid/PaveCategory(Clone)[1]");
+		Do(p, "click " + Edit + "PavePanel/Root/Scroll/Grid/Paving(Clone)");
+		Do(p, "click " + Edit + "ProductPanel/Root/Pass/Slot1");
+		Do(p, "click " + Edit + "ProductPanel/Root/List/Grid/Item1");
+		Do(p, "tap 800 100");
+	}
+
+	[Fact]
+	public void PaveTheFloorWithTwoProductsInAPatternAndLeaveTheWallAsItWas()
+	{
+		var p = EditRoom();
+		Do(p, "tap 800 450");
+		Assert.Contains("material SYTELOR/Opaque/M\n", p.Run("inspect R101/Mesh/QYX/North"));
+		PaveFloorHerringbone(p);
+		Assert.Contains("Name \"人字拼\"", p.Screen());
+		string floor = p.Run(Floor);
+		Assert.Contains("material SYTELOR/Opaque/MRGB ", floor);
+		Assert.Contains("_MainTex=texture:101_1024 _MainTex_ST=(7.5,7.5,0,0) _MaskTex=texture:RZ_mask", floor);
+		Assert.Contains("_GapTex=texture:RZ_gap_v", floor);
+		Assert.Contains("_RedTex=texture:102_1024 _RedTex_ST=(7.5,7.5,0.5,0)", floor);
+	}
+
+	[Fact]
+	public void GroutPanelSetsTheTappedAreasGapWidthAndColourAndClosingRestoresTheLight()
+	{
+		var p = EditRoom();
+		Do(p, "click SceneView/FunctionGroup/Root/Gap");
+		Do(p, "tap 800 100");
+		Do(p, "drag " + Edit + "TileGapPanel/Root/Box/Slider 400 0");
+		Do(p, "click " + Edit + "TileGapPanel/Root/Box/Color");
+		Do(p, "click " + Edit + "TileGapPanel/Root/Box/Colors/Grid/BrickColor(Clone)[3]");
+		Assert.Contains("Name \"米黄\"", p.Screen());
+		string floor = p.Run(Floor);
+		Assert.Contains("_UseDefaultLightIntensity=0.1 ", floor);
+		Assert.Contains("_GapWidth=0.393 _GapColor=(0.902,0.824,0.667,1)", floor);
+		Do(p, "click " + Edit + "TileGapPanel/Root/Box/Close");
+		Assert.Contains("_UseDefaultLightIntensity=0 ", p.Run(Floor));
+		Assert.DoesNotContain("TileGapPanel\n        Root", p.Screen());
+	}
+
+	[Fact]
+	public void SettingsHideAnAreaAndResetReopensTheRoomUnpaved()
+	{
+		var p = EditRoom();
+		PaveFloorHerringbone(p);
+		Do(p, "click SceneView/FunctionGroup/Root/Setting");
+		Assert.Contains("Name \"QYX   \"", p.Screen());
+		Do(p, "click " + Edit + "SettingPanel/Content/Box/Areas/Grid/SwitchArea(Clone)[3]");
+		Assert.EndsWith("(inactive)", p.Run("inspect R101/Mesh/QYX").Split('\n')[0]);
+		Do(p, "click " + Edit + "SettingPanel/Content/Box/Reset");
+		Assert.DoesNotContain("(inactive)", p.Run("inspect R101/Mesh/QYX"));
+		Assert.DoesNotContain("_MainTex", p.Run(Floor));
+		Assert.Contains("FunctionGroup\n      Root", p.Screen());
+	}
+
+	[Fact]
+	public void ASchemeSavedByLongPressIsLaidAgainByATap()
+	{
+		var p = EditRoom();
+		PaveFloorHerringbone(p);
+		Do(p, "click SceneView/Preview/Root/Right/Scheme");
+		Do(p, "longpress " + Edit + "SchemePanel/Root/Slots/Slot1");
+		Do(p, "type " + Edit + "SchemePanel/Root/Input/Box/Name 人字方案");
+		Do(p, "click " + Edit + "SchemePanel/Root/Input/Box/Confirm");
+		Assert.Contains("Slot1 texture=2_0\n              Name \"人字方案\"", p.Screen());
+		Do(p, "click " + Edit + "SchemePanel/Root/Close");
+		Do(p, "click " + Edit + "ProductPanel/Root/CurrentPave");
+		Do(p, "click " + Edit + "PavePanel/Root/Categories/Grid/PaveCategory(Clone)[0]");
+		Do(p, "click " + Edit + "PavePanel/Root/Scroll/Grid/Paving(Clone)[1]");
+		Do(p, "tap 800 100");
+		Assert.Contains("_MaskTex=texture:XP_mask", p.Run(Floor));
+		Do(p, "click SceneView/Preview/Root/Right/Scheme");
+		Do(p, "click " + Edit + "SchemePanel/Root/Slots/Slot1");
+		string floor = p.Run(Floor);
+		Assert.Contains("_MaskTex=texture:RZ_mask", floor);
+		Assert.Contains("_RedTex=texture:102_1024", floor);
+	}
+
 	static object Channel(string name) => typeof(PavingManager).GetProperty(name).GetValue(null);
 
 	[Fact]

@@ -47,6 +47,16 @@ namespace com.sytelor
             return JsonMapper.ToJson(new List<RoomSceneSchemeModel>(Read()._schemes.Values));
         }
 
+        /// <summary>
+        /// Forgets the open room's paving and changes (the room is reset).
+        /// </summary>
+        public static void ClearSchemeInfo()
+        {
+            RoomSceneInfo info = Read();
+            info._schemes.Clear();
+            info._isChanged = false;
+        }
+
         public static void SaveSchemeInfo(GameObject area)
         {
             Read()._isChanged = true;

@@ -107,9 +107,13 @@ namespace com.sytelor
             if (onClosed != null) onClosed();
         }
 
+        /// <summary>
+        /// Opens the room again from its asset, without its paving, grout and hidden areas.
+        /// </summary>
         public void ResetRoomScene(Action onReset)
         {
-            throw new NotImplementedException("job 12");
+            RoomSceneInfo.ClearSchemeInfo();
+            CloseRoomScene(() => OpenRoomScene(onReset), false);
         }
 
         public void GetPaveSchemeList(Action<List<PaveSchemeListItem>> callback)
