@@ -139,18 +139,22 @@ public class PavingTests
 	}
 
 	[Fact]
-	public void GroutPanelSetsTheTappedAreasGapWidthAndColourAndClosingRestoresTheLight()
+	public void GroutPanelSetsTheTappedAreasGapTypePatternWidthAndColourAndClosingRestoresTheLight()
 	{
 		var p = EditRoom();
+		Do(p, "tap 800 100");
 		Do(p, "click SceneView/FunctionGroup/Root/Gap");
 		Do(p, "tap 800 100");
 		Do(p, "drag " + Edit + "TileGapPanel/Root/Box/Slider 400 0");
 		Do(p, "click " + Edit + "TileGapPanel/Root/Box/Color");
 		Do(p, "click " + Edit + "TileGapPanel/Root/Box/Colors/Grid/BrickColor(Clone)[3]");
 		Assert.Contains("Name \"米黄\"", p.Screen());
+		Do(p, "click " + Edit + "TileGapPanel/Root/Box/Images/Horizontal");
+		Do(p, "click " + Edit + "TileGapPanel/Root/Box/Types/V");
 		string floor = p.Run(Floor);
 		Assert.Contains("_UseDefaultLightIntensity=0.1 ", floor);
-		Assert.Contains("_GapWidth=0.393 _GapColor=(0.902,0.824,0.667,1)", floor);
+		Assert.Contains("_GapTex=texture:ZP_gap_heng_v.png", floor);
+		Assert.Contains("_Type=2 _GapImageType=2 _GapWidth=0.393 _GapColor=(0.902,0.824,0.667,1)", floor);
 		Do(p, "click " + Edit + "TileGapPanel/Root/Box/Close");
 		Assert.Contains("_UseDefaultLightIntensity=0 ", p.Run(Floor));
 		Assert.DoesNotContain("TileGapPanel\n        Root", p.Screen());
