@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using LitJson;
 using UnityEngine;
 
 namespace com.sytelor
@@ -37,14 +39,45 @@ namespace com.sytelor
             info._isChanged = true;
         }
 
+        /// <summary>
+        /// The paving of the open room's areas as a scheme's content (PaveSchemeListItem reads it back).
+        /// </summary>
+        public static string GetSchemeContent()
+        {
+            return JsonMapper.ToJson(new List<RoomSceneSchemeModel>(Read()._schemes.Values));
+        }
+
+        /// <summary>
+        /// Forgets the open room's paving and changes (the room is reset).
+        /// </summary>
+        public static void ClearSchemeInfo()
+        {
+            RoomSceneInfo info = Read();
+            info._schemes.Clear();
+            info._isChanged = false;
+        }
+
         public static void SaveSchemeInfo(GameObject area)
         {
             Read()._isChanged = true;
         }
 
+        /// <summary>
+        /// A changed room leaves its picture (the 3D view at half size) in User/&lt;code&gt;.png before it closes.
+        /// </summary>
         public static void SaveImage(Action onSaved)
         {
-            throw new NotImplementedException("job 7");
+            if (AppConfig.CurrentRoomSceneInstance == null || !CanSave())
+            {
+                if (onSaved != null) onSaved();
+                return;
+            }
+            string file = AppConfig.User_DataDirectory + AppConfig.CurrentRoomSceneInstance.code + ".png";
+            ScreenshotUtility.CaptureScreenWithoutUI(tex =>
+            {
+                if (tex != null) File.WriteAllBytes(file, tex.EncodeToPNG());
+                if (onSaved != null) onSaved();
+            }, true);
         }
     }
 }
