@@ -202,6 +202,7 @@ public class SceneShare : MonoBehaviour
                             else
                             {
                                 ShareTo_ShowQRCode.instance.Show();
+                                ShareTo.instance._OnSbumit(item => { if (item != null) item.GetQRImage(ShareTo_ShowQRCode.instance.Show); });
                             }
                         }
                     });

@@ -61,6 +61,7 @@ public class ShareTo : MonoBehaviour
 
         UIEventListener.Get(_save).onClick += _OnSave;
         UIEventListener.Get(_preview).onClick += _OnPreview;
+        UIEventListener.Get(_print).onClick += _OnPrint;
         UIEventListener.Get(_cancel).onClick += _Hide;
         UIEventListener.Get(_bg).onClick += _Hide;
     }
@@ -202,7 +203,7 @@ public class ShareTo : MonoBehaviour
     /// be uploaded. Without a local panorama it falls back to the current one, and an already
     /// uploaded one is not sent again.
     /// </summary>
-    private void _OnSbumit( Action<PanoramaListItem> callback) 
+    internal void _OnSbumit( Action<PanoramaListItem> callback) 
     {
         //查找本地是否有已生成的全屏图
         if (LocalPanoramaModel.GetLast() == null)

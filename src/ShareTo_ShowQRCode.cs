@@ -149,6 +149,7 @@ public class ShareTo_ShowQRCode : MonoBehaviour
         // brings the room mesh back on return.
         PopupManager.ProgBar("全景打开中……", () =>
         {
+            ViewManager.Show(ViewName.FullShotPreview);
             AppConfig.RoomSceneMeshRoot.gameObject.SetActive(false);
             FullShotPreviewView.instance.backEvent = () =>
                {

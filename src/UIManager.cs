@@ -77,8 +77,10 @@ public static class UIManager
 		PavingManager.ProductItem_Blue = product;
 	}
 
+	// The room's name and the number the account's next cloud panorama will have.
 	public static void GetPanoTitle(Action<string> callback, bool isRefresh)
 	{
-		throw new NotImplementedException("job 14");
+		string room = AppConfig.CurrentRoomSceneInstance == null ? "全景" : AppConfig.CurrentRoomSceneInstance.name;
+		ModelInfo.GetPanoramaCount(kv => callback(room + (kv.Key ? int.Parse(kv.Value.count) + 1 : 1)), isRefresh);
 	}
 }

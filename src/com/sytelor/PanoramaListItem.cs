@@ -64,12 +64,13 @@ namespace com.sytelor
 
         public void OpenAsset(Action<float> progress)
         {
-            throw new NotImplementedException("job 15");
+            if (isDownload()) PanoramaAsset.Open(AssetUtility.CachePath(asset, 0), "pano_" + id, progress);
+            else DownloadPanorama(f => { if (isDownload()) PanoramaAsset.Open(AssetUtility.CachePath(asset, 0), "pano_" + id, progress); else progress(Mathf.Min(f, 0.9f)); });
         }
 
         public void CloseAsset(Action<float> progress)
         {
-            throw new NotImplementedException("job 15");
+            PanoramaAsset.Close(progress);
         }
 
         public void GetProducts(Action<List<GoodsListItem>> callback)
