@@ -1,0 +1,157 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using com.sytelor;
+using LitJson;
+using Xunit;
+
+// Jobs 14 and 15: panoramas made in the room view, shared with their QR code, printed; the panorama centre.
+// Each test has a server of its own, as the tests change the accounts' cloud panoramas.
+public class PanoramaTests
+{
+	const string Share = "SceneView/SceneShare/ShareTo_ShowQRCode/Root", Print = "SceneView/SceneShare/PrintPanel/Root", Grid = "FullShotView/List/Grid/";
+
+	static void Do(PlayerSession p, string command) => Assert.Equal("", p.Run(command));
+
+	static string Server()
+	{
+		var l = new TcpListener(IPAddress.Loopback, 0);
+		l.Start();
+		string url = "http://127.0.0.1:" + ((IPEndPoint)l.LocalEndpoint).Port;
+		l.Stop();
+		ServerApp.Start(url);
+		return url;
+	}
+
+	static string Data() => Path.Combine(Path.GetTempPath(), "tsm-test-" + Guid.NewGuid().ToString("N"));
+
+	static PlayerSession LogIn(PlayerSession p, string user, string password)
+	{
+		Do(p, "type LoginView/User " + user);
+		Do(p, "type LoginView/Pwd " + password);
+		Do(p, "click LoginView/LoginBtn");
+		Do(p, "wait 0.5");
+		return p;
+	}
+
+	// Opens the room 现代简约客厅 from the design centre and makes a panorama named name with its share button.
+	static void MakeInRoom(PlayerSession p, string name)
+	{
+		Do(p, "click MainView/Buttons/Scene");
+		Do(p, "click DesginView/Scenes/Grid/Item2");
+		Do(p, "wait 0.5");
+		Do(p, "click SceneView/Preview/Root/Right/Share");
+		Do(p, "type TitleContentBtns(Clone)/Content/Input " + name);
+		Do(p, "click TitleContentBtns(Clone)/Confirm");
+		Do(p, "wait 0.5");
+	}
+
+	[Fact]
+	public void PanoramaMadeInARoomIsSharedSavedAndPrintedWithItsQrCodeAndFoundInTheCloudTab()
+	{
+		string url = Server(), data = Data();
+		var p = LogIn(new PlayerSession(url, data), "staff", "123456");
+		Do(p, "click MainView/Buttons/Scene");
+		Do(p, "click DesginView/Scenes/Grid/Item2");
+		Do(p, "wait 0.5");
+		Do(p, "click SceneView/Preview/Root/Right/Share");
+		Assert.Contains("Content \"现代简约客厅1\"", p.Screen());
+		Do(p, "type TitleContentBtns(Clone)/Content/Input 我的客厅");
+		Do(p, "click TitleContentBtns(Clone)/Confirm");
+		Do(p, "wait 0.5");
+		Assert.Contains("QrCode texture=4", p.Screen());
+		var info = JsonMapper.ToObject<LocalPanoramaModel>(File.ReadAllText(data + "/Panorama/1/info.json"));
+		Assert.Equal(("我的客厅", true, "4"), (info.name, info.isUploaded, info.cloudId));
+		byte[] png = File.ReadAllBytes(data + "/Panorama/1/pano.png");
+		Assert.Equal((6 * 512, 512), (png[18] << 8 | png[19], png[22] << 8 | png[23]));
+
+		Do(p, "click " + Share + "/Save");
+		Assert.True(File.Exists(data + "/Album/QR_4.png"));
+		Do(p, "click " + Share + "/Print");
+		Do(p, "click " + Print + "/SetPrint/SelectPrinter");
+		Do(p, "click " + Print + "/Printers/Scroll/Grid/Printer(Clone)[1]");
+		Do(p, "click " + Print + "/Printers/Confirm");
+		Do(p, "click " + Print + "/SetPrint/Add");
+		string screen = p.Screen();
+		Assert.Contains("SetPrint\n            QrCode texture=4\n            Name \"扫我~观看720全景~\"", screen);
+		Assert.Contains("Label \"打印机2\"", screen);
+		Assert.Contains("Copies input=\"2\"", screen);
+		Do(p, "click " + Print + "/SetPrint/Print");
+		Assert.Contains("还没有二维码数据，请重新生成", p.Screen());
+		Do(p, "click " + Print + "/Close");
+		Assert.Contains("Title \"分享全景\"", p.Screen());
+
+		p = LogIn(new PlayerSession(url, data), "staff", "123456");
+		Do(p, "click MainView/Buttons/FullShot");
+		Assert.Contains("Item0 texture=local_1\n          Name \"我的客厅\"", p.Screen());
+		Do(p, "click FullShotView/Top/Cloud");
+		Do(p, "click " + Grid + "Item0");
+		Do(p, "wait 0.5");
+		Do(p, "click " + Grid + "Item0");
+		Do(p, "click FullShotPreview/ShowQrCode");
+		Assert.Contains("Image texture=4", p.Screen());
+	}
+
+	[Fact]
+	public void CloudPanoramaIsSearchedDownloadedPreviewedWithItsQrCodeAndDeletedByLongPress()
+	{
+		string data = Data();
+		var p = LogIn(new PlayerSession(Server(), data), "admin", "123456");
+		Do(p, "click MainView/Buttons/FullShot");
+		Assert.Contains("Name \"北欧主卧全景\"", p.Screen());
+		Do(p, "click FullShotView/Top/Search");
+		Do(p, "type SearchPanel/Bar/Input 客厅");
+		Assert.DoesNotContain("北欧主卧全景", p.Screen());
+		Do(p, "click " + Grid + "Item0");
+		Do(p, "wait 0.5");
+		Assert.True(File.Exists(AssetUtility.CachePath("images/panoramas/1_pano.png", 0)));
+		Do(p, "click " + Grid + "Item0");
+		Assert.Contains("_MainTex=texture:pano_1", p.Run("inspect Panorama"));
+		Do(p, "click FullShotPreview/ShowQrCode");
+		Do(p, "click FullShotPreview/SaveQrCode");
+		Do(p, "click TitleBtns(Clone)/Confirm");
+		Assert.True(File.Exists(data + "/Album/QR_1.png"));
+		Do(p, "click FullShotPreview/Back");
+		Assert.StartsWith("no object", p.Run("inspect Panorama"));
+
+		Do(p, "longpress " + Grid + "Item0");
+		Do(p, "click " + Grid + "Item0/Delete");
+		string screen = p.Screen();
+		Assert.DoesNotContain("现代客厅全景", screen);
+		Assert.Contains("Name \"北欧主卧全景\"", screen);
+		Assert.Contains("Delete", screen);
+		Do(p, "click " + Grid + "Item0");
+		Assert.DoesNotContain("Delete", p.Screen());
+	}
+
+	[Fact]
+	public void FullQuotaMakesATrialAccountReplaceItsCloudPanoramaRefusesOthersAndLogOutClearsTheLocalOnes()
+	{
+		string url = Server(), data = Data();
+		var p = LogIn(new PlayerSession(url, data), "trial", "888888");
+		MakeInRoom(p, "试用新全景");
+		Assert.Contains("QrCode texture=", p.Screen());
+		p = LogIn(new PlayerSession(url, data), "trial", "888888");
+		Do(p, "click MainView/Buttons/FullShot");
+		Do(p, "click FullShotView/Top/Cloud");
+		Assert.Contains("Name \"试用新全景\"", p.Screen());
+		Assert.DoesNotContain("Name \"试用全景\"", p.Screen());
+
+		Do(p, "click FullShotView/Top/Back");
+		Do(p, "click MainView/Buttons/More");
+		Do(p, "click MoreView/LoginOut");
+		Do(p, "click TitleBtns(Clone)/Confirm");
+		Assert.False(Directory.Exists(data + "/Panorama"));
+		Assert.Empty(LocalPanoramaListModel.GetList());
+
+		LogIn(p, "staff", "123456");
+		for (int i = 0; i < 3; i++) new LocalPanoramaModel { id = "0", name = "满" + i }.OnUpload(_ => { });
+		Do(p, "wait 0.2");
+		MakeInRoom(p, "放不下");
+		Assert.Contains("您的全景仓位已满", p.Screen());
+		Assert.DoesNotContain("QrCode texture", p.Screen());
+		var local = Assert.Single(LocalPanoramaListModel.GetList());
+		Assert.Equal(("放不下", false), (local.name, local.isUploaded));
+	}
+}
