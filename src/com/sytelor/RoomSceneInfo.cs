@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using LitJson;
 using UnityEngine;
 
 namespace com.sytelor
@@ -36,6 +37,24 @@ namespace com.sytelor
             RoomSceneInfo info = Read();
             info._schemes[model.area] = model;
             info._isChanged = true;
+        }
+
+        /// <summary>
+        /// The paving of the open room's areas as a scheme's content (PaveSchemeListItem reads it back).
+        /// </summary>
+        public static string GetSchemeContent()
+        {
+            return JsonMapper.ToJson(new List<RoomSceneSchemeModel>(Read()._schemes.Values));
+        }
+
+        /// <summary>
+        /// Forgets the open room's paving and changes (the room is reset).
+        /// </summary>
+        public static void ClearSchemeInfo()
+        {
+            RoomSceneInfo info = Read();
+            info._schemes.Clear();
+            info._isChanged = false;
         }
 
         public static void SaveSchemeInfo(GameObject area)
