@@ -83,6 +83,7 @@ public class ShareTo_ShowQRCode : MonoBehaviour
         RightGroup.instance.Open();
         FunctionGroup.instance.Open();
         Preview.instance.ShowSwitchBtn();
+        Preview.instance.Open();
     }
     private void _Hide()
     {

@@ -50,8 +50,8 @@ public class PanoramaTests
 	[Fact]
 	public void PanoramaMadeInARoomIsSharedSavedAndPrintedWithItsQrCodeAndFoundInTheCloudTab()
 	{
-		string url = Server(), data = Data();
-		var p = LogIn(new PlayerSession(url, data), "staff", "123456");
+		string data = Data();
+		var p = LogIn(new PlayerSession(Server(), data), "staff", "123456");
 		Do(p, "click MainView/Buttons/Scene");
 		Do(p, "click DesginView/Scenes/Grid/Item2");
 		Do(p, "wait 0.5");
@@ -82,7 +82,9 @@ public class PanoramaTests
 		Do(p, "click " + Print + "/Close");
 		Assert.Contains("Title \"分享全景\"", p.Screen());
 
-		p = LogIn(new PlayerSession(url, data), "staff", "123456");
+		Do(p, "click " + Share + "/Cancel");
+		Do(p, "click SceneView/Preview/Root/Back");
+		Do(p, "click DesginView/Top/Back");
 		Do(p, "click MainView/Buttons/FullShot");
 		Assert.Contains("Item0 texture=local_1\n          Name \"我的客厅\"", p.Screen());
 		Do(p, "click FullShotView/Top/Cloud");
