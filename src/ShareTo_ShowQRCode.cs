@@ -83,6 +83,7 @@ public class ShareTo_ShowQRCode : MonoBehaviour
         RightGroup.instance.Open();
         FunctionGroup.instance.Open();
         Preview.instance.ShowSwitchBtn();
+        Preview.instance.Open();
     }
     private void _Hide()
     {
@@ -149,6 +150,7 @@ public class ShareTo_ShowQRCode : MonoBehaviour
         // brings the room mesh back on return.
         PopupManager.ProgBar("全景打开中……", () =>
         {
+            ViewManager.Show(ViewName.FullShotPreview);
             AppConfig.RoomSceneMeshRoot.gameObject.SetActive(false);
             FullShotPreviewView.instance.backEvent = () =>
                {
