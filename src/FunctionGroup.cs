@@ -11,6 +11,8 @@ public class FunctionGroup : MonoBehaviour
 	private GameObject _gap;
 	[SerializeField]
 	private GameObject _setting;
+	[SerializeField]
+	private GameObject _save;
 
 	void Awake()
 	{
@@ -26,6 +28,7 @@ public class FunctionGroup : MonoBehaviour
 	{
 		UIEventListener.Get(_gap).onClick += _OnGap;
 		UIEventListener.Get(_setting).onClick += _OnSetting;
+		UIEventListener.Get(_save).onClick += _OnSave;
 	}
 
 	public void Open()
@@ -52,5 +55,17 @@ public class FunctionGroup : MonoBehaviour
 		ProductPanel.instance.Hide();
 		Preview.instance.CloseSwitchBtn();
 		SettingPanel.instance.Open();
+	}
+
+	// 保存: a panorama of the room to save (SceneShare with ShareType.save opens ShareTo); cancelling the name
+	// brings these tools back.
+	void _OnSave(GameObject g)
+	{
+		Close();
+		RightGroup.instance.Close();
+		ProductPanel.instance.Hide();
+		Preview.instance.CloseSwitchBtn();
+		SceneShare.instance.shareType = ShareType.save;
+		SceneShare.instance.ShowShareType();
 	}
 }

@@ -96,6 +96,27 @@ public class PanoramaTests
 	}
 
 	[Fact]
+	public void PanoramaMadeInEditModeIsSavedToTheCloudWithItsQrCodeInTheAlbum()
+	{
+		string data = Data();
+		var p = LogIn(new PlayerSession(Server(), data), "staff", "123456");
+		Do(p, "click MainView/Buttons/Scene");
+		Do(p, "click DesginView/Scenes/Grid/Item2");
+		Do(p, "wait 0.5");
+		Do(p, "click SceneView/Preview/Switch");
+		Do(p, "click SceneView/FunctionGroup/Root/Save");
+		Do(p, "type TitleContentBtns(Clone)/Content/Input 存的客厅");
+		Do(p, "click TitleContentBtns(Clone)/Confirm");
+		Do(p, "wait 0.5");
+		Assert.Contains("Title \"保存全景\"", p.Screen());
+		Do(p, "click SceneView/SceneShare/ShareTo/Root/Save");
+		Do(p, "wait 0.5");
+		Assert.Contains("QrCode", p.Screen());
+		Assert.True(File.Exists(data + "/Album/QR_4.png"));
+		Assert.True(JsonMapper.ToObject<LocalPanoramaModel>(File.ReadAllText(data + "/Panorama/1/info.json")).isUploaded);
+	}
+
+	[Fact]
 	public void CloudPanoramaIsSearchedDownloadedPreviewedWithItsQrCodeAndDeletedByLongPress()
 	{
 		string data = Data();
