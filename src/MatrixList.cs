@@ -267,6 +267,7 @@ public class MatrixList : WrapContent {
         int dataSource = realIndex * _Column + num % _Column;
         if (dataSource >= _DataCount)
         {
+            SwitchItem(false);
             return;
         }
         _PictureListDel(item, dataSource);

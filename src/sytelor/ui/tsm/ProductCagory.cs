@@ -129,7 +129,7 @@ namespace sytelor.ui.tsm
         {
             // Destroying any entry clears the shared selection.
             _last = null;
-            list = null;
+            list.Remove(this);
         }
     }
 }
