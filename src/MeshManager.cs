@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 using com.sytelor;
@@ -34,10 +33,72 @@ public class MeshManager : Singleton<MeshManager>
 		}
 	}
 
-	public void SetAllMeshHighlight(bool isOn) { throw new NotImplementedException("job 11"); }
-	public void SetMeshLightIntensity(Transform hit) { throw new NotImplementedException("job 11"); }
-	public void ReSetMeshLightIntensity() { throw new NotImplementedException("job 11"); }
-	public void CurrentMeshLightState(Transform mesh, bool isAdjusting) { throw new NotImplementedException("job 11"); }
-	public void ReleaseDrawingMesh(DMGenerator.AreaType areaType, Vector2 size) { throw new NotImplementedException("job 11"); }
-	public void ReplaceMesh(Transform piece, DMGenerator.AreaType areaType) { throw new NotImplementedException("job 11"); }
+	// Highlights every piece while finding one to select.
+	public void SetAllMeshHighlight(bool isOn)
+	{
+		foreach (Transform piece in AppConfig.RoomSceneMeshRoot)
+		{
+			if (piece.name.Contains(AppConfig.MeshRootName))
+			{
+				_Highlight(piece, isOn);
+			}
+		}
+	}
+
+	// Lights up the piece that was hit (its surface or a handle) in place of the one selected before.
+	public void SetMeshLightIntensity(Transform hit)
+	{
+		ReSetMeshLightIntensity();
+		_Highlight(hit.GetComponentInParent<DMGenerator>().transform, true);
+	}
+
+	public void ReSetMeshLightIntensity()
+	{
+		if (CurMeshObject != null)
+		{
+			_Highlight(CurMeshObject.transform, false);
+		}
+	}
+
+	// While the grout or scale of a piece is adjusted it keeps its own light, as a paving area does.
+	public void CurrentMeshLightState(Transform mesh, bool isAdjusting)
+	{
+		ShaderUtility.UseDefaultLightIntensity(mesh.GetComponent<Renderer>().material, isAdjusting ? 1 : 0);
+	}
+
+	// Places a piece of the chosen type and size where the pointer is on a surface of the room (not on a piece).
+	// A drag that scrolled the list instead of drawing a piece ends over the list and places nothing.
+	public void ReleaseDrawingMesh(DMGenerator.AreaType areaType, Vector2 size)
+	{
+		bool isDrawing = PavingManager.IsDraging;
+		PavingManager.IsDraging = false;
+		if (CurMesh == null || (TouchManager.IsOverUI && !isDrawing))
+		{
+			return;
+		}
+		RaycastHit? hit = TouchManager.GetRaycastHit(Camera.main, ~(1 << LayerMask.NameToLayer("UI")));
+		if (!hit.HasValue || hit.Value.transform.GetComponentInParent<DMGenerator>() != null)
+		{
+			return;
+		}
+		Vector3 normal = hit.Value.normal;
+		GameObject piece = Instantiate(Resources.Load<GameObject>("DM"), hit.Value.point, Quaternion.Euler(0, Mathf.Atan2(normal.x, normal.z) * Mathf.Rad2Deg, 0));
+		selectedDM = piece.GetComponent<DMGenerator>();
+		selectedDM.Init(areaType, size);
+		piece.transform.position += piece.transform.forward * 0.002f;
+	}
+
+	// Turns the piece to the new area type; its place, size and paving stay.
+	public void ReplaceMesh(Transform piece, DMGenerator.AreaType areaType)
+	{
+		DMGenerator dm = piece.GetComponent<DMGenerator>();
+		dm.Init(areaType, dm.Size);
+	}
+
+	private void _Highlight(Transform piece, bool isOn)
+	{
+		Material material = piece.GetComponentInChildren<MeshRenderer>().sharedMaterial;
+		ShaderUtility.SetHighlightColor(material, isOn ? Color.green : Color.black);
+		ShaderUtility.SetHighlightIntensity(material, isOn ? 0.2f : 0);
+	}
 }

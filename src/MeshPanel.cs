@@ -1,4 +1,5 @@
 using UnityEngine;
+using com.sytelor;
 
 public class MeshPanel : MonoBehaviour
 {
@@ -8,10 +9,17 @@ public class MeshPanel : MonoBehaviour
 
 	[SerializeField]
 	private GameObject _root;
+	[SerializeField]
+	private GameObject _switch;
 
 	void Awake()
 	{
 		instance = this;
+	}
+
+	void Start()
+	{
+		UIEventListener.Get(_switch).onClick += _OnSwitch;
 	}
 
 	void OnDestroy()
@@ -27,5 +35,22 @@ public class MeshPanel : MonoBehaviour
 	public void Hide()
 	{
 		_root.SetActive(false);
+	}
+
+	// Mesh mode on: the list of piece types shows and clicks on the room pick pieces; off: the selection goes.
+	void _OnSwitch(GameObject g)
+	{
+		AppConfig.IsEnableMesh = !AppConfig.IsEnableMesh;
+		if (AppConfig.IsEnableMesh)
+		{
+			Show();
+			return;
+		}
+		Hide();
+		MeshControlContentPanel.instance.Hide();
+		MeshManager.Instance.ReleaseMeshControl();
+		MeshManager.Instance.ReSetMeshLightIntensity();
+		MeshManager.Instance.CurMesh = null;
+		MeshManager.CurMeshObject = null;
 	}
 }
