@@ -39,14 +39,14 @@ public class DMGenerator : MonoBehaviour
 	}
 
 	// Puts the piece under the room's mesh root with a name of its own (DMDemo finds it there by name), turns it
-	// to its area (forward out of the surface: up for a floor, down for a ceiling, level for a wall) and builds it.
+	// to its area (forward into the surface: down for a floor, up for a ceiling, level for a wall) and builds it.
 	public void Init(AreaType areaType, Vector2 size)
 	{
 		_areaType = areaType;
 		_size = size;
 		transform.SetParent(AppConfig.RoomSceneMeshRoot, true);
 		name = AppConfig.MeshRootName + (++_count);
-		float x = areaType == AreaType.Floor ? 270 : areaType == AreaType.Ceiling ? 90 : 0;
+		float x = areaType == AreaType.Floor ? 90 : areaType == AreaType.Ceiling ? 270 : 0;
 		transform.localEulerAngles = new Vector3(x, transform.localEulerAngles.y, 0);
 		_Build();
 	}
@@ -73,7 +73,7 @@ public class DMGenerator : MonoBehaviour
 		_Build();
 	}
 
-	// A flat rectangle in the local X/Y plane facing +Z (forward) with its collider; each handle sits on its corner or side.
+	// A flat rectangle in the local X/Y plane facing -Z (the viewer) with its collider; each handle sits on its corner or side.
 	private void _Build()
 	{
 		float w = _size.x / 2, h = _size.y / 2;
@@ -81,7 +81,7 @@ public class DMGenerator : MonoBehaviour
 		Mesh mesh = piece.GetComponent<MeshFilter>().mesh;
 		mesh.vertices = new[] { new Vector3(-w, -h, 0), new Vector3(-w, h, 0), new Vector3(w, h, 0), new Vector3(w, -h, 0) };
 		mesh.uv = new[] { new Vector2(-w, -h), new Vector2(-w, h), new Vector2(w, h), new Vector2(w, -h) };
-		mesh.triangles = new[] { 0, 2, 1, 0, 3, 2 };
+		mesh.triangles = new[] { 0, 1, 2, 0, 2, 3 };
 		mesh.RecalculateNormals();
 		piece.GetComponent<BoxCollider>().size = new Vector3(_size.x, _size.y, Depth);
 		Renderer renderer = piece.GetComponent<Renderer>();

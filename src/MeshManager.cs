@@ -66,7 +66,8 @@ public class MeshManager : Singleton<MeshManager>
 		ShaderUtility.UseDefaultLightIntensity(mesh.GetComponent<Renderer>().material, isAdjusting ? 1 : 0);
 	}
 
-	// Places a piece of the chosen type and size where the pointer is on a surface of the room (not on a piece).
+	// Places a piece of the chosen type and size where the pointer is on a surface of the room (not on a piece),
+	// 2 mm off it and headed into it.
 	// A drag that scrolled the list instead of drawing a piece ends over the list and places nothing.
 	public void ReleaseDrawingMesh(DMGenerator.AreaType areaType, Vector2 size)
 	{
@@ -82,10 +83,9 @@ public class MeshManager : Singleton<MeshManager>
 			return;
 		}
 		Vector3 normal = hit.Value.normal;
-		GameObject piece = Instantiate(Resources.Load<GameObject>("DM"), hit.Value.point, Quaternion.Euler(0, Mathf.Atan2(normal.x, normal.z) * Mathf.Rad2Deg, 0));
+		GameObject piece = Instantiate(Resources.Load<GameObject>("DM"), hit.Value.point + normal * 0.002f, Quaternion.Euler(0, Mathf.Atan2(-normal.x, -normal.z) * Mathf.Rad2Deg, 0));
 		selectedDM = piece.GetComponent<DMGenerator>();
 		selectedDM.Init(areaType, size);
-		piece.transform.position += piece.transform.forward * 0.002f;
 	}
 
 	// Turns the piece to the new area type; its place, size and paving stay.

@@ -62,3 +62,39 @@ public class MeshTests
 		Corners(piece, start, -1, -1 + DMGenerator.MinSize, -0.5f, 4.5f + DMGenerator.MinSize);
 	}
 }
+
+public class MeshFlowScratch
+{
+	[Fact]
+	public void Flow()
+	{
+		var p = new PlayerSession();
+		var room = new GameObject("Room");
+		AppConfig.RoomSceneMeshRoot = room.transform;
+		var wall = new GameObject("Wall"); wall.transform.parent = new GameObject("QYX").transform; wall.transform.parent.parent = room.transform;
+		wall.transform.position = new Vector3(100, 100, 105); Camera.main.transform.position = new Vector3(100, 100, 100);
+		wall.AddComponent<BoxCollider>().size = new Vector3(10, 10, 0.1f);
+		var v = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("MeshMode"));
+		v.name = "MeshMode"; v.transform.parent = ViewManager.rootTrans;
+		p.Run("wait 0.1");
+		Assert.Equal("", p.Run("click MeshMode/MeshSwitch"));
+		Assert.Equal("", p.Run("drag MeshMode/MeshPanel/Root/List/Grid/Wall 600 0 800 450"));
+		var piece = room.transform.Find("DMRoot1");
+		Assert.NotNull(piece);
+		Assert.Equal("", p.Run("tap 800 450"));
+		Assert.Equal(piece.gameObject, MeshManager.CurMeshObject);
+		Assert.Contains("MeshControlContentPanel\n      Root", p.Screen().Replace("\r", ""));
+		Vector3 s = Camera.main.WorldToScreenPoint(piece.Find("DMController/TopRight").position);
+		Host.SetPointer(s, true); Host.Step();
+		for (int i = 1; i <= 5; i++) { Host.SetPointer(s + new Vector3(20 * i, 10 * i, 0), true); Host.Step(); }
+		Host.SetPointer(s + new Vector3(100, 50, 0), false); Host.Run(0.5f);
+		System.Console.WriteLine(piece.GetComponent<DMGenerator>().Size);
+		Assert.True(piece.GetComponent<DMGenerator>().Size.y > 1.05f);
+		Assert.Equal("", p.Run("click MeshMode/MeshControlContentPanel/Root/Rotate"));
+		Assert.Equal("", p.Run("drag MeshMode/MeshControlContentPanel/Root/RotatePanel/Slider 90 0"));
+		System.Console.WriteLine(p.Screen());
+		System.Console.WriteLine(piece.localEulerAngles);
+		Assert.Equal("", p.Run("click MeshMode/MeshPanel/Root/List/Grid/Floor"));
+		System.Console.WriteLine(piece.localEulerAngles + " " + piece.GetComponent<DMGenerator>().MeshAreaType);
+	}
+}

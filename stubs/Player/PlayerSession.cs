@@ -33,6 +33,8 @@ public class PlayerSession
 		var mainCam = new GameObject("Main Camera");
 		mainCam.tag = "MainCamera";
 		mainCam.AddComponent<Camera>();
+		mainCam.AddComponent<UnityEngine.EventSystems.PhysicsRaycaster>();
+		new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
 		new GameObject("InitApp").AddComponent<InitApp>();
 		Host.Run(SettleSeconds);
 	}
@@ -68,10 +70,12 @@ public class PlayerSession
 					else if (cmd == "drag")
 					{
 						var d = (rest ?? "").Split(' ', StringSplitOptions.RemoveEmptyEntries);
-						if (d.Length != 2) return "usage: drag PATH DX DY";
+						if (d.Length != 2 && d.Length != 4) return "usage: drag PATH DX DY [X Y]";
 						var step = new Vector2(Num(d[0]), Num(d[1])) / DragFrames;
+						// With X Y the pointer goes along and ends at screen X, Y (an item dropped on the 3D view).
+						Vector3 at = d.Length == 4 ? new Vector3(Num(d[2]) - Num(d[0]), Num(d[3]) - Num(d[1]), 0) : Vector3.zero;
 						UICamera.DragStart(go);
-						for (int i = 0; i < DragFrames; i++) { UICamera.DragMove(go, step); Host.Step(); }
+						for (int i = 0; i < DragFrames; i++) { UICamera.DragMove(go, step); if (d.Length == 4) Host.SetPointer(at += (Vector3)step, false); Host.Step(); }
 						UICamera.DragEnd(go);
 					}
 					else
