@@ -29,7 +29,6 @@ public class MeshControlContentPanel : MonoBehaviour
 	public void Show()
 	{
 		_root.SetActive(true);
-		_SetRotate(false);
 	}
 
 	public void Hide()

@@ -37,10 +37,11 @@ public class MeshPanel : MonoBehaviour
 		_root.SetActive(false);
 	}
 
-	// Mesh mode on: the list of piece types shows and clicks on the room pick pieces; off: the selection goes.
+	// Mesh mode on: the list of piece types shows and clicks on the room pick pieces; off: the selection goes and
+	// taps on the room pave again.
 	void _OnSwitch(GameObject g)
 	{
-		AppConfig.IsEnableMesh = !AppConfig.IsEnableMesh;
+		AppConfig.IsEnableMesh = !_root.activeSelf;
 		if (AppConfig.IsEnableMesh)
 		{
 			Show();
@@ -52,5 +53,6 @@ public class MeshPanel : MonoBehaviour
 		MeshManager.Instance.ReSetMeshLightIntensity();
 		MeshManager.Instance.CurMesh = null;
 		MeshManager.CurMeshObject = null;
+		PavingManager.IsDraging = false;
 	}
 }

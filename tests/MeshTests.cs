@@ -1,15 +1,71 @@
 using System;
 using com.sytelor;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
+// Job 11: surface pieces in the room view's mesh mode (DMGenerator, MeshManager, the mesh panels, DMDemo, DragItem).
 public class MeshTests
 {
-	static DMGenerator NewPiece(DMGenerator.AreaType type, Vector2 size)
+	const string Piece = "R101/Mesh/DMRoot*";
+
+	static void Do(PlayerSession p, string command) => Assert.Equal("", p.Run(command));
+
+	// Logs in, opens the living room from the design centre, switches to editing and turns mesh mode on.
+	static PlayerSession OpenMeshMode()
 	{
-		var dm = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("DM"), new Vector3(1, 2, 3), Quaternion.Euler(0, 30, 0)).GetComponent<DMGenerator>();
-		dm.Init(type, size);
-		return dm;
+		var p = TestGame.LogIn();
+		Do(p, "click MainView/Buttons/Scene");
+		Do(p, "click DesginView/Scenes/Grid/Item2");
+		Do(p, "wait 0.5");
+		Do(p, "click SceneView/Preview/Switch");
+		Do(p, "click SceneView/FunctionGroup/Root/Mesh");
+		return p;
+	}
+
+	static string Value(PlayerSession p, string path, string field)
+	{
+		string report = p.Run("inspect " + path);
+		int i = report.IndexOf(" " + field + "=");
+		Assert.True(i >= 0, report);
+		return report.Substring(i + field.Length + 2).Split(' ', '\n')[0];
+	}
+
+	// Where a part of the selected piece shows on the screen.
+	static string OnScreen(string part)
+	{
+		Vector3 s = Camera.main.WorldToScreenPoint(MeshManager.CurMeshObject.transform.Find(part).position);
+		return FormattableString.Invariant($"{s.x} {s.y}");
+	}
+
+	[Fact]
+	public void PieceDraggedFromTheListOntoAWallIsSelectedResizedByItsCornerRotatedAndReplaced()
+	{
+		var p = OpenMeshMode();
+		Do(p, "drag SceneView/MeshPanel/Root/List/Grid/Wall 600 0 800 450");
+		Assert.Contains("size=(1,1,0.01)", p.Run("inspect " + Piece + "/Mesh"));
+		Assert.Contains("(inactive)", p.Run("inspect " + Piece + "/DMController"));
+
+		Do(p, "tap 800 450");
+		Assert.Contains("Label \"旋转\"", p.Screen());
+		Assert.DoesNotContain("(inactive)", p.Run("inspect " + Piece + "/DMController"));
+		Assert.Contains("_HighlightIntensity=0.2", p.Run("inspect " + Piece + "/Mesh"));
+
+		string bottomLeft = Value(p, Piece + "/DMController/BottomLeft", "position");
+		Do(p, "swipe " + OnScreen("DMController/TopRight") + " 100 50");
+		float[] size = Array.ConvertAll(Value(p, Piece + "/Mesh", "size").Trim('(', ')').Split(','), float.Parse);
+		Assert.True(size[0] > 1.1f && size[1] > 1.05f, string.Join(",", size));
+		Assert.Equal(bottomLeft, Value(p, Piece + "/DMController/BottomLeft", "position"));
+
+		Do(p, "click SceneView/MeshControlContentPanel/Root/Rotate");
+		Do(p, "drag SceneView/MeshControlContentPanel/Root/RotatePanel/Slider 90 0");
+		Assert.Contains("Value \"90\"", p.Screen());
+		Assert.EndsWith(",90)", Value(p, Piece, "rotation"));
+
+		Do(p, "click SceneView/MeshPanel/Root/List/Grid/Floor");
+		Assert.StartsWith("(90,", Value(p, Piece, "rotation"));
+		Do(p, "click SceneView/FunctionGroup/Root/Mesh");
+		Assert.Contains("(inactive)", p.Run("inspect " + Piece + "/DMController"));
 	}
 
 	static void Near(Vector3 expected, Vector3 actual) => Assert.True(Vector3.Distance(expected, actual) < 1e-4f, $"{expected} != {actual}");
@@ -25,25 +81,32 @@ public class MeshTests
 		Near(new Vector3(r - l, t - b, 0.01f), dm.transform.Find("Mesh").GetComponent<BoxCollider>().size);
 	}
 
+	static DMGenerator NewPiece(DMGenerator.AreaType type)
+	{
+		var dm = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("DM"), new Vector3(1, 2, 3), Quaternion.Euler(0, 30, 0)).GetComponent<DMGenerator>();
+		dm.Init(type, new Vector2(2, 1));
+		return dm;
+	}
+
 	[Fact]
 	public void EachHandleMovesOnlyItsOwnEdgesInThePiecesPlaneAndStopsShortOfTheFacingEdge()
 	{
 		new PlayerSession();
 		AppConfig.RoomSceneMeshRoot = new GameObject("Room").transform;
-		var moves = new (string handle, Action<DMGenerator, Vector2> drag, bool l, bool r, bool b, bool t)[]
+		var moves = new (Action<DMGenerator, Vector2> drag, bool l, bool r, bool b, bool t)[]
 		{
-			("TopLeft", (d, v) => d.OnDragTopLeftCorner(v), true, false, false, true),
-			("TopRight", (d, v) => d.OnDragTopRightCorner(v), false, true, false, true),
-			("BottomRight", (d, v) => d.OnDragBottomRightCorner(v), false, true, true, false),
-			("BottomLeft", (d, v) => d.OnDragBottomLeftCorner(v), true, false, true, false),
-			("Left", (d, v) => d.OnDragLeftSide(v), true, false, false, false),
-			("Right", (d, v) => d.OnDragRightSide(v), false, true, false, false),
-			("Up", (d, v) => d.OnDragUpSide(v), false, false, false, true),
-			("Down", (d, v) => d.OnDragDownSide(v), false, false, true, false),
+			((d, v) => d.OnDragTopLeftCorner(v), true, false, false, true),
+			((d, v) => d.OnDragTopRightCorner(v), false, true, false, true),
+			((d, v) => d.OnDragBottomRightCorner(v), false, true, true, false),
+			((d, v) => d.OnDragBottomLeftCorner(v), true, false, true, false),
+			((d, v) => d.OnDragLeftSide(v), true, false, false, false),
+			((d, v) => d.OnDragRightSide(v), false, true, false, false),
+			((d, v) => d.OnDragUpSide(v), false, false, false, true),
+			((d, v) => d.OnDragDownSide(v), false, false, true, false),
 		};
 		foreach (var m in moves)
 		{
-			var dm = NewPiece(DMGenerator.AreaType.Floor, new Vector2(2, 1));
+			var dm = NewPiece(DMGenerator.AreaType.Floor);
 			Matrix4x4 before = dm.transform.localToWorldMatrix;
 			Corners(dm, before, -1, 1, -0.5f, 0.5f);
 			m.drag(dm, new Vector2(0.3f, 0.2f));
@@ -52,7 +115,7 @@ public class MeshTests
 			Near(before.MultiplyPoint3x4(new Vector3(m.l || m.r ? 0.15f : 0, m.b || m.t ? 0.1f : 0, 0)), dm.transform.position);
 		}
 
-		var piece = NewPiece(DMGenerator.AreaType.Wall, new Vector2(2, 1));
+		var piece = NewPiece(DMGenerator.AreaType.Wall);
 		Matrix4x4 start = piece.transform.localToWorldMatrix;
 		piece.OnDragRightSide(new Vector2(-5, 0));
 		piece.OnDragUpSide(new Vector2(0, -5));
@@ -61,40 +124,39 @@ public class MeshTests
 		piece.OnDragTopLeftCorner(new Vector2(5, 5));
 		Corners(piece, start, -1, -1 + DMGenerator.MinSize, -0.5f, 4.5f + DMGenerator.MinSize);
 	}
-}
 
-public class MeshFlowScratch
-{
 	[Fact]
-	public void Flow()
+	public void ScrollingTheListPlacesNoPieceADragItemDropsASelectableOneAndTheSliderHoldsTheHandles()
 	{
-		var p = new PlayerSession();
-		var room = new GameObject("Room");
-		AppConfig.RoomSceneMeshRoot = room.transform;
-		var wall = new GameObject("Wall"); wall.transform.parent = new GameObject("QYX").transform; wall.transform.parent.parent = room.transform;
-		wall.transform.position = new Vector3(100, 100, 105); Camera.main.transform.position = new Vector3(100, 100, 100);
-		wall.AddComponent<BoxCollider>().size = new Vector3(10, 10, 0.1f);
-		var v = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("MeshMode"));
-		v.name = "MeshMode"; v.transform.parent = ViewManager.rootTrans;
-		p.Run("wait 0.1");
-		Assert.Equal("", p.Run("click MeshMode/MeshSwitch"));
-		Assert.Equal("", p.Run("drag MeshMode/MeshPanel/Root/List/Grid/Wall 600 0 800 450"));
-		var piece = room.transform.Find("DMRoot1");
-		Assert.NotNull(piece);
-		Assert.Equal("", p.Run("tap 800 450"));
+		var p = OpenMeshMode();
+		Do(p, "click SceneView/MeshPanel/Root/List/Grid/Wall");
+		Do(p, "drag SceneView/MeshPanel/Root/List/Grid/Wall 0 -200 800 450");
+		Assert.StartsWith("no object", p.Run("inspect " + Piece));
+
+		// A screen-space item (uGUI) dragged onto the wall through the event system (a short way: the camera turns
+		// with every drag on the 3D view).
+		var canvas = new GameObject("Canvas");
+		canvas.AddComponent<GraphicRaycaster>();
+		var item = new GameObject("Item");
+		item.AddComponent<RectTransform>();
+		item.transform.SetParent(canvas.transform);
+		item.transform.position = new Vector3(780, 450, 0);
+		item.AddComponent<Image>();
+		item.AddComponent<DragItem>().areaType = DMGenerator.AreaType.Wall;
+		Do(p, "swipe 780 450 40 0");
+		Transform piece = MeshManager.selectedDM.transform;
+		Assert.Same(AppConfig.RoomSceneMeshRoot, piece.parent);
+		Vector3 at = Camera.main.WorldToScreenPoint(piece.position);
+		Do(p, FormattableString.Invariant($"tap {at.x} {at.y}"));
 		Assert.Equal(piece.gameObject, MeshManager.CurMeshObject);
-		Assert.Contains("MeshControlContentPanel\n      Root", p.Screen().Replace("\r", ""));
-		Vector3 s = Camera.main.WorldToScreenPoint(piece.Find("DMController/TopRight").position);
-		Host.SetPointer(s, true); Host.Step();
-		for (int i = 1; i <= 5; i++) { Host.SetPointer(s + new Vector3(20 * i, 10 * i, 0), true); Host.Step(); }
-		Host.SetPointer(s + new Vector3(100, 50, 0), false); Host.Run(0.5f);
-		System.Console.WriteLine(piece.GetComponent<DMGenerator>().Size);
-		Assert.True(piece.GetComponent<DMGenerator>().Size.y > 1.05f);
-		Assert.Equal("", p.Run("click MeshMode/MeshControlContentPanel/Root/Rotate"));
-		Assert.Equal("", p.Run("drag MeshMode/MeshControlContentPanel/Root/RotatePanel/Slider 90 0"));
-		System.Console.WriteLine(p.Screen());
-		System.Console.WriteLine(piece.localEulerAngles);
-		Assert.Equal("", p.Run("click MeshMode/MeshPanel/Root/List/Grid/Floor"));
-		System.Console.WriteLine(piece.localEulerAngles + " " + piece.GetComponent<DMGenerator>().MeshAreaType);
+
+		Do(p, "click SceneView/MeshControlContentPanel/Root/Rotate");
+		Do(p, "swipe " + OnScreen("DMController/TopRight") + " 100 50");
+		Assert.Equal(Vector2.one, piece.GetComponent<DMGenerator>().Size);
+
+		Do(p, "click SceneView/FunctionGroup/Root/Mesh");
+		Do(p, FormattableString.Invariant($"tap {at.x} {at.y}"));
+		Assert.Null(MeshManager.CurMeshObject);
+		Assert.DoesNotContain("MeshPanel\n      Root", p.Screen());
 	}
 }

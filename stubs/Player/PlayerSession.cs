@@ -33,7 +33,6 @@ public class PlayerSession
 		var mainCam = new GameObject("Main Camera");
 		mainCam.tag = "MainCamera";
 		mainCam.AddComponent<Camera>();
-		mainCam.AddComponent<UnityEngine.EventSystems.PhysicsRaycaster>();
 		new GameObject("EventSystem").AddComponent<UnityEngine.EventSystems.EventSystem>();
 		new GameObject("InitApp").AddComponent<InitApp>();
 		Host.Run(SettleSeconds);
