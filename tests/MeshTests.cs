@@ -43,6 +43,8 @@ public class MeshTests
 	{
 		var p = OpenMeshMode();
 		Do(p, "drag SceneView/MeshPanel/Root/List/Grid/Wall 600 0 800 450");
+		// The item's picture followed the pointer (its last move came a frame before the drop).
+		Assert.Contains("position=(-120,0,0)", p.Run("inspect UI Root/SceneView/DragProductPanel/Panel/Image"));
 		Assert.Contains("size=(1,1,0.01)", p.Run("inspect " + Piece + "/Mesh"));
 		Assert.Contains("(inactive)", p.Run("inspect " + Piece + "/DMController"));
 

@@ -28,7 +28,10 @@ public class PlayerSession
 		_uiRoot = root.transform;
 		var uiCam = new GameObject("Camera");
 		uiCam.transform.parent = _uiRoot;
-		uiCam.AddComponent<Camera>();
+		// Orthographic, one unit a pixel from the screen's middle, as the views lay out their widgets.
+		var uiCamera = uiCam.AddComponent<Camera>();
+		uiCamera.orthographic = true;
+		uiCamera.orthographicSize = UnityEngine.Screen.height / 2f;
 		uiCam.AddComponent<UICamera>();
 		var mainCam = new GameObject("Main Camera");
 		mainCam.tag = "MainCamera";
