@@ -88,7 +88,8 @@ public class MeshManager : Singleton<MeshManager>
 		selectedDM.Init(areaType, size);
 	}
 
-	// Turns the piece to the new area type; its place, size and paving stay.
+	// Turns the piece to the new area type (a wall piece stands, a floor or ceiling piece lies); place, size and
+	// paving stay.
 	public void ReplaceMesh(Transform piece, DMGenerator.AreaType areaType)
 	{
 		DMGenerator dm = piece.GetComponent<DMGenerator>();
