@@ -166,7 +166,7 @@ public class MoreTests
 		string screen = p.Screen();
 		Assert.Contains("Item0 texture=R101_1024", screen);
 		Assert.Contains("Name \"欧式卫生间\"", screen);
-		Assert.Contains("Size \"3.08K\"", screen);
+		Assert.Contains("Size \"" + (new FileInfo(Cache("assets/rooms/R101.txt")).Length / 1024f).ToString("0.00") + "K\"", screen);
 		Do(p, "click DownloadedSceneView/Editor");
 		Do(p, "click " + List + "Item1");
 		Do(p, "click DownloadedSceneView/Delete");
