@@ -1,8 +1,8 @@
+// Stands in for the device's Bluetooth printer plug-in (the host's part), which searches printers: when the printer list opens, the printers found (names, numbers
+// 0001, 0002 ...) are handed to PrintPanel.
 using System.Collections.Generic;
 using UnityEngine;
 
-// Stands in for the device's Bluetooth printer search: when the printer list opens, the printers found (names, numbers
-// 0001, 0002 ...) are handed to PrintPanel.
 public class BluetoothPrinters : MonoBehaviour
 {
 	[SerializeField] private List<string> _names = new List<string>();
