@@ -2,27 +2,18 @@ using System.IO;
 using com.sytelor;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 // Job 19: crops of a product picture in the room view's product details; rules of CullPictureInfoManager.
 public class CropTests
 {
 	const string Edit = "SceneView/Edit/ProductPanel/Root/", D = "SceneView/Details/Root/";
 
-	static void Do(PlayerSession p, string command) => Assert.Equal("", p.Run(command));
-
 	// Logs in (in the data folder given, or a fresh one) and opens the room R101 in edit mode.
 	static PlayerSession EditRoom(string data = null)
 	{
 		CullPictureInfoManager.Clean(); // the app's statics outlive a session; a new process starts without them
-		var p = data == null ? TestGame.Start() : new PlayerSession(TestGame.Url, data);
-		Do(p, "type LoginView/User admin");
-		Do(p, "type LoginView/Pwd 123456");
-		Do(p, "click LoginView/LoginBtn");
-		Do(p, "click MainView/Buttons/Scene");
-		Do(p, "click DesginView/Scenes/Grid/Item2");
-		Do(p, "wait 2");
-		Do(p, "click SceneView/Preview/Switch");
-		return p;
+		return TestGame.EditRoom(LogIn(Start(data: data)), "2");
 	}
 
 	[Fact]

@@ -2,20 +2,14 @@ using System.Collections.Generic;
 using System.IO;
 using com.sytelor;
 using Xunit;
+using static TestGame;
 
 // Job 6: the design centre lists the server's room scenes or floor plans filtered by the top bar's menus.
 public class DesignTests
 {
 	const string Main = "DesginView/MainMenu/Grid/SceneMainMenuBtn(Clone)";
 
-	static PlayerSession Open()
-	{
-		var p = TestGame.LogIn();
-		Do(p, "click MainView/Buttons/Scene");
-		return p;
-	}
-
-	static void Do(PlayerSession p, string command) => Assert.Equal("", p.Run(command));
+	static PlayerSession Open() => Do(TestGame.LogIn(), "click MainView/Buttons/Scene");
 
 	// Opens the top-bar menu at index, clicks the options at the given indexes, closes the menu (the list reloads).
 	static void Pick(PlayerSession p, int menu, params int[] options)

@@ -1,11 +1,10 @@
 using Xunit;
+using static TestGame;
 
 // Job 3: home's five buttons open their views and hide home; the view's posters fill the carousel, one dot a page.
 public class HomeTests
 {
 	const string Pages = "MainView/Ads/Scroll/Grid/AdsImage(Clone)";
-
-	static void Do(PlayerSession p, string command) => Assert.Equal("", p.Run(command));
 
 	// Indexes of the selected dots (showing their Fg), e.g. "1".
 	static string Dots(PlayerSession p)

@@ -3,32 +3,17 @@ using com.sytelor;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static TestGame;
 
 // Job 11: surface pieces in the room view's mesh mode (DMGenerator, MeshManager, the mesh panels, DMDemo, DragItem).
 public class MeshTests
 {
 	const string Piece = "R101/Mesh/DMRoot*";
 
-	static void Do(PlayerSession p, string command) => Assert.Equal("", p.Run(command));
-
 	// Logs in, opens the living room from the design centre, switches to editing and turns mesh mode on.
 	static PlayerSession OpenMeshMode()
 	{
-		var p = TestGame.LogIn();
-		Do(p, "click MainView/Buttons/Scene");
-		Do(p, "click DesginView/Scenes/Grid/Item2");
-		Do(p, "wait 0.5");
-		Do(p, "click SceneView/Preview/Switch");
-		Do(p, "click SceneView/FunctionGroup/Root/Mesh");
-		return p;
-	}
-
-	static string Value(PlayerSession p, string path, string field)
-	{
-		string report = p.Run("inspect " + path);
-		int i = report.IndexOf(" " + field + "=");
-		Assert.True(i >= 0, report);
-		return report.Substring(i + field.Length + 2).Split(' ', '\n')[0];
+		return Do(EditRoom(TestGame.LogIn()), "click SceneView/FunctionGroup/Root/Mesh");
 	}
 
 	// Where a part of the selected piece shows on the screen.

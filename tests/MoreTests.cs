@@ -5,22 +5,16 @@ using com.sytelor;
 using sytelor.ui.tsm;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 // Jobs 16 (shop info), 17 (More, About, download all, full screen, quit), 2 (log out) and 18 (downloaded scenes).
 public class MoreTests
 {
 	const string List = "DownloadedSceneView/List/Grid/";
 
-	static void Do(PlayerSession p, string command) => Assert.Equal("", p.Run(command));
-
 	static string Cache(string path) => Path.Combine(Host.DataPath, "Cache", path);
 
-	static PlayerSession More()
-	{
-		var p = TestGame.LogIn();
-		Do(p, "click MainView/Buttons/More");
-		return p;
-	}
+	static PlayerSession More() => Do(TestGame.LogIn(), "click MainView/Buttons/More");
 
 	// Downloads the first n room scenes of the design centre (each opens its room; back returns), then opens
 	// More's downloaded-scene tab.
@@ -151,9 +145,7 @@ public class MoreTests
 		Assert.False(AppConfig.IsLogined);
 
 		// Another store's account sees its own store.
-		Do(p, "type LoginView/User trial");
-		Do(p, "type LoginView/Pwd 888888");
-		Do(p, "click LoginView/LoginBtn");
+		LogIn(p, "trial", "888888");
 		Assert.Contains("\n  MainView", p.Screen());
 		Do(p, "click MainView/Buttons/ShopInfo");
 		Assert.Contains("Name \"示范瓷砖生活馆\"", p.Screen());

@@ -1,10 +1,8 @@
-using System;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using com.sytelor;
 using LitJson;
 using Xunit;
+using static TestGame;
 
 // Jobs 14 and 15: panoramas made in the room view, shared with their QR code, printed; the panorama centre.
 // Each test has a server of its own, as the tests change the accounts' cloud panoramas.
@@ -12,54 +10,28 @@ public class PanoramaTests
 {
 	const string Share = "SceneView/SceneShare/ShareTo_ShowQRCode/Root", Print = "SceneView/SceneShare/PrintPanel/Root", Grid = "FullShotView/List/Grid/";
 
-	static void Do(PlayerSession p, string command) => Assert.Equal("", p.Run(command));
-
-	static string Server()
+	// Names the panorama in the open dialog and confirms.
+	static void Name(PlayerSession p, string name)
 	{
-		var l = new TcpListener(IPAddress.Loopback, 0);
-		l.Start();
-		string url = "http://127.0.0.1:" + ((IPEndPoint)l.LocalEndpoint).Port;
-		l.Stop();
-		ServerApp.Start(url);
-		return url;
-	}
-
-	static string Data() => Path.Combine(Path.GetTempPath(), "tsm-test-" + Guid.NewGuid().ToString("N"));
-
-	static PlayerSession LogIn(PlayerSession p, string user, string password)
-	{
-		Do(p, "type LoginView/User " + user);
-		Do(p, "type LoginView/Pwd " + password);
-		Do(p, "click LoginView/LoginBtn");
+		Do(p, "type TitleContentBtns(Clone)/Content/Input " + name);
+		Do(p, "click TitleContentBtns(Clone)/Confirm");
 		Do(p, "wait 0.5");
-		return p;
 	}
 
 	// Opens the room 现代简约客厅 from the design centre and makes a panorama named name with its share button.
 	static void MakeInRoom(PlayerSession p, string name)
 	{
-		Do(p, "click MainView/Buttons/Scene");
-		Do(p, "click DesginView/Scenes/Grid/Item2");
-		Do(p, "wait 0.5");
-		Do(p, "click SceneView/Preview/Root/Right/Share");
-		Do(p, "type TitleContentBtns(Clone)/Content/Input " + name);
-		Do(p, "click TitleContentBtns(Clone)/Confirm");
-		Do(p, "wait 0.5");
+		Do(OpenRoom(p), "click SceneView/Preview/Root/Right/Share");
+		Name(p, name);
 	}
 
 	[Fact]
 	public void PanoramaMadeInARoomIsSharedSavedAndPrintedWithItsQrCodeAndFoundInTheCloudTab()
 	{
 		string data = Data();
-		var p = LogIn(new PlayerSession(Server(), data), "staff", "123456");
-		Do(p, "click MainView/Buttons/Scene");
-		Do(p, "click DesginView/Scenes/Grid/Item2");
-		Do(p, "wait 0.5");
-		Do(p, "click SceneView/Preview/Root/Right/Share");
+		var p = Do(OpenRoom(LogIn("staff", "123456", Server(), data)), "click SceneView/Preview/Root/Right/Share");
 		Assert.Contains("Content \"现代简约客厅1\"", p.Screen());
-		Do(p, "type TitleContentBtns(Clone)/Content/Input 我的客厅");
-		Do(p, "click TitleContentBtns(Clone)/Confirm");
-		Do(p, "wait 0.5");
+		Name(p, "我的客厅");
 		Assert.Contains("QrCode texture=4", p.Screen());
 		var info = JsonMapper.ToObject<LocalPanoramaModel>(File.ReadAllText(data + "/Panorama/1/info.json"));
 		Assert.Equal(("我的客厅", true, "4"), (info.name, info.isUploaded, info.cloudId));
@@ -99,15 +71,8 @@ public class PanoramaTests
 	public void PanoramaMadeInEditModeIsSavedToTheCloudWithItsQrCodeInTheAlbum()
 	{
 		string data = Data();
-		var p = LogIn(new PlayerSession(Server(), data), "staff", "123456");
-		Do(p, "click MainView/Buttons/Scene");
-		Do(p, "click DesginView/Scenes/Grid/Item2");
-		Do(p, "wait 0.5");
-		Do(p, "click SceneView/Preview/Switch");
-		Do(p, "click SceneView/FunctionGroup/Root/Save");
-		Do(p, "type TitleContentBtns(Clone)/Content/Input 存的客厅");
-		Do(p, "click TitleContentBtns(Clone)/Confirm");
-		Do(p, "wait 0.5");
+		var p = Do(EditRoom(LogIn("staff", "123456", Server(), data)), "click SceneView/FunctionGroup/Root/Save");
+		Name(p, "存的客厅");
 		Assert.Contains("Title \"保存全景\"", p.Screen());
 		Do(p, "click SceneView/SceneShare/ShareTo/Root/Save");
 		Do(p, "wait 0.5");
@@ -120,7 +85,7 @@ public class PanoramaTests
 	public void CloudPanoramaIsSearchedDownloadedPreviewedWithItsQrCodeAndDeletedByLongPress()
 	{
 		string data = Data();
-		var p = LogIn(new PlayerSession(Server(), data), "admin", "123456");
+		var p = LogIn("admin", "123456", Server(), data);
 		Do(p, "click MainView/Buttons/FullShot");
 		Assert.Contains("Name \"北欧主卧全景\"", p.Screen());
 		Do(p, "click FullShotView/Top/Search");
@@ -152,10 +117,10 @@ public class PanoramaTests
 	public void FullQuotaMakesATrialAccountReplaceItsCloudPanoramaRefusesOthersAndLogOutClearsTheLocalOnes()
 	{
 		string url = Server(), data = Data();
-		var p = LogIn(new PlayerSession(url, data), "trial", "888888");
+		var p = LogIn("trial", "888888", url, data);
 		MakeInRoom(p, "试用新全景");
 		Assert.Contains("QrCode texture=", p.Screen());
-		p = LogIn(new PlayerSession(url, data), "trial", "888888");
+		p = LogIn("trial", "888888", url, data);
 		Do(p, "click MainView/Buttons/FullShot");
 		Do(p, "click FullShotView/Top/Cloud");
 		Assert.Contains("Name \"试用新全景\"", p.Screen());
@@ -168,7 +133,7 @@ public class PanoramaTests
 		Assert.False(Directory.Exists(data + "/Panorama"));
 		Assert.Empty(LocalPanoramaListModel.GetList());
 
-		LogIn(p, "staff", "123456");
+		Do(LogIn(p, "staff", "123456"), "wait 0.5");
 		for (int i = 0; i < 3; i++) new LocalPanoramaModel { id = "0", name = "满" + i }.OnUpload(_ => { });
 		Do(p, "wait 0.2");
 		MakeInRoom(p, "放不下");

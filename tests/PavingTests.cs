@@ -2,6 +2,7 @@ using System;
 using com.sytelor;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 // Jobs 8, 9, 12, 13: paving, grout, scene settings and schemes; rules of PavingManager and ShaderUtility.
 public class PavingTests
@@ -97,19 +98,13 @@ public class PavingTests
 
 	const string Edit = "SceneView/Edit/", Floor = "inspect R101/Mesh/DPH/Floor";
 
-	static void Do(PlayerSession p, string command) => Assert.Equal("", p.Run(command));
-
 	// From the start: log in, open the room R101 from the design centre, switch to edit mode; the first product and
 	// its first pattern (正铺) are chosen by themselves.
 	static PlayerSession EditRoom()
 	{
 		var p = TestGame.LogIn();
 		AppConfig.IsEnableTileGap = false; // the app's statics outlive a test's session
-		Do(p, "click MainView/Buttons/Scene");
-		Do(p, "click DesginView/Scenes/Grid/Item2");
-		Do(p, "wait 2");
-		Do(p, "click SceneView/Preview/Switch");
-		return p;
+		return TestGame.EditRoom(p, "2");
 	}
 
 	// Pattern 人字拼 (two channels) with 白玉抛光砖 and 灰韵抛光砖 in the second slot, laid on the floor.

@@ -1,9 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using Xunit;
+using static TestGame;
 
 // Jobs 4 and 5: the product centre lists the server's products in a recycled grid (categories, search, favourites)
 // and a product's details step through the list and toggle the favourite on the server.
@@ -11,14 +10,7 @@ public class ProductTests
 {
 	const string Grid = "ProductView/List/Grid", Cates = "ProductView/CatePanel/PanelObj/Panel/Content";
 
-	static void Do(PlayerSession p, string command) => Assert.Equal("", p.Run(command));
-
-	static PlayerSession Open(PlayerSession p = null)
-	{
-		p ??= TestGame.LogIn();
-		Do(p, "click MainView/Buttons/Product");
-		return p;
-	}
+	static PlayerSession Open(PlayerSession p = null) => Do(p ?? TestGame.LogIn(), "click MainView/Buttons/Product");
 
 	// Names on the active cells (or category entries) below the screen line `under`, in child order.
 	static string Names(PlayerSession p, string under = "    List")
@@ -119,10 +111,7 @@ public class ProductTests
 			Do(p, "click MainView/Buttons/More");
 			Do(p, "click MoreView/LoginOut");
 			Do(p, "click TitleBtns(Clone)/Confirm");
-			Do(p, "type LoginView/User admin");
-			Do(p, "type LoginView/Pwd 123456");
-			Do(p, "click LoginView/LoginBtn");
-			Open(p);
+			Open(LogIn(p));
 		}
 	}
 
@@ -134,16 +123,7 @@ public class ProductTests
 		foreach (string f in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "ServerData"), "*.json")) File.Copy(f, Path.Combine(data, Path.GetFileName(f)));
 		File.WriteAllText(Path.Combine(data, "goods.json"), "[" + string.Join(",", Enumerable.Range(1, 37).Select(i =>
 			$"{{\"id\":\"{300 + i}\",\"name\":\"G{i}\",\"category_id\":\"11\",\"goods_use\":\"1\",\"goods_type\":\"1\",\"sort\":\"{i}\",\"picture\":\"images/goods/{300 + i}.png\"}}")) + "]");
-		var l = new TcpListener(IPAddress.Loopback, 0);
-		l.Start();
-		string url = "http://127.0.0.1:" + ((IPEndPoint)l.LocalEndpoint).Port;
-		l.Stop();
-		ServerApp.Start(url, data);
-		var p = new PlayerSession(url, Path.Combine(Path.GetTempPath(), "tsm-test-" + Guid.NewGuid().ToString("N")));
-		Do(p, "type LoginView/User admin");
-		Do(p, "type LoginView/Pwd 123456");
-		Do(p, "click LoginView/LoginBtn");
-		return Open(p);
+		return Open(LogIn(Start(Server(data))));
 	}
 
 	static string G(int from, int to) => string.Join(",", Enumerable.Range(from, to - from + 1).Select(i => "G" + i));

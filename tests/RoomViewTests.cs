@@ -2,33 +2,15 @@ using System.IO;
 using com.sytelor;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 // Jobs 7 and 10: the room view opened from the design centre, its hotspots, floor plan, camera, light and reflection.
 public class RoomViewTests
 {
 	const string Cam = "R101/SceneRender/Main Camera";
 
-	static void Do(PlayerSession p, string command) => Assert.Equal("", p.Run(command));
-
 	// Logs in and opens a room scene (or, with house, a floor plan's first room) from the design centre's list.
-	static PlayerSession Open(string item = "Item2", bool house = false)
-	{
-		var p = TestGame.LogIn();
-		Do(p, "click MainView/Buttons/Scene");
-		if (house) Do(p, "click DesginView/Tabs/House");
-		Do(p, "click DesginView/" + (house ? "Houses" : "Scenes") + "/Grid/" + item);
-		Do(p, "wait 0.5");
-		return p;
-	}
-
-	// The value of one field (name=value) in the inspect report of PATH.
-	static string Value(PlayerSession p, string path, string field)
-	{
-		string report = p.Run("inspect " + path);
-		int i = report.IndexOf(" " + field + "=");
-		Assert.True(i >= 0, report);
-		return report.Substring(i + field.Length + 2).Split(' ', '\n')[0];
-	}
+	static PlayerSession Open(bool house = false) => OpenRoom(TestGame.LogIn(), house: house);
 
 	[Fact]
 	public void RoomOpensFromTheDesignCentreWithItsAreasAndANavigationSpotLeadsToTheNextRoom()
@@ -120,7 +102,7 @@ public class RoomViewTests
 	[Fact]
 	public void FloorPlanZoomStaysBetweenItsStartAndTwiceThatAndARoomButtonSwitchesTheRoom()
 	{
-		var p = Open("Item2", true);
+		var p = Open(true);
 		const string zoom = "UI Root/SceneView/HouseMap/Root/Map/Zoom";
 		Do(p, "click SceneView/Preview/Root/Right/Map");
 		Assert.Contains("Label \"厨房\"", p.Screen());
