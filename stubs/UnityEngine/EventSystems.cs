@@ -9,20 +9,15 @@ namespace UnityEngine.EventSystems
 	public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
 	public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
 
-	public class BaseEventData { protected readonly EventSystem m_EventSystem; public BaseEventData(EventSystem es) { m_EventSystem = es; } public bool used { get; private set; } public void Use() => used = true; }
+	public class BaseEventData { public BaseEventData(EventSystem es) { } }
 	public class PointerEventData : BaseEventData
 	{
-		public enum InputButton { Left, Right, Middle }
 		public PointerEventData(EventSystem es) : base(es) { }
 		public Vector2 position { get; set; }
 		public Vector2 delta { get; set; }
 		public Vector2 pressPosition { get; set; }
-		public InputButton button { get; set; }
 		public bool dragging { get; set; }
 		public GameObject pointerDrag { get; set; }
-		public GameObject pointerPress { get; set; }
-		public RaycastResult pointerCurrentRaycast { get; set; }
-		public RaycastResult pointerPressRaycast { get; set; }
 	}
 
 	public struct RaycastResult
@@ -30,26 +25,21 @@ namespace UnityEngine.EventSystems
 		public GameObject gameObject { get; set; }
 		public BaseRaycaster module;
 		public float distance;
-		public int index, depth;
-		public Vector3 worldPosition, worldNormal;
-		public Vector2 screenPosition;
 	}
 
 	public abstract class BaseRaycaster : MonoBehaviour
 	{
 		public abstract void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList);
-		public virtual Camera eventCamera => null;
 	}
 
 	public class PhysicsRaycaster : BaseRaycaster
 	{
 		public LayerMask eventMask = -1;
-		public override Camera eventCamera => GetComponent<Camera>();
 		public override void Raycast(PointerEventData e, List<RaycastResult> list)
 		{
-			var cam = eventCamera; if (cam == null) return;
+			var cam = GetComponent<Camera>(); if (cam == null) return;
 			foreach (var h in Physics.RaycastAll(cam.ScreenPointToRay(e.position), cam.farClipPlane, eventMask & cam.cullingMask))
-				list.Add(new RaycastResult { gameObject = h.collider.gameObject, module = this, distance = h.distance, worldPosition = h.point, worldNormal = h.normal, screenPosition = e.position, index = list.Count });
+				list.Add(new RaycastResult { gameObject = h.collider.gameObject, module = this, distance = h.distance });
 		}
 	}
 
@@ -87,8 +77,6 @@ namespace UnityEngine.EventSystems
 				_p = new PointerEventData(this) { position = pos, pressPosition = pos };
 				var hits = new List<RaycastResult>(); RaycastAll(_p, hits);
 				var first = hits.OrderBy(h => h.module is PhysicsRaycaster ? 1 : 0).ThenBy(h => h.distance).FirstOrDefault();
-				_p.pointerCurrentRaycast = _p.pointerPressRaycast = first;
-				_p.pointerPress = first.gameObject;
 				_p.pointerDrag = Handler<IDragHandler>(first.gameObject) ?? Handler<IBeginDragHandler>(first.gameObject);
 				_last = pos;
 				return;

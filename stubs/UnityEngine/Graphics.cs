@@ -6,14 +6,14 @@ using System.Linq;
 
 namespace UnityEngine.Rendering
 {
-	public enum AmbientMode { Skybox = 0, Trilight = 1, Flat = 3, Custom = 4 }
+	public enum AmbientMode { Skybox = 0, Flat = 3 }
 }
 
 namespace UnityEngine
 {
-	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, DXT1 = 10, DXT5 = 12, BGRA32 = 14 }
-	public enum TextureWrapMode { Repeat, Clamp, Mirror, MirrorOnce }
-	public enum FilterMode { Point, Bilinear, Trilinear }
+	public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
+	public enum TextureWrapMode { Repeat }
+	public enum FilterMode { Point, Bilinear }
 
 	public class Texture : Object
 	{
@@ -27,9 +27,8 @@ namespace UnityEngine
 	public class Texture2D : Texture
 	{
 		Color32[] _px;
-		public TextureFormat format { get; private set; }
 		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
-		public Texture2D(int width, int height, TextureFormat format, bool mipChain) { _w = width; _h = height; this.format = format; _px = new Color32[width * height]; }
+		public Texture2D(int width, int height, TextureFormat format, bool mipChain) { _w = width; _h = height; _px = new Color32[width * height]; }
 		internal static Texture2D Blank(int w, int h, string name)
 		{
 			var t = new Texture2D(w, h) { name = name }; var c = new Color32(255, 255, 255, 255);
@@ -37,16 +36,10 @@ namespace UnityEngine
 			return t;
 		}
 		internal override Object CloneAsset() { var t = (Texture2D)base.CloneAsset(); t._px = (Color32[])_px.Clone(); return t; }
-		int Index(int x, int y)
-		{
-			if (wrapMode == TextureWrapMode.Repeat) { x = ((x % _w) + _w) % _w; y = ((y % _h) + _h) % _h; }
-			else { x = Mathf.Clamp(x, 0, _w - 1); y = Mathf.Clamp(y, 0, _h - 1); }
-			return y * _w + x;
-		}
+		int Index(int x, int y) => ((y % _h) + _h) % _h * _w + ((x % _w) + _w) % _w;
 		public Color GetPixel(int x, int y) => _px.Length == 0 ? Color.clear : _px[Index(x, y)];
 		public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < _w && y < _h) _px[y * _w + x] = c; }
 		public void Apply() { }
-		public void Apply(bool updateMipmaps) { }
 		public bool Resize(int w, int h) { _w = w; _h = h; _px = new Color32[w * h]; return true; }
 		public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps = true)
 		{
@@ -86,7 +79,6 @@ namespace UnityEngine
 	{
 		public RenderTexture(int width, int height, int depth) { _w = width; _h = height; }
 		public static RenderTexture active { get; set; }
-		public bool Create() => true;
 		public void Release() { }
 	}
 
@@ -146,7 +138,6 @@ namespace UnityEngine
 		public Vector2 GetTextureScale(string n) { var v = ST(n); return new Vector2(v.x, v.y); }
 		public Vector2 GetTextureOffset(string n) { var v = ST(n); return new Vector2(v.z, v.w); }
 		public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
-		public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
 		enum NoTexture { Value }
 	}
 
@@ -154,7 +145,6 @@ namespace UnityEngine
 	{
 		public static void Blit(Texture source, RenderTexture dest) { }
 		public static void Blit(Texture source, RenderTexture dest, Material mat, int pass = -1) { }
-		public static void Blit(Texture source, Material mat, int pass = -1) { }
 	}
 
 	public static class RenderSettings
@@ -246,7 +236,6 @@ namespace UnityEngine
 
 	public class Renderer : Component
 	{
-		public bool enabled = true;
 		Material[] _mats = new Material[0]; [NonSerialized] bool _own;
 		public Material sharedMaterial { get => _mats.Length > 0 ? _mats[0] : null; set { if (_mats.Length == 0) _mats = new Material[1]; else _mats = (Material[])_mats.Clone(); _mats[0] = value; _own = false; } }
 		public Material material { get { Own(); return sharedMaterial; } set { sharedMaterial = value; _own = true; } }
@@ -318,8 +307,6 @@ namespace UnityEngine
 			hit = all.Length > 0 ? all[0] : default;
 			return all.Length > 0;
 		}
-		public static bool Raycast(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) => Raycast(ray, out _, maxDistance, layerMask);
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) => Raycast(new Ray(origin, direction), out hit, maxDistance, layerMask);
 	}
 
 	public struct LayerMask

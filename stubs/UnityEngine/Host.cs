@@ -14,7 +14,6 @@ namespace UnityEngine
 		public static float time { get; internal set; }
 		public static float deltaTime { get; internal set; } = Step;
 		public static float unscaledTime { get; internal set; }
-		public static float unscaledDeltaTime { get; internal set; } = Step;
 		public static float realtimeSinceStartup { get; internal set; }
 		public static int frameCount { get; internal set; }
 		public static float timeScale { get; set; } = 1f;
@@ -27,14 +26,13 @@ namespace UnityEngine
 	{
 		internal bool _done;
 		public bool isDone => _done;
-		public virtual float progress => _done ? 1f : 0f;
 		public event Action<AsyncOperation> completed;
 		internal void Complete() { if (_done) return; _done = true; completed?.Invoke(this); }
 	}
 
 	public sealed class Coroutine : YieldInstruction
 	{
-		internal MonoBehaviour Owner; internal IEnumerator Routine; internal string Method;
+		internal MonoBehaviour Owner; internal string Method;
 		internal readonly Stack<IEnumerator> Stack = new Stack<IEnumerator>();
 		internal object Wait; internal int WaitFrame; internal float ResumeAt; internal bool Done;
 	}
@@ -66,7 +64,7 @@ namespace UnityEngine
 			foreach (var g in _roots.ToArray()) if (g) { try { DestroyNow(g); } catch (Exception e) { Debug.LogException(e); } }
 			_roots.Clear(); _behaviours.Clear(); _coroutines.Clear(); _invokes.Clear(); _destroyQueue.Clear(); _pointer.Clear();
 			Time.time = Time.unscaledTime = Time.realtimeSinceStartup = 0; Time.frameCount = 0; Time.timeScale = 1f;
-			Time.deltaTime = Time.unscaledDeltaTime = Time.Step;
+			Time.deltaTime = Time.Step;
 			Input.ResetState(); Screen.ResetState(); Shader.ResetGlobals(); Resources.ClearCache(); Net.ResetState();
 			QuitRequested = false; Network = NetworkReachability.ReachableViaLocalAreaNetwork;
 		}
@@ -76,7 +74,7 @@ namespace UnityEngine
 		public static void Step()
 		{
 			Time.frameCount++;
-			Time.deltaTime = Time.Step * Time.timeScale; Time.unscaledDeltaTime = Time.Step;
+			Time.deltaTime = Time.Step * Time.timeScale;
 			Time.time += Time.deltaTime; Time.unscaledTime += Time.Step; Time.realtimeSinceStartup = Time.frameCount * Time.Step;
 			if (_pointer.Count > 0) { var p = _pointer.Dequeue(); Input.BeginFrame(p.pos, p.down); } else Input.BeginFrame(Input.mousePosition, Input._down);
 			Net.Pump();
@@ -220,7 +218,7 @@ namespace UnityEngine
 		// coroutines
 		internal static Coroutine StartCoroutine(MonoBehaviour b, IEnumerator e, string method)
 		{
-			var co = new Coroutine { Owner = b, Routine = e, Method = method ?? MethodName(e) };
+			var co = new Coroutine { Owner = b, Method = method ?? MethodName(e) };
 			if (e == null) { co.Done = true; return co; }
 			if (!b || !b.gameObject.activeInHierarchy) { Debug.LogError("Coroutine couldn't be started because the game object '" + b?.name + "' is inactive!"); co.Done = true; return co; }
 			co.Stack.Push(e); _coroutines.Add(co);
@@ -279,8 +277,6 @@ namespace UnityEngine
 
 		// Invoke
 		internal static void AddInvoke(MonoBehaviour b, string m, float t, float rate) => _invokes.Add(new Inv { Owner = b, Method = m, Due = Time.time + t, Rate = rate });
-		internal static void CancelInvoke(MonoBehaviour b, string m) => _invokes.RemoveAll(i => i.Owner == b && (m == null || i.Method == m));
-		internal static bool IsInvoking(MonoBehaviour b, string m) => _invokes.Any(i => i.Owner == b && (m == null || i.Method == m));
 		static void RunInvokes()
 		{
 			foreach (var i in _invokes.ToArray())

@@ -77,19 +77,13 @@ namespace UnityEngine
 
 namespace UnityEngine.Networking
 {
-	public class DownloadHandler : IDisposable
+	public class DownloadHandler
 	{
 		public byte[] data { get; internal set; }
-		public string text => data == null ? null : Encoding.UTF8.GetString(data);
-		public void Dispose() { }
 	}
 	public sealed class DownloadHandlerBuffer : DownloadHandler { }
 
-	public class UnityWebRequestAsyncOperation : AsyncOperation
-	{
-		public UnityWebRequest webRequest { get; internal set; }
-		public override float progress => webRequest.downloadProgress;
-	}
+	public class UnityWebRequestAsyncOperation : AsyncOperation { }
 
 	public class UnityWebRequest : IDisposable
 	{
@@ -99,7 +93,6 @@ namespace UnityEngine.Networking
 		public string url { get; set; }
 		public string method { get; set; }
 		public DownloadHandler downloadHandler { get; set; }
-		public long responseCode { get; private set; }
 		public string error { get; private set; }
 		public bool isDone { get; private set; }
 		public float downloadProgress => isDone ? 1f : _op == null ? -1f : 0f;
@@ -107,10 +100,10 @@ namespace UnityEngine.Networking
 		public UnityWebRequestAsyncOperation SendWebRequest()
 		{
 			if (_op != null) return _op;
-			_op = new UnityWebRequestAsyncOperation { webRequest = this };
+			_op = new UnityWebRequestAsyncOperation();
 			Net.Start(method, url, _body, _contentType, r =>
 			{
-				responseCode = r.Code; error = r.Error;
+				error = r.Error;
 				if (downloadHandler != null) downloadHandler.data = r.Data;
 				isDone = true; _op.Complete();
 			});

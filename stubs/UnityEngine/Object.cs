@@ -9,7 +9,7 @@ using System.Reflection;
 namespace UnityEngine
 {
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-	public enum Space { World, Self }
+	public enum Space { Self }
 
 	public class Object
 	{
@@ -27,15 +27,11 @@ namespace UnityEngine
 
 		public static void Destroy(Object o) => Destroy(o, 0f);
 		public static void Destroy(Object o, float t) { if (o) Host.QueueDestroy(o, t); }
-		public static void DestroyImmediate(Object o) => DestroyImmediate(o, false);
-		public static void DestroyImmediate(Object o, bool allowAssets) { if (o) Host.DestroyNow(o); }
 		internal virtual void OnDestroyed() { }
 
 		public static T Instantiate<T>(T original) where T : Object => Cloner.Clone(original, null, false, null, null);
 		public static T Instantiate<T>(T original, Transform parent) where T : Object => Cloner.Clone(original, parent, false, null, null);
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => Cloner.Clone(original, parent, worldPositionStays, null, null);
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Cloner.Clone(original, null, true, position, rotation);
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => Cloner.Clone(original, parent, true, position, rotation);
 		internal virtual Object CloneAsset() { var o = (Object)MemberwiseClone(); o._id = ++_nextId; return o; }
 
 		public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
@@ -63,7 +59,6 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public int layer;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, false) { }
 		internal GameObject(string name, bool template)
 		{
@@ -104,7 +99,7 @@ namespace UnityEngine
 			var c = (Component)Activator.CreateInstance(t, true);
 			c._go = this; _components.Add(c);
 			foreach (RequireComponent rq in t.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (var rt in new[] { rq.m_Type0, rq.m_Type1, rq.m_Type2 }) if (rt != null && GetComponent(rt) == null) AddComponent(rt);
+				if (GetComponent(rq.m_Type0) == null) AddComponent(rq.m_Type0);
 			Host.ReconcileOne(c);
 			return c;
 		}
@@ -114,11 +109,9 @@ namespace UnityEngine
 		public Component[] GetComponents(Type t) => _components.Where(c => t.IsInstanceOfType(c) && c).ToArray();
 		public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
 		public T GetComponentInChildren<T>(bool includeInactive) => (T)(object)GetComponentInChildren(typeof(T), includeInactive);
-		public Component GetComponentInChildren(Type t) => GetComponentInChildren(t, false);
 		public Component GetComponentInChildren(Type t, bool includeInactive) => Collect(t, includeInactive, true).FirstOrDefault();
 		public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
 		public T[] GetComponentsInChildren<T>(bool includeInactive) => Collect(typeof(T), includeInactive, false).Cast<T>().ToArray();
-		public Component[] GetComponentsInChildren(Type t, bool includeInactive = false) => Collect(t, includeInactive, false).ToArray();
 		IEnumerable<Component> Collect(Type t, bool inactive, bool first)
 		{
 			if (!inactive && !activeInHierarchy) yield break;
@@ -127,7 +120,6 @@ namespace UnityEngine
 				foreach (var c in ch._go.Collect(t, inactive, false)) yield return c;
 		}
 		public T GetComponentInParent<T>() => (T)(object)GetComponentInParent(typeof(T));
-		public T GetComponentInParent<T>(bool includeInactive) => (T)(object)GetComponentInParent(typeof(T), includeInactive);
 		public Component GetComponentInParent(Type t, bool includeInactive = false)
 		{
 			for (var tr = _transform; tr != null; tr = tr._parent)
@@ -135,9 +127,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public void SendMessage(string method) => SendMessage(method, null, SendMessageOptions.RequireReceiver);
-		public void SendMessage(string method, object value) => SendMessage(method, value, SendMessageOptions.RequireReceiver);
-		public void SendMessage(string method, SendMessageOptions options) => SendMessage(method, null, options);
 		public void SendMessage(string method, object value, SendMessageOptions options)
 		{
 			bool any = false;
@@ -167,25 +156,13 @@ namespace UnityEngine
 		public GameObject gameObject => _go;
 		public Transform transform => _go?.transform;
 		public override string name { get => _go.name; set => _go.name = value; }
-		public string tag { get => _go.tag; set => _go.tag = value; }
 		public T GetComponent<T>() => _go.GetComponent<T>();
 		public Component GetComponent(Type t) => _go.GetComponent(t);
 		public T[] GetComponents<T>() => _go.GetComponents<T>();
-		public Component[] GetComponents(Type t) => _go.GetComponents(t);
 		public T GetComponentInChildren<T>() => _go.GetComponentInChildren<T>();
-		public T GetComponentInChildren<T>(bool includeInactive) => _go.GetComponentInChildren<T>(includeInactive);
-		public Component GetComponentInChildren(Type t) => _go.GetComponentInChildren(t);
-		public Component GetComponentInChildren(Type t, bool includeInactive) => _go.GetComponentInChildren(t, includeInactive);
 		public T[] GetComponentsInChildren<T>() => _go.GetComponentsInChildren<T>();
 		public T[] GetComponentsInChildren<T>(bool includeInactive) => _go.GetComponentsInChildren<T>(includeInactive);
-		public Component[] GetComponentsInChildren(Type t, bool includeInactive = false) => _go.GetComponentsInChildren(t, includeInactive);
 		public T GetComponentInParent<T>() => _go.GetComponentInParent<T>();
-		public T GetComponentInParent<T>(bool includeInactive) => _go.GetComponentInParent<T>(includeInactive);
-		public Component GetComponentInParent(Type t) => _go.GetComponentInParent(t);
-		public void SendMessage(string m) => _go.SendMessage(m);
-		public void SendMessage(string m, object v) => _go.SendMessage(m, v);
-		public void SendMessage(string m, SendMessageOptions o) => _go.SendMessage(m, o);
-		public void SendMessage(string m, object v, SendMessageOptions o) => _go.SendMessage(m, v, o);
 	}
 
 	public class Behaviour : Component
@@ -200,23 +177,8 @@ namespace UnityEngine
 	{
 		[NonSerialized] internal bool _started;
 		public Coroutine StartCoroutine(IEnumerator routine) => Host.StartCoroutine(this, routine, null);
-		public Coroutine StartCoroutine(string method) => StartCoroutine(method, null);
-		public Coroutine StartCoroutine(string method, object value)
-		{
-			var m = Host.FindMethod(GetType(), method, value == null ? 0 : 1) ?? Host.FindMethod(GetType(), method, 1);
-			if (m == null) { Debug.LogError("Coroutine '" + method + "' couldn't be started!"); return null; }
-			var e = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value });
-			return Host.StartCoroutine(this, e, method);
-		}
-		public void StopCoroutine(IEnumerator routine) => Host.StopCoroutines(this, c => c.Routine == routine);
-		public void StopCoroutine(Coroutine routine) => Host.StopCoroutines(this, c => c == routine);
 		public void StopCoroutine(string method) => Host.StopCoroutines(this, c => c.Method == method);
-		public void StopAllCoroutines() => Host.StopCoroutines(this, c => true);
 		public void Invoke(string method, float time) => Host.AddInvoke(this, method, time, -1f);
-		public void CancelInvoke() => Host.CancelInvoke(this, null);
-		public void CancelInvoke(string method) => Host.CancelInvoke(this, method);
-		public bool IsInvoking() => Host.IsInvoking(this, null);
-		public bool IsInvoking(string method) => Host.IsInvoking(this, method);
 	}
 
 	public class Transform : Component, IEnumerable
@@ -248,18 +210,12 @@ namespace UnityEngine
 		public Vector3 forward => rotation * Vector3.forward;
 
 		public Vector3 TransformPoint(Vector3 p) => localToWorldMatrix.MultiplyPoint3x4(p);
-		public Vector3 TransformPoint(float x, float y, float z) => TransformPoint(new Vector3(x, y, z));
 		public Vector3 InverseTransformPoint(Vector3 p) => worldToLocalMatrix.MultiplyPoint3x4(p);
-		public Vector3 InverseTransformPoint(float x, float y, float z) => InverseTransformPoint(new Vector3(x, y, z));
 		public Vector3 TransformDirection(Vector3 d) => rotation * d;
 		public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
 
-		public void Rotate(Vector3 euler, Space s = Space.Self)
-		{
-			var q = Quaternion.Euler(euler);
-			if (s == Space.Self) localRotation = _lr * q; else rotation = q * rotation;
-		}
-		public void Rotate(float x, float y, float z, Space s = Space.Self) => Rotate(new Vector3(x, y, z), s);
+		public void Rotate(Vector3 euler) => localRotation = _lr * Quaternion.Euler(euler);
+		public void Rotate(float x, float y, float z, Space s) => Rotate(new Vector3(x, y, z));
 
 		public Transform parent { get => _parent; set => SetParent(value, true); }
 		public Transform root { get { var t = this; while (t._parent != null) t = t._parent; return t; } }

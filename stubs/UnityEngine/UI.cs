@@ -16,10 +16,9 @@ namespace UnityEngine.UI
 	public class Graphic : MonoBehaviour
 	{
 		public bool raycastTarget = true;
-		public Color color = Color.white;
 		public RectTransform rectTransform => transform as RectTransform;
 	}
-	public class Image : Graphic { public Texture2D sprite; }
+	public class Image : Graphic { }
 
 	public class GraphicRaycaster : BaseRaycaster
 	{
@@ -30,9 +29,8 @@ namespace UnityEngine.UI
 				if (!g.raycastTarget || !g.isActiveAndEnabled || g.rectTransform == null) continue;
 				var local = g.transform.InverseTransformPoint(e.position);
 				if (g.rectTransform.rect.Contains(new Vector2(local.x, local.y)))
-					list.Insert(0, new RaycastResult { gameObject = g.gameObject, module = this, screenPosition = e.position, worldPosition = g.transform.position });
+					list.Insert(0, new RaycastResult { gameObject = g.gameObject, module = this });
 			}
-			for (int i = 0; i < list.Count; i++) { var r = list[i]; r.index = i; list[i] = r; }
 		}
 	}
 }
