@@ -55,15 +55,6 @@ public class UICamera : MonoBehaviour
 		return true;
 	}
 
-	// A drag in one go; DragStart / DragMove / DragEnd let the player spread it over frames.
-	public static bool Drag(GameObject go, Vector2 delta)
-	{
-		if (!DragStart(go)) return false;
-		DragMove(go, delta);
-		DragEnd(go);
-		return true;
-	}
-
 	public static bool DragStart(GameObject go)
 	{
 		if (!Press(go, true)) return false;
@@ -124,13 +115,6 @@ public class EventDelegate
 		EventDelegate ed = new EventDelegate(callback) { oneShot = oneShot };
 		list.Add(ed);
 		return ed;
-	}
-
-	public static void Set(List<EventDelegate> list, Callback callback)
-	{
-		if (list == null) return;
-		list.Clear();
-		Add(list, callback);
 	}
 
 	public static void Execute(List<EventDelegate> list)

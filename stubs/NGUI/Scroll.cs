@@ -62,8 +62,8 @@ public class UIPanel : UIRect
 // then the content springs back inside the view when restrictWithinPanel; onStoppedMoving follows once all is still.
 public class UIScrollView : MonoBehaviour
 {
-	public enum Movement { Horizontal, Vertical, Unrestricted }
-	public enum DragEffect { None, Momentum, MomentumAndSpring }
+	public enum Movement { Horizontal, Vertical }
+	public enum DragEffect { None, MomentumAndSpring }
 	public delegate void OnDragNotification();
 
 	public Movement movement = Movement.Horizontal;

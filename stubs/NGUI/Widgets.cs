@@ -16,7 +16,6 @@ public abstract class UIRect : MonoBehaviour
 		public Transform target;
 		public float relative;
 		public int absolute;
-		public AnchorPoint() { }
 		public AnchorPoint(float relative) { this.relative = relative; }
 	}
 
