@@ -5,13 +5,11 @@ namespace com.sytelor
 {
     public class PavingAreaScheme : MonoBehaviour
     {
-        private readonly List<KeyValuePair<PavingTypeItem, List<NewGoodsListItem>>> _records = new List<KeyValuePair<PavingTypeItem, List<NewGoodsListItem>>>();
+        public SeamListItem LastSeam { get; set; }
 
-        public SeamColorItem LastSeam { get; set; }
-
+        // Nothing reads the areas' paving records back (the room's scheme is kept by RoomSceneInfo).
         public void Record(PavingTypeItem pavingType, List<NewGoodsListItem> products)
         {
-            _records.Add(new KeyValuePair<PavingTypeItem, List<NewGoodsListItem>>(pavingType, products));
         }
     }
 }
