@@ -12,11 +12,9 @@ namespace com.sytelor
         public string parent_id;
         public string sort;
         public string has_child;
-        private int _index;
 
         public void SetIndex(int index)
         {
-            _index = index;
         }
 
         public void HasChild(Action<bool> callback)
