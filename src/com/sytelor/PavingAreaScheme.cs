@@ -5,11 +5,13 @@ namespace com.sytelor
 {
     public class PavingAreaScheme : MonoBehaviour
     {
-        public SeamListItem LastSeam { get; set; }
+        private readonly List<KeyValuePair<PavingTypeItem, List<NewGoodsListItem>>> _records = new List<KeyValuePair<PavingTypeItem, List<NewGoodsListItem>>>();
 
-        // Nothing reads the areas' paving records back (the room's scheme is kept by RoomSceneInfo).
+        public SeamColorItem LastSeam { get; set; }
+
         public void Record(PavingTypeItem pavingType, List<NewGoodsListItem> products)
         {
+            _records.Add(new KeyValuePair<PavingTypeItem, List<NewGoodsListItem>>(pavingType, products));
         }
     }
 }

@@ -1014,7 +1014,7 @@ namespace com.sytelor
         /// Returns the last seam from PavingAreaScheme on the same object. It returns null if the
         /// renderer is null or if the component is missing.
         /// </summary>
-        public static SeamListItem GetGapColorModel(Renderer render)
+        public static SeamColorItem GetGapColorModel(Renderer render)
         {
             if(null != render)
             {
