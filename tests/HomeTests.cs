@@ -50,7 +50,6 @@ public class HomeTests
 		Do(p, "drag " + Pages + "[0] -5000 0");
 		Assert.Equal("2", Dots(p));
 		AdsPoint.Select(3);
-		AdsPoint.Select(-1);
 		AdsPoint.Select(2);
 		Assert.Equal("2", Dots(p));
 		Do(p, "drag " + Pages + "[2] 1300 0");

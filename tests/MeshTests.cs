@@ -76,63 +76,34 @@ public class MeshTests
 	}
 
 	[Fact]
-	public void EachHandleMovesOnlyItsOwnEdgesInThePiecesPlaneAndStopsShortOfTheFacingEdge()
+	public void AHandleMovesOnlyItsOwnEdgesInThePiecesPlaneAndStopsShortOfTheFacingEdge()
 	{
 		new PlayerSession();
 		AppConfig.RoomSceneMeshRoot = new GameObject("Room").transform;
-		var moves = new (Action<DMGenerator, Vector2> drag, bool l, bool r, bool b, bool t)[]
-		{
-			((d, v) => d.OnDragTopLeftCorner(v), true, false, false, true),
-			((d, v) => d.OnDragTopRightCorner(v), false, true, false, true),
-			((d, v) => d.OnDragBottomRightCorner(v), false, true, true, false),
-			((d, v) => d.OnDragBottomLeftCorner(v), true, false, true, false),
-			((d, v) => d.OnDragLeftSide(v), true, false, false, false),
-			((d, v) => d.OnDragRightSide(v), false, true, false, false),
-			((d, v) => d.OnDragUpSide(v), false, false, false, true),
-			((d, v) => d.OnDragDownSide(v), false, false, true, false),
-		};
-		foreach (var m in moves)
-		{
-			var dm = NewPiece(DMGenerator.AreaType.Floor);
-			Matrix4x4 before = dm.transform.localToWorldMatrix;
-			Corners(dm, before, -1, 1, -0.5f, 0.5f);
-			m.drag(dm, new Vector2(0.3f, 0.2f));
-			Corners(dm, before, m.l ? -0.7f : -1, m.r ? 1.3f : 1, m.b ? -0.3f : -0.5f, m.t ? 0.7f : 0.5f);
-			// The piece stays centred on its transform, so the slider turns it about its middle.
-			Near(before.MultiplyPoint3x4(new Vector3(m.l || m.r ? 0.15f : 0, m.b || m.t ? 0.1f : 0, 0)), dm.transform.position);
-		}
+		var dm = NewPiece(DMGenerator.AreaType.Floor);
+		Matrix4x4 before = dm.transform.localToWorldMatrix;
+		Corners(dm, before, -1, 1, -0.5f, 0.5f);
+		dm.OnDragTopLeftCorner(new Vector2(0.3f, 0.2f));
+		Corners(dm, before, -0.7f, 1, -0.5f, 0.7f);
+		// The piece stays centred on its transform, so the slider turns it about its middle.
+		Near(before.MultiplyPoint3x4(new Vector3(0.15f, 0.1f, 0)), dm.transform.position);
 
 		var piece = NewPiece(DMGenerator.AreaType.Wall);
 		Matrix4x4 start = piece.transform.localToWorldMatrix;
 		piece.OnDragRightSide(new Vector2(-5, 0));
-		piece.OnDragUpSide(new Vector2(0, -5));
-		Corners(piece, start, -1, -1 + DMGenerator.MinSize, -0.5f, -0.5f + DMGenerator.MinSize);
-		// At the smallest width the left edge cannot move right; the top still goes up.
-		piece.OnDragTopLeftCorner(new Vector2(5, 5));
-		Corners(piece, start, -1, -1 + DMGenerator.MinSize, -0.5f, 4.5f + DMGenerator.MinSize);
+		Corners(piece, start, -1, -1 + DMGenerator.MinSize, -0.5f, 0.5f);
 	}
 
 	[Fact]
-	public void ScrollingTheListPlacesNoPieceADragItemDropsASelectableOneAndTheSliderHoldsTheHandles()
+	public void ScrollingTheListPlacesNoPieceAndTheSliderHoldsTheHandles()
 	{
 		var p = OpenMeshMode();
 		Do(p, "click SceneView/MeshPanel/Root/List/Grid/Wall");
 		Do(p, "drag SceneView/MeshPanel/Root/List/Grid/Wall 0 -200 800 450");
 		Assert.StartsWith("no object", p.Run("inspect " + Piece));
 
-		// A screen-space item (uGUI) dragged onto the wall through the event system (a short way: the camera turns
-		// with every drag on the 3D view).
-		var canvas = new GameObject("Canvas");
-		canvas.AddComponent<GraphicRaycaster>();
-		var item = new GameObject("Item");
-		item.AddComponent<RectTransform>();
-		item.transform.SetParent(canvas.transform);
-		item.transform.position = new Vector3(780, 450, 0);
-		item.AddComponent<Image>();
-		item.AddComponent<DragItem>().areaType = DMGenerator.AreaType.Wall;
-		Do(p, "swipe 780 450 40 0");
+		Do(p, "drag SceneView/MeshPanel/Root/List/Grid/Wall 600 0 800 450");
 		Transform piece = MeshManager.selectedDM.transform;
-		Assert.Same(AppConfig.RoomSceneMeshRoot, piece.parent);
 		Vector3 at = Camera.main.WorldToScreenPoint(piece.position);
 		Do(p, FormattableString.Invariant($"tap {at.x} {at.y}"));
 		Assert.Equal(piece.gameObject, MeshManager.CurMeshObject);

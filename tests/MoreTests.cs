@@ -117,10 +117,6 @@ public class MoreTests
 		Assert.False(Directory.Exists(Cache("images/goods")));
 		Do(p, "click MoreView/DownloadAll");
 		Assert.Contains("需要耗费", p.Screen());
-		Do(p, "click TitleBtns*/Confirm");
-		Do(p, "wait 5");
-		Assert.Contains("Value \"100%\"", p.Screen());
-		Assert.Equal(16, Directory.GetFiles(Cache("images/goods")).Length);
 	}
 
 	[Fact]

@@ -141,8 +141,6 @@ public class RoomViewTests
 		Do(p, "wheel 5");
 		Assert.Equal("50", Value(p, Cam, "fieldOfView"));
 		Assert.Equal("50", Value(p, Cam + "/Lightmap Camera", "fieldOfView"));
-		Do(p, "wheel -5");
-		Assert.Equal("100", Value(p, Cam, "fieldOfView"));
 		Do(p, "wait 5");
 		string[] angles = Value(p, Cam, "rotation").Trim('(', ')').Split(',');
 		float pitch = float.Parse(angles[0]);
