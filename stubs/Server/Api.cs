@@ -4,6 +4,7 @@ using System.Text.Encodings.Web;
 using System.Text.Json;
 using System.Text.Json.Nodes;
 using Microsoft.AspNetCore.Http;
+using QRCoder;
 using static Store;
 
 class Api
@@ -18,6 +19,7 @@ class Api
 	}
 
 	static readonly JsonSerializerOptions _json = new() { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
+	static readonly Dictionary<(int, int), byte[]> _blank = new();
 	readonly Store _db;
 	readonly Dictionary<string, Func<Req, JsonObject>> _calls;
 
@@ -90,13 +92,26 @@ class Api
 			if (_db.Uploads.TryGetValue(path, out var up)) return Results.Bytes(up, "image/png");
 			var q = path.Split('/');
 			if (q.Length == 3 && q[0] == "qr" && _db.Find(q[1] == "pano" ? "panoramas" : "stores", Path.GetFileNameWithoutExtension(q[2])) != null)
-				return Results.Bytes(Png.Qr($"{c.Request.Scheme}://{c.Request.Host}/{q[1]}/{Path.GetFileNameWithoutExtension(q[2])}"), "image/png");
+				return Results.Bytes(new PngByteQRCode(new QRCodeGenerator().CreateQrCode($"{c.Request.Scheme}://{c.Request.Host}/{q[1]}/{Path.GetFileNameWithoutExtension(q[2])}",
+					QRCodeGenerator.ECCLevel.M)).GetGraphic(8, new byte[] { 0, 0, 0 }, new byte[] { 255, 255, 255 }), "image/png"); // coloured: the player reads no 1-bit grey PNG
 		}
 		var file = Path.GetFullPath(Path.Combine(_db.Dir, "files", path));
 		if (file.StartsWith(Path.GetFullPath(_db.Dir)) && System.IO.File.Exists(file)) return Results.File(file, "application/octet-stream");
 		if (!path.EndsWith(".png") && !path.EndsWith(".jpg")) return Results.NotFound();
 		int n = int.TryParse(c.Request.Query["size"], out var s) && s > 0 ? Math.Min(s, 2048) : 256;
-		return Results.Bytes(Png.Blank(n, n), "image/png");
+		return Results.Bytes(Blank(n, n), "image/png");
+	}
+
+	// A grey placeholder PNG, made once a size; RGBA, as the player misreads BigGustave's own palette PNGs of odd widths.
+	static byte[] Blank(int w, int h)
+	{
+		lock (_blank)
+		{
+			if (_blank.TryGetValue((w, h), out var png)) return png;
+			var b = BigGustave.PngBuilder.Create(w, h, true);
+			for (int y = 0; y < h; y++) for (int x = 0; x < w; x++) b.SetPixel(0xE0, 0xE0, 0xE0, x, y);
+			return _blank[(w, h)] = b.Save();
+		}
 	}
 
 	JsonObject Login(Req r)
@@ -139,7 +154,7 @@ class Api
 		string id = _db.NextId("panoramas"), time = Math.Max(DateTimeOffset.UtcNow.ToUnixTimeSeconds(), _db["panoramas"].Select(p => (long)N(p, "creation_time")).DefaultIfEmpty(0).Max() + 1).ToString();
 		var p = new JsonObject { ["id"] = id, ["user_id"] = S(r.User, "id"), ["name"] = r["name"], ["clicks"] = "0", ["views"] = "0", ["creation_time"] = time, ["goods_ids"] = r["goods_ids"],
 			["picture"] = $"uploads/panoramas/{id}.png", ["asset"] = $"uploads/panoramas/{id}_pano.png" };
-		_db.Uploads[S(p, "picture")] = r.Bin.GetValueOrDefault("picture") ?? Png.Blank(256, 256);
+		_db.Uploads[S(p, "picture")] = r.Bin.GetValueOrDefault("picture") ?? Blank(256, 256);
 		_db.Uploads[S(p, "asset")] = r.Bin.GetValueOrDefault("asset") ?? _db.Uploads[S(p, "picture")];
 		_db.Table("panoramas").Add(p);
 		return Ok(new() { ["item"] = Panorama(p, r) });
