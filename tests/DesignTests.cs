@@ -36,7 +36,7 @@ public class DesignTests
 	public void StyleAndSortListOnlyMatchingScenesInThatOrder()
 	{
 		var p = Open();
-		Assert.Equal("中式餐厅,欧式卫生间,现代简约客厅,北欧主卧,现代厨房", Listed(p));
+		Assert.Equal("中式餐厅,欧式卫生间,现代简约客厅,北欧主卧,现代厨房,北欧卧室", Listed(p));
 		Pick(p, 1, 1);
 		Assert.Equal("现代简约客厅,现代厨房", Listed(p));
 		Pick(p, 4, 1);
@@ -52,7 +52,7 @@ public class DesignTests
 		Assert.Equal("欧式卫生间,现代厨房", Listed(p));
 		Assert.Contains("Name \"墙面、腰线\"", p.Screen());
 		Pick(p, 2, 3);
-		Assert.Equal("欧式卫生间,现代简约客厅,北欧主卧,现代厨房", Listed(p));
+		Assert.Equal("欧式卫生间,现代简约客厅,北欧主卧,现代厨房,北欧卧室", Listed(p));
 
 		// Room 2 in the local cache: its asset and its record.
 		string asset = AssetUtility.CachePath("assets/rooms/R102.txt", 0);
@@ -64,12 +64,12 @@ public class DesignTests
 		Assert.Equal("北欧主卧", Listed(p));
 		Assert.DoesNotContain("未下载", p.Screen());
 		Pick(p, 3, 1);
-		Assert.Equal("欧式卫生间,现代简约客厅,现代厨房", Listed(p));
+		Assert.Equal("欧式卫生间,现代简约客厅,现代厨房,北欧卧室", Listed(p));
 		Pick(p, 3, 0);
 		Pick(p, 1, 4);
-		Assert.Equal("北欧主卧", Listed(p));
+		Assert.Equal("北欧主卧,北欧卧室", Listed(p));
 		Pick(p, 1, 0);
-		Assert.Equal("欧式卫生间,现代简约客厅,北欧主卧,现代厨房", Listed(p));
+		Assert.Equal("欧式卫生间,现代简约客厅,北欧主卧,现代厨房,北欧卧室", Listed(p));
 		Assert.Contains("Name \"风\n\n格\"", p.Screen());
 	}
 
