@@ -67,7 +67,7 @@ public class Preview : MonoBehaviour
 		// Scheme button visibility is rechecked every time the screen is enabled, since the
 		// current room may have changed.
 		_SchemeState();
-		_SetRoomShowState();
+		SetRoomShowState();
 	}
 
 	void Start()
@@ -80,7 +80,7 @@ public class Preview : MonoBehaviour
 		UIEventListener.Get(_switch).onClick += _OnSwitch;
 		UIEventListener.Get(_roomShow).onClick += _OnRoomShow;
 
-		_SetRoomShowState();
+		SetRoomShowState();
 	}
 
 	public void Open()
@@ -355,7 +355,7 @@ public class Preview : MonoBehaviour
 		}
 	}
 
-	void _SetRoomShowState()
+	public void SetRoomShowState()
 	{
 		_isOpenRoom = RoomSceneInfo.Read().IsNoFurniture;
 		if (_isOpenRoom)

@@ -47,6 +47,7 @@ public class SceneHotspot : MonoBehaviour
 			Debug.LogWarning("空的");
 			return;
 		}
+		Preview.instance.SetRoomShowState();
 		
 		// The callback may get a null list; the spot root is shown only when at least one hotspot
 		// exists.

@@ -89,6 +89,7 @@ public class RoomViewTests
 		Assert.DoesNotContain("(inactive)", p.Run("inspect R101/SceneRender/No Furniture Group"));
 		Do(p, "click SceneView/Hotspot/Root/Navigate/NavigateName");
 		Assert.DoesNotContain("(inactive)", p.Run("inspect R102/SceneRender/Box Group"));
+		Assert.Contains("RoomShow sprite=10", p.Screen());
 		Do(p, "click SceneView/Preview/Root/Back");
 		Do(p, "click DesginView/Scenes/Grid/Item3");
 		Assert.Contains("RoomShow sprite=10", p.Screen());
