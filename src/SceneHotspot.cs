@@ -82,9 +82,9 @@ public class SceneHotspot : MonoBehaviour
 				}
 			}
 
-			// Navigation spots past the ones used this time stay pooled but hidden; furniture
-			// spots get no such pass here.
+			// Spots past the ones used this time stay pooled but hidden.
 			_CloseNavigateItem(_nIndex);
+			_CloseFurnitureItem(_fIndex);
 		});
 	}
 	
@@ -131,6 +131,14 @@ public class SceneHotspot : MonoBehaviour
 		for (int i = index, length = _naviSpotList.Count; i < length; i++)
 		{
 			_naviSpotList[i].obj.SetActive(false);
+		}
+	}
+
+	void _CloseFurnitureItem(int index)
+	{
+		for (int i = index, length = _furnSpotList.Count; i < length; i++)
+		{
+			_furnSpotList[i].obj.SetActive(false);
 		}
 	}
 

@@ -34,6 +34,7 @@ public class RoomViewTests
 		Assert.Contains("LDD", p.Run("inspect R102/Mesh/LDD"));
 		Assert.Contains("Name \"去客厅\"", p.Screen());
 		Assert.DoesNotContain("去卧室", p.Screen());
+		Assert.DoesNotContain("白玉抛光砖", p.Screen());
 		Assert.Equal("R102", AppConfig.CurrentRoomSceneInstance.code);
 
 		RoomSceneInfo.SaveSchemeInfo(GameObject.Find("R102/Mesh/DPH/Floor"));
