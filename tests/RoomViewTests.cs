@@ -134,6 +134,13 @@ public class RoomViewTests
 	}
 
 	[Fact]
+	public void TheOneRoomFloorPlanOpensItsOwnRoom()
+	{
+		OpenRoom(TestGame.LogIn(), "Item0", true);
+		Assert.Equal("R301", AppConfig.CurrentRoomSceneInstance.code);
+	}
+
+	[Fact]
 	public void OrbitClampsPitchZoomClampsTheFieldOfViewAndIdleTurnsTheCameraBack()
 	{
 		var p = Open();
