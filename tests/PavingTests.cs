@@ -131,6 +131,10 @@ public class PavingTests
 		Assert.Contains("_MainTex=texture:101_1024 _MainTex_ST=(7.5,7.5,0,0) _MaskTex=texture:RZ_mask", floor);
 		Assert.Contains("_GapTex=texture:RZ_gap_v", floor);
 		Assert.Contains("_RedTex=texture:102_1024 _RedTex_ST=(7.5,7.5,0.5,0)", floor);
+		// A wall tile picked next paves the wall at the first tap.
+		Do(p, "click " + Edit + "ProductPanel/Root/List/Grid/Item3");
+		Do(p, "tap 1500 450");
+		Assert.Contains("_MainTex=texture:104_1024", p.Run("inspect R101/Mesh/QYX/East"));
 	}
 
 	[Fact]

@@ -25,9 +25,23 @@ namespace com.sytelor
             ModelManager.Request("GetStoreInfo", callback);
         }
 
+        private static ProductTypeListResponseModel _productTypeList;
+
+        /// <summary>
+        /// With isRefresh false, answers at once from the list already fetched, if any.
+        /// </summary>
         public static void GetProductTypeList(Action<KeyValuePair<bool, ProductTypeListResponseModel>> callback, bool isRefresh)
         {
-            ModelManager.Request("GetProductTypeList", callback);
+            if (!isRefresh && _productTypeList != null)
+            {
+                callback(new KeyValuePair<bool, ProductTypeListResponseModel>(true, _productTypeList));
+                return;
+            }
+            ModelManager.Request<ProductTypeListResponseModel>("GetProductTypeList", kv =>
+            {
+                if (kv.Key) _productTypeList = kv.Value;
+                callback(kv);
+            });
         }
 
         public static void GetSeamColorList(Action<KeyValuePair<bool, SeamColorListResponseModel>> callback)
