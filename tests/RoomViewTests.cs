@@ -34,6 +34,7 @@ public class RoomViewTests
 		Assert.Contains("LDD", p.Run("inspect R102/Mesh/LDD"));
 		Assert.Contains("Name \"去客厅\"", p.Screen());
 		Assert.DoesNotContain("去卧室", p.Screen());
+		Assert.DoesNotContain("白玉抛光砖", p.Screen());
 		Assert.Equal("R102", AppConfig.CurrentRoomSceneInstance.code);
 
 		RoomSceneInfo.SaveSchemeInfo(GameObject.Find("R102/Mesh/DPH/Floor"));
@@ -89,6 +90,7 @@ public class RoomViewTests
 		Assert.DoesNotContain("(inactive)", p.Run("inspect R101/SceneRender/No Furniture Group"));
 		Do(p, "click SceneView/Hotspot/Root/Navigate/NavigateName");
 		Assert.DoesNotContain("(inactive)", p.Run("inspect R102/SceneRender/Box Group"));
+		Assert.Contains("RoomShow sprite=10", p.Screen());
 		Do(p, "click SceneView/Preview/Root/Back");
 		Do(p, "click DesginView/Scenes/Grid/Item3");
 		Assert.Contains("RoomShow sprite=10", p.Screen());
@@ -129,6 +131,13 @@ public class RoomViewTests
 		Assert.DoesNotContain("HouseMap\n      Root", p.Screen().Replace("\r", ""));
 		Do(p, "click SceneView/Preview/Root/Right/Map");
 		Assert.Equal("(0.408,1,0,1)", Value(p, "UI Root/SceneView/HouseMap/Root/Map/Zoom/Plan/*/Rooms/R103", "hover"));
+	}
+
+	[Fact]
+	public void TheOneRoomFloorPlanOpensItsOwnRoom()
+	{
+		OpenRoom(TestGame.LogIn(), "Item0", true);
+		Assert.Equal("R301", AppConfig.CurrentRoomSceneInstance.code);
 	}
 
 	[Fact]
