@@ -66,7 +66,7 @@ public class PavingTests
 		Assert.Equal(new Vector2(0, 3), ShaderUtility.GetMaskOffset(m));
 		Assert.Equal(Vector2.zero, ShaderUtility.GetGapOffset(m));
 		Assert.Equal(new Vector2(0.5f, 0.25f), ShaderUtility.GetRedOffset(m));
-		Assert.Contains("\"area\":\"Floor\"", RoomSceneInfo.GetSchemeContent());
+		Assert.Contains("\"area\":\"DPH/Floor\"", RoomSceneInfo.GetSchemeContent());
 
 		// A wall is no area of a floor tile's type: it stays as it was.
 		Pave(Pattern("2", "PH"), wall, white, grey);

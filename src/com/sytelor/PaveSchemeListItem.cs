@@ -23,7 +23,7 @@ namespace com.sytelor
 
         /// <summary>
         /// Reads the paving saved in content (RoomSceneInfo.GetSchemeContent); isApply paves the open room's areas with it
-        /// again, without recording.
+        /// again, without recording, and sets their grout back.
         /// </summary>
         public void GetPaveSchemeInfoFromFile(bool isApply, Action onDone)
         {
@@ -32,10 +32,12 @@ namespace com.sytelor
             {
                 foreach (Renderer area in AppConfig.RoomSceneMeshRoot.GetComponentsInChildren<Renderer>(true))
                 {
-                    RoomSceneSchemeModel model = list.Find(m => m.area == area.name);
+                    RoomSceneSchemeModel model = list.Find(m => m.area == area.transform.parent.name + "/" + area.name);
                     if (model == null) continue;
                     var p = model.products;
                     PavingManager.Instance.OnPavingTile(model.pavingType, area.transform, p[0], p[1], p[2], p[3], false, ShaderUtility.GetGapImageType(area.sharedMaterial));
+                    ShaderUtility.SetGapWidth(area, model.gapWidth);
+                    ShaderUtility.SetGapColor(area, model.seam.GetColor());
                 }
             }
             if (onDone != null) onDone();

@@ -57,9 +57,19 @@ namespace com.sytelor
             info._isChanged = false;
         }
 
+        /// <summary>
+        /// The grout of a paved area (ShaderUtility's gap width and colour) goes into its record.
+        /// </summary>
         public static void SaveSchemeInfo(GameObject area)
         {
-            Read()._isChanged = true;
+            RoomSceneInfo info = Read();
+            RoomSceneSchemeModel grout = new RoomSceneSchemeModel(area, null, null), model;
+            if (info._schemes.TryGetValue(grout.area, out model))
+            {
+                model.gapWidth = grout.gapWidth;
+                model.seam = grout.seam;
+            }
+            info._isChanged = true;
         }
 
         /// <summary>
