@@ -94,6 +94,11 @@ public class PavingTests
 		Pave(same, floor, white, Good("103", "200", "1000"));
 		Assert.Equal("103_1024", ShaderUtility.GetRedTexture(m).name);
 		Assert.NotNull(ShaderUtility.GetMaskTexture(m));
+
+		// A piece of the same name in another group is a record of its own.
+		Pave(Pattern("2", "PH"), Area("TPH", "Floor", new Vector3(4, 0.02f, 1)), white, grey);
+		Assert.Contains("\"area\":\"DPH/Floor\"", RoomSceneInfo.GetSchemeContent());
+		Assert.Contains("\"area\":\"TPH/Floor\"", RoomSceneInfo.GetSchemeContent());
 	}
 
 	const string Edit = "SceneView/Edit/", Floor = "inspect R101/Mesh/DPH/Floor";
@@ -170,11 +175,24 @@ public class PavingTests
 		Assert.Contains("FunctionGroup\n      Root", p.Screen());
 	}
 
+	// The floor's grout: the width slider moved by dx, the colour of the list's entry n.
+	static void GroutFloor(PlayerSession p, int dx, int n)
+	{
+		Do(p, "click SceneView/FunctionGroup/Root/Gap");
+		Do(p, "tap 800 100");
+		Do(p, "drag " + Edit + "TileGapPanel/Root/Box/Slider " + dx + " 0");
+		Do(p, "click " + Edit + "TileGapPanel/Root/Box/Color");
+		Do(p, "click " + Edit + "TileGapPanel/Root/Box/Colors/Grid/BrickColor(Clone)[" + n + "]");
+		Do(p, "click " + Edit + "TileGapPanel/Root/Box/Close");
+		Do(p, "click SceneView/FunctionGroup/Root/Gap");
+	}
+
 	[Fact]
 	public void ASchemeSavedByLongPressIsLaidAgainByATap()
 	{
 		var p = EditRoom();
 		PaveFloorHerringbone(p);
+		GroutFloor(p, 400, 3);
 		Do(p, "click SceneView/Preview/Root/Right/Scheme");
 		Do(p, "longpress " + Edit + "SchemePanel/Root/Slots/Slot1");
 		Do(p, "type " + Edit + "SchemePanel/Root/Input/Box/Name 人字方案");
@@ -185,12 +203,14 @@ public class PavingTests
 		Do(p, "click " + Edit + "PavePanel/Root/Categories/Grid/PaveCategory(Clone)[0]");
 		Do(p, "click " + Edit + "PavePanel/Root/Scroll/Grid/Paving(Clone)[1]");
 		Do(p, "tap 800 100");
+		GroutFloor(p, -300, 1);
 		Assert.Contains("_MaskTex=texture:XP_mask", p.Run(Floor));
 		Do(p, "click SceneView/Preview/Root/Right/Scheme");
 		Do(p, "click " + Edit + "SchemePanel/Root/Slots/Slot1");
 		string floor = p.Run(Floor);
 		Assert.Contains("_MaskTex=texture:RZ_mask", floor);
 		Assert.Contains("_RedTex=texture:102_1024", floor);
+		Assert.Contains("_GapWidth=0.393 _GapColor=(0.902,0.824,0.667,1)", floor);
 	}
 
 	static object Channel(string name) => typeof(PavingManager).GetProperty(name).GetValue(null);
