@@ -39,9 +39,12 @@ public class MeshTests
 		Assert.Contains("_HighlightIntensity=0.2", p.Run("inspect " + Piece + "/Mesh"));
 
 		string bottomLeft = Value(p, Piece + "/DMController/BottomLeft", "position");
+		Quaternion view = Camera.main.transform.rotation;
 		Do(p, "swipe " + OnScreen("DMController/TopRight") + " 100 50");
 		float[] size = Array.ConvertAll(Value(p, Piece + "/Mesh", "size").Trim('(', ')').Split(','), float.Parse);
 		Assert.True(size[0] > 1.1f && size[1] > 1.05f, string.Join(",", size));
+		// The camera stays still while the handle is dragged.
+		Assert.Equal(view, Camera.main.transform.rotation);
 		Assert.Equal(bottomLeft, Value(p, Piece + "/DMController/BottomLeft", "position"));
 
 		Do(p, "click SceneView/MeshControlContentPanel/Root/Rotate");

@@ -28,7 +28,7 @@ namespace com.sytelor
         /// <summary>
         /// 是否被拖拽
         /// </summary>
-        public static bool IsDraging { get; set; }
+        public static bool IsDraging { get { return MouseOrbitZoom1.IsPause; } set { MouseOrbitZoom1.IsPause = value; } }
         /// <summary>
         /// 获取或设置铺贴类型
         /// </summary>
