@@ -97,6 +97,7 @@ public class DMDemo : MonoBehaviour
 
 
                     //新模型被点到了
+                    if (MeshManager.CurMeshObject != temp.gameObject) MeshControlContentPanel.instance.Hide();
                     MeshManager.CurMeshObject = temp.gameObject;
                     //之前没选中，之后选中了
 					if (Singleton<MeshManager>.Instance._isFinding)

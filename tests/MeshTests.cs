@@ -143,6 +143,13 @@ public class MeshTests
 		Do(p, "click SceneView/MeshControlContentPanel/Root/Rotate");
 		Do(p, "swipe " + OnScreen("DMController/TopRight") + " 100 50");
 		Assert.Equal(Vector2.one, piece.GetComponent<DMGenerator>().Size);
+		// Another piece selected while the slider is open takes the handles back.
+		Do(p, "drag SceneView/MeshPanel/Root/List/Grid/Wall 600 0 600 450");
+		DMGenerator other = MeshManager.selectedDM;
+		Vector3 otherAt = Camera.main.WorldToScreenPoint(other.transform.position);
+		Do(p, FormattableString.Invariant($"tap {otherAt.x} {otherAt.y}"));
+		Do(p, "swipe " + OnScreen("DMController/TopRight") + " 100 50");
+		Assert.NotEqual(Vector2.one, other.Size);
 
 		Do(p, "click SceneView/FunctionGroup/Root/Mesh");
 		Do(p, FormattableString.Invariant($"tap {at.x} {at.y}"));
