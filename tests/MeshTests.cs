@@ -39,9 +39,12 @@ public class MeshTests
 		Assert.Contains("_HighlightIntensity=0.2", p.Run("inspect " + Piece + "/Mesh"));
 
 		string bottomLeft = Value(p, Piece + "/DMController/BottomLeft", "position");
+		Quaternion view = Camera.main.transform.rotation;
 		Do(p, "swipe " + OnScreen("DMController/TopRight") + " 100 50");
 		float[] size = Array.ConvertAll(Value(p, Piece + "/Mesh", "size").Trim('(', ')').Split(','), float.Parse);
 		Assert.True(size[0] > 1.1f && size[1] > 1.05f, string.Join(",", size));
+		// The camera stays still while the handle is dragged.
+		Assert.Equal(view, Camera.main.transform.rotation);
 		Assert.Equal(bottomLeft, Value(p, Piece + "/DMController/BottomLeft", "position"));
 
 		Do(p, "click SceneView/MeshControlContentPanel/Root/Rotate");
@@ -111,6 +114,13 @@ public class MeshTests
 		Do(p, "click SceneView/MeshControlContentPanel/Root/Rotate");
 		Do(p, "swipe " + OnScreen("DMController/TopRight") + " 100 50");
 		Assert.Equal(Vector2.one, piece.GetComponent<DMGenerator>().Size);
+		// Another piece selected while the slider is open takes the handles back.
+		Do(p, "drag SceneView/MeshPanel/Root/List/Grid/Wall 600 0 600 450");
+		DMGenerator other = MeshManager.selectedDM;
+		Vector3 otherAt = Camera.main.WorldToScreenPoint(other.transform.position);
+		Do(p, FormattableString.Invariant($"tap {otherAt.x} {otherAt.y}"));
+		Do(p, "swipe " + OnScreen("DMController/TopRight") + " 100 50");
+		Assert.NotEqual(Vector2.one, other.Size);
 
 		Do(p, "click SceneView/FunctionGroup/Root/Mesh");
 		Do(p, FormattableString.Invariant($"tap {at.x} {at.y}"));
