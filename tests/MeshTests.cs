@@ -1,7 +1,6 @@
 using System;
 using com.sytelor;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 using static TestGame;
 
