@@ -146,15 +146,17 @@ public class SceneShare : MonoBehaviour
     //生成全景视图
     public void MakeFullView()
     {
-        // Login and scene support are checked before any dialog opens, so a refused share leaves
-        // no state changed.
+        // Login and scene support are checked before any dialog opens; a refused share reopens what
+        // the share button closed, as cancelling the name dialog does.
         if (!AppConfig.IsLogined)                          //没有登录，不能分享
         {
             PopupManager.Prompt("先登录才能分享哦！");
+            _OnCancel();
             return;
         }
         if (!AppConfig.CurrentRoomSceneInstance.IsSupportPanoShare()) {
             PopupManager.Prompt("这个场景不支持分享全景");
+            _OnCancel();
             return;
         }
       
@@ -201,35 +203,37 @@ public class SceneShare : MonoBehaviour
                             }
                             else
                             {
-                                ShareTo_ShowQRCode.instance.Show();
+                                ShareTo_ShowQRCode.instance.Show(null);
                                 ShareTo.instance._OnSbumit(item => { if (item != null) item.GetQRImage(ShareTo_ShowQRCode.instance.Show); });
                             }
                         }
                     });
                 }
-                , () =>
-                {
-                    // Cancelling the name dialog restores the panels opposite to _HideShare: save
-                    // here reopens the editing tools.
-                    HideShareType();
-                    Debug.Log("shareType: " + shareType);
-                    if (shareType == ShareType.save)
-                    {
-                        SelectSelfRestGroupBtn.Rest(true);
-                        FunctionGroup.instance.Open();
-                        RightGroup.instance.Open();
-                        ProductPanel.instance.Show();
-                        
-                        Preview.instance.ShowSwitchBtn();
-                    }
-                    else
-                    {
-                        Preview.instance.ShowSwitchBtn();
-                        Preview.instance.Open();
-                    }
-                }
+                , _OnCancel
                 , 1.0f
             );
         }, false);
+    }
+
+    // Cancelling the name dialog, or a refused share, restores the panels opposite to _HideShare:
+    // save here reopens the editing tools.
+    private void _OnCancel()
+    {
+        HideShareType();
+        Debug.Log("shareType: " + shareType);
+        if (shareType == ShareType.save)
+        {
+            SelectSelfRestGroupBtn.Rest(true);
+            FunctionGroup.instance.Open();
+            RightGroup.instance.Open();
+            ProductPanel.instance.Show();
+            
+            Preview.instance.ShowSwitchBtn();
+        }
+        else
+        {
+            Preview.instance.ShowSwitchBtn();
+            Preview.instance.Open();
+        }
     }
 }

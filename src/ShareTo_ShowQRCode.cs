@@ -105,6 +105,11 @@ public class ShareTo_ShowQRCode : MonoBehaviour
     private void _OnSave(GameObject g) 
     {
 
+        if (UIManager.CurrentPanorama == null)
+        {
+            PopupManager.Prompt("全景数据已丢失，再制作一个看看！");
+            return;
+        }
         if (null != _qrCodeTex)
         {
             UIManager.CurrentPanorama.ShareToAlbum(_qrCodeTex);
@@ -146,15 +151,20 @@ public class ShareTo_ShowQRCode : MonoBehaviour
             PopupManager.Prompt("全景数据已丢失，再制作一个看看！");
             return;
         }
-        // The progress bar is opened before OpenAsset so progress reports update it; backDel
-        // brings the room mesh back on return.
+        // The progress bar is opened before OpenAsset so progress reports update it; backEvent
+        // closes the panorama and brings the room view and mesh back on return.
         PopupManager.ProgBar("全景打开中……", () =>
         {
             ViewManager.Show(ViewName.FullShotPreview);
+            ViewManager.Hide(ViewName.SceneView);
             AppConfig.RoomSceneMeshRoot.gameObject.SetActive(false);
             FullShotPreviewView.instance.backEvent = () =>
                {
-                   AppConfig.RoomSceneMeshRoot.gameObject.SetActive(true);
+                   UIManager.CurrentPanorama.CloseAsset((float f) =>
+                   {
+                       ViewManager.Show(ViewName.SceneView);
+                       AppConfig.RoomSceneMeshRoot.gameObject.SetActive(true);
+                   });
                };
         });
         UIManager.CurrentPanorama.OpenAsset((float f) =>

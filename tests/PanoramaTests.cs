@@ -56,6 +56,12 @@ public class PanoramaTests
 
 		Do(p, "click " + Share + "/Cancel");
 		Do(p, "click SceneView/Preview/Root/Back");
+		Do(p, "click DesginView/Scenes/Grid/Item4");
+		Do(p, "wait 0.5");
+		p.Run("click SceneView/Preview/Root/Right/Share");
+		Assert.Contains("这个场景不支持分享全景", p.Screen());
+		Assert.Contains("Switch\n        Icon", p.Screen());
+		Do(p, "click SceneView/Preview/Root/Back");
 		Do(p, "click DesginView/Top/Back");
 		Do(p, "click MainView/Buttons/FullShot");
 		Assert.Contains("Item0 texture=local_1\n          Name \"我的客厅\"", p.Screen());
@@ -134,12 +140,20 @@ public class PanoramaTests
 		Assert.Empty(LocalPanoramaListModel.GetList());
 
 		Do(LogIn(p, "staff", "123456"), "wait 0.5");
-		for (int i = 0; i < 3; i++) new LocalPanoramaModel { id = "0", name = "满" + i }.OnUpload(_ => { });
+		MakeInRoom(p, "放得下");
+		Do(p, "click " + Share + "/Preview");
+		Assert.DoesNotContain("SceneView", p.Screen());
+		Do(p, "click FullShotPreview/Back");
+		Assert.StartsWith("no object", p.Run("inspect Panorama"));
+		Do(p, "click " + Share + "/Cancel");
+		for (int i = 0; i < 2; i++) new LocalPanoramaModel { id = "0", name = "满" + i }.OnUpload(_ => { });
 		Do(p, "wait 0.2");
-		MakeInRoom(p, "放不下");
+		Do(p, "click SceneView/Preview/Root/Right/Share");
+		Name(p, "放不下");
 		Assert.Contains("您的全景仓位已满", p.Screen());
-		Assert.DoesNotContain("QrCode texture", p.Screen());
-		var local = Assert.Single(LocalPanoramaListModel.GetList());
-		Assert.Equal(("放不下", false), (local.name, local.isUploaded));
+		Assert.Contains("QrCode texture=defauleGray", p.Screen());
+		Do(p, "click " + Share + "/Save");
+		Assert.Contains("全景数据已丢失", p.Screen());
+		Assert.Contains(LocalPanoramaListModel.GetList(), local => (local.name, local.isUploaded) == ("放不下", false));
 	}
 }
