@@ -19,7 +19,7 @@ public class TitleBtns : MonoBehaviour
     }
 
     /// <summary>
-    /// TitleBtns is reused by PopupManager, and each Set adds another pair of handlers.
+    /// TitleBtns is reused by PopupManager, and each Set replaces the handlers of the earlier one.
     /// </summary>
     public void Set(string title, string confirm, string cancel, Action confirmEvent, Action cancelEvent)
     {
@@ -27,7 +27,7 @@ public class TitleBtns : MonoBehaviour
         _title.text = title;
         _confirm.text = confirm;
         _cancel.text = cancel;
-        UIEventListener.Get(_confirm.gameObject).onClick += g =>
+        UIEventListener.Get(_confirm.gameObject).onClick = g =>
         {
             // Confirm leaves _last set, so PopupManager.ShowTitleBtns can receive the destroyed
             // instance and fail on it.
@@ -38,7 +38,7 @@ public class TitleBtns : MonoBehaviour
             }
         };
 
-        UIEventListener.Get(_cancel.gameObject).onClick += g =>
+        UIEventListener.Get(_cancel.gameObject).onClick = g =>
         {
             if (null == gameObject)
             {

@@ -115,8 +115,13 @@ public class MoreTests
 		Do(p, "wait 1");
 		Assert.DoesNotContain("ProgressBar", p.Screen());
 		Assert.False(Directory.Exists(Cache("images/goods")));
+		// The open log-out question is reused for this one; agreeing downloads and does not log out.
+		Do(p, "click MoreView/LoginOut");
 		Do(p, "click MoreView/DownloadAll");
 		Assert.Contains("需要耗费", p.Screen());
+		Do(p, "click TitleBtns*/Confirm");
+		Assert.True(AppConfig.IsLogined);
+		Assert.Contains("卖力下载中……", p.Screen());
 	}
 
 	[Fact]
