@@ -20,8 +20,7 @@ public class PopupManager
     /// </summary>
     public static void ShowTitleBtn(string title, string confirm = "确认", System.Action confirmEvent = null, float zoomValue = 1, Transform parent = null, bool openFg = true, bool titleColor = false)
     {
-        // Reuses the open TitleBtn if any, so Set runs again on it and adds another click handler
-        // on top of the earlier ones.
+        // Reuses the open TitleBtn if any, so Set runs again on it and replaces its click handler.
         var promptFrame = TitleBtn.last;
         if (null == promptFrame)
         {

@@ -15,8 +15,7 @@ public class TitleBtn : MonoBehaviour
     private static TitleBtn _last;
 
     /// <summary>
-    /// Each call adds a new click handler, and a reused popup keeps its old ones, so one click can
-    /// run several callbacks.
+    /// Each call replaces the click handler, so a reused popup runs only the latest callback.
     /// </summary>
     public void Set(string title, string confirm, Action confirmEvent, bool openFg = false, bool titleColor = false)
     {
@@ -28,7 +27,7 @@ public class TitleBtn : MonoBehaviour
         }
         _confirm.text = confirm;
         _fg.SetActive(openFg);
-        UIEventListener.Get(_confirm.gameObject).onClick += g =>
+        UIEventListener.Get(_confirm.gameObject).onClick = g =>
         {
             if (null == gameObject)
             {
