@@ -29,8 +29,7 @@ public class TitleBtns : MonoBehaviour
         _cancel.text = cancel;
         UIEventListener.Get(_confirm.gameObject).onClick = g =>
         {
-            // Confirm leaves _last set, so PopupManager.ShowTitleBtns can receive the destroyed
-            // instance and fail on it.
+            _last = null;
             GameObject.Destroy(gameObject);
             if (confirmEvent != null)
             {
