@@ -43,7 +43,6 @@ public class MyInvoke : MonoBehaviour {
         if (_invokeAction != null)
         {
             _invokeAction();
-            _invokeAction = null;
         }
     }
 
