@@ -60,7 +60,7 @@ public class Loading : MonoBehaviour {
         if (null == gameObject) return;
         if (finishEvent != null) finishEvent();
         Destroy(gameObject);
-        _current = null;
+        if (_current == gameObject) _current = null;
     }
 
     public static void DestroyObj() {
