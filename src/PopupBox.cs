@@ -29,6 +29,7 @@ public class PopupBox : MonoBehaviour {
 
     public void ShowImage(string title, Texture2D tex, string btnText, System.Action clickEvent) {
         if (String.IsNullOrEmpty(title)) _title.gameObject.SetActive(false);
+        _title.text = title;
         _image.mainTexture = tex;
         _image.SetSize(300);
         _btn1.text = btnText;
