@@ -40,7 +40,7 @@ public class TitleIconContentBtns : MonoBehaviour
             {
                 return;
             }
-            _last = null;
+            if (_last == gameObject) _last = null;
             if (confirmEvent != null)
             {
                 confirmEvent();
@@ -54,7 +54,7 @@ public class TitleIconContentBtns : MonoBehaviour
             {
                 return;
             }
-            _last = null;
+            if (_last == gameObject) _last = null;
             if (cancelEvent != null)
             {
                 cancelEvent();
