@@ -38,7 +38,7 @@ public class LogoContent : MonoBehaviour {
     private void _Incoke() {
         if (null == gameObject) return;
         if (_callback != null) _callback();
-        _last = null;
+        if (_last == gameObject) _last = null;
         Destroy(gameObject);
     }
 
