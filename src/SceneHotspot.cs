@@ -210,6 +210,11 @@ public class SceneHotspot : MonoBehaviour
 						}, true);
 					});
 				}
+				else
+				{
+					Loading.Close();
+					OnSwitchSpot1(true);
+				}
 			}, false);
 		});
 	}
