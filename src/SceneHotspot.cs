@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using com.sytelor;
 
@@ -61,11 +62,10 @@ public class SceneHotspot : MonoBehaviour
 			_nIndex = 0;
 			for (int i = 0, length = list != null ? list.Count : 0; i < length; i++)
 			{
-				// float.Parse uses the current culture, so these strings must match its decimal
-				// separator or parsing throws.
-				float x = float.Parse(list[i].world_position_x);
-				float y = float.Parse(list[i].world_position_y);
-				float z = float.Parse(list[i].world_position_z);
+				// The server writes coordinates with a dot, whatever the device's culture.
+				float x = float.Parse(list[i].world_position_x, CultureInfo.InvariantCulture);
+				float y = float.Parse(list[i].world_position_y, CultureInfo.InvariantCulture);
+				float z = float.Parse(list[i].world_position_z, CultureInfo.InvariantCulture);
 				Vector3 pos = new Vector3(x, y, z);
 
 				if (list[i].GetHotSpotType() == HotSpotType.Navigation)

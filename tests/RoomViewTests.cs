@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using com.sytelor;
 using UnityEngine;
@@ -131,6 +132,17 @@ public class RoomViewTests
 		Assert.DoesNotContain("HouseMap\n      Root", p.Screen().Replace("\r", ""));
 		Do(p, "click SceneView/Preview/Root/Right/Map");
 		Assert.Equal("(0.408,1,0,1)", Value(p, "UI Root/SceneView/HouseMap/Root/Map/Zoom/Plan/*/Rooms/R103", "hover"));
+	}
+
+	[Fact]
+	public void HotspotsKeepTheirPlaceUnderACommaLocaleAndTheHotspotButtonFollowsTheRoom()
+	{
+		var p = TestGame.LogIn();
+		var culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try { OpenRoom(p); }
+		finally { CultureInfo.CurrentCulture = culture; }
+		Assert.Equal("(2.5,1.2,-3)", Value(p, "UI Root/SceneView/Hotspot/Root/Navigate/NavigateName", "position"));
 	}
 
 	[Fact]
