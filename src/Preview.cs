@@ -247,14 +247,14 @@ public class Preview : MonoBehaviour
 			_hotsoptSp.color = UIManager.Color47;
 		}
 		
-		SceneHotspot.instance.OnSwitchSpot(_showHotspot);
+		SceneHotspot.instance.OnSwitchSpot1(_showHotspot);
 	}
 	
 	public void SwitchHotspotBtn(bool isShow)
 	{
 		// Repeated calls with the same state do nothing, so the button color is reset only on a
 		// real change.
-		if (isShow == _showHotspot) return;
+		if (isShow == _showHotspot && isShow == _hotspot.activeSelf) return;
 		
 		_hotspot.SetActive(isShow);
 		_hotsoptSp.color = Color.white;

@@ -143,6 +143,10 @@ public class RoomViewTests
 		try { OpenRoom(p); }
 		finally { CultureInfo.CurrentCulture = culture; }
 		Assert.Equal("(2.5,1.2,-3)", Value(p, "UI Root/SceneView/Hotspot/Root/Navigate/NavigateName", "position"));
+		Do(p, "click SceneView/Preview/Root/Right/Hotspot");
+		Do(p, "click SceneView/Preview/Root/Back");
+		Do(p, "click DesginView/Scenes/Grid/Item4");
+		Assert.DoesNotContain("热点", p.Screen());
 	}
 
 	[Fact]
