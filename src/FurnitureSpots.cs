@@ -59,8 +59,10 @@ public class FurnitureSpots : MonoBehaviour
 
     private void OnDestroy()
     {
-        // Any destroyed spot clears current, even when another spot was the one clicked last.
-        current = null;
+        if (current == this)
+        {
+            current = null;
+        }
     }
 
     private void OnClick()
