@@ -62,8 +62,10 @@ public class NavigateSpots : MonoBehaviour
 
     private void OnDestroy()
     {
-        // Clears current on any destroy, not only when this spot is the current one.
-        current = null;
+        if (current == this)
+        {
+            current = null;
+        }
     }
 
     private void OnClick()
