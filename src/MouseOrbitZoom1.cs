@@ -77,7 +77,7 @@ public class MouseOrbitZoom1 : MonoBehaviour {
             // The 0.02 factor scales the axis delta: an axis value of 1 at speed 100 turns 2
             // degrees.
             _xDeg -= Input.GetAxis("Mouse X") * xSpeed * 0.02f;
-            _xDeg -= 360;
+            _xDeg %= 360;
             _yDeg += Input.GetAxis("Mouse Y") * ySpeed * 0.02f;
             _yDeg = ClampAngle(_yDeg, yMinLimit, yMaxLimit);
             _desiredRotation = Quaternion.Euler(_yDeg, _xDeg, 0);

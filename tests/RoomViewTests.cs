@@ -155,4 +155,16 @@ public class RoomViewTests
 		float pitch = float.Parse(angles[0]);
 		Assert.True(pitch < 1 || pitch > 300, "pitch eases back to level: " + pitch);
 	}
+
+	[Fact]
+	public void AfterManyDragsAFivePixelDragStillTurnsTheViewOneDegree()
+	{
+		var p = Open();
+		for (int i = 0; i < 250; i++) Do(p, "swipe 800 450 0 0");
+		Do(p, "wait 2");
+		float yaw = float.Parse(Value(p, Cam, "rotation").Split(',')[1]);
+		Do(p, "swipe 800 450 5 0");
+		Do(p, "wait 2");
+		Assert.Equal(1f, (yaw - float.Parse(Value(p, Cam, "rotation").Split(',')[1]) + 360) % 360, 2);
+	}
 }
