@@ -123,11 +123,12 @@ public class HouseMap : MonoBehaviour {
         {
             Destroy(_parent.GetChild(0).gameObject);
         }
-        // The loading popup opens before the null check, so the popup shown on a missing model
-        // appears while it is up.
+        // The loading popup opens before the null check, so a missing model closes it again
+        // before its popup shows.
         PopupManager.ShowLoading("加载中……", true, -15f, 1f);
         if (null == _model)
         {
+            Loading.Close();
             PopupManager.ShowTitleBtn("这个场景没有相应的地图", "知道了", null);
             return;
         }
