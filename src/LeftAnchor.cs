@@ -58,8 +58,8 @@ public class LeftAnchor : MonoBehaviour {
         _isStart = true;
         // The anchors are reset first so the widget settles before its current position is used as
         // the tween start.
-        _anchor.leftAnchor.relative = -205;
-        _anchor.rightAnchor.relative = -5;
+        _anchor.leftAnchor.absolute = -205;
+        _anchor.rightAnchor.absolute = -5;
         _anchor.ResetAnchors();
         _SetAnchor();
     }
