@@ -64,6 +64,7 @@ public class MouseOrbitZoom1 : MonoBehaviour {
         // current view.
         _xDeg = _desiredRotation.eulerAngles.y;
         _yDeg = _desiredRotation.eulerAngles.x;
+        if (_yDeg > 180) _yDeg -= 360;
     }
 
     void LateUpdate () {
