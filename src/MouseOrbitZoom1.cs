@@ -109,7 +109,7 @@ public class MouseOrbitZoom1 : MonoBehaviour {
         if (Time.realtimeSinceStartup - _lastTime <= _duration) return;
         // When pitch is level, yaw advances 0.05 degrees per frame. Otherwise pitch eases back to
         // 0 first, and _yDeg is kept between -180 and 180.
-        if (Mathf.Abs(transform.localEulerAngles.x) <= 0.01f) {
+        if (Mathf.Min(transform.localEulerAngles.x, 360 - transform.localEulerAngles.x) <= 0.01f) {
             _xDeg += 0.05f;
             _desiredRotation = Quaternion.Euler(_yDeg, _xDeg, 0);
         } else {
