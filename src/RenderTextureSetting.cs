@@ -31,6 +31,7 @@ public class RenderTextureSetting : MonoBehaviour {
 
         if (_blendImage.LightmapRT != null) {
             _blendImage.LightmapRT.Release();
+            Destroy(_blendImage.LightmapRT);
             _blendImage.LightmapRT = null;
         }
 
