@@ -64,6 +64,7 @@ public class MouseOrbitZoom1 : MonoBehaviour {
         // current view.
         _xDeg = _desiredRotation.eulerAngles.y;
         _yDeg = _desiredRotation.eulerAngles.x;
+        if (_yDeg > 180) _yDeg -= 360;
     }
 
     void LateUpdate () {
@@ -77,7 +78,7 @@ public class MouseOrbitZoom1 : MonoBehaviour {
             // The 0.02 factor scales the axis delta: an axis value of 1 at speed 100 turns 2
             // degrees.
             _xDeg -= Input.GetAxis("Mouse X") * xSpeed * 0.02f;
-            _xDeg -= 360;
+            _xDeg %= 360;
             _yDeg += Input.GetAxis("Mouse Y") * ySpeed * 0.02f;
             _yDeg = ClampAngle(_yDeg, yMinLimit, yMaxLimit);
             _desiredRotation = Quaternion.Euler(_yDeg, _xDeg, 0);
@@ -108,7 +109,7 @@ public class MouseOrbitZoom1 : MonoBehaviour {
         if (Time.realtimeSinceStartup - _lastTime <= _duration) return;
         // When pitch is level, yaw advances 0.05 degrees per frame. Otherwise pitch eases back to
         // 0 first, and _yDeg is kept between -180 and 180.
-        if (Mathf.Abs(transform.localEulerAngles.x) <= 0.01f) {
+        if (Mathf.Min(transform.localEulerAngles.x, 360 - transform.localEulerAngles.x) <= 0.01f) {
             _xDeg += 0.05f;
             _desiredRotation = Quaternion.Euler(_yDeg, _xDeg, 0);
         } else {
