@@ -191,6 +191,9 @@ public class SceneShare : MonoBehaviour
                         if (pano == null)               //全景视图创建失败
                         {
                             Debug.Log("生成全景失败");
+                            ScreenSprint.instance.Hide();
+                            PopupManager.Prompt("生成全景失败");
+                            _OnCancel();
                         }
                         else
                         {
@@ -215,7 +218,7 @@ public class SceneShare : MonoBehaviour
         }, false);
     }
 
-    // Cancelling the name dialog, or a refused share, restores the panels opposite to _HideShare:
+    // Cancelling the name dialog, or a refused or failed share, restores the panels opposite to _HideShare:
     // save here reopens the editing tools.
     private void _OnCancel()
     {
