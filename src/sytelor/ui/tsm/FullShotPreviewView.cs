@@ -200,14 +200,15 @@ namespace sytelor.ui.tsm
             // uploaded again only if no item with that id is found.
             if (_localModel.isUploaded)
             {
-                // In preview mode the callback fires immediately with true, before the cloud
-                // lookup has run.
+                // In preview mode the share panel's upload has just made it the current panorama,
+                // so the callback fires at once with true and no cloud lookup runs.
                 if (_isPreview)
                 {
                     if (null != callback)
                     {
                         callback(true);
                     }
+                    return;
                 }
 
                 //去查询云端是否有该全景
