@@ -50,8 +50,8 @@ namespace sytelor.ui.tsm {
         }
 
         /// <summary>
-        /// Tiles are reused by the grid, so every call resets the texture to gray first; otherwise
-        /// a slow image load would show the previous scene's picture.
+        /// Tiles are reused by the grid, so every call resets the texture to gray first, and a slow
+        /// image load for the previous scene is dropped once the tile shows another one.
         /// </summary>
         public void InfoSet(RoomSceneListItem model) {
             _model = model;
@@ -59,9 +59,10 @@ namespace sytelor.ui.tsm {
             // Tries the 1024 image first and only falls back to the small picture when that
             // returns null.
             model.GetImage_1024(tex => {
+                if (_model != model) return;
                 if (null != tex) _image.mainTexture = tex;
                 else model.GetSmallPicture(mTex => {
-                    if (null != mTex) _image.mainTexture = mTex;
+                    if (null != mTex && _model == model) _image.mainTexture = mTex;
                 });
             });
 

@@ -188,7 +188,7 @@ namespace sytelor.ui.tsm
 
             model.GetPicture((tex2D) =>
             {
-                if (tex2D != null)
+                if (tex2D != null && _cloudModel == model)
                 {
                     _image.mainTexture = tex2D;
                 }
