@@ -43,7 +43,7 @@ namespace sytelor.ui.tsm
         {
             if (_list.Count > 0)
             {
-                _list.Clear();
+                _list.Remove(this);
             }
             Resources.UnloadUnusedAssets();
             System.GC.Collect();
