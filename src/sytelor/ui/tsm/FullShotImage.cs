@@ -43,7 +43,7 @@ namespace sytelor.ui.tsm
         {
             if (_list.Count > 0)
             {
-                _list.Clear();
+                _list.Remove(this);
             }
             Resources.UnloadUnusedAssets();
             System.GC.Collect();
@@ -188,7 +188,7 @@ namespace sytelor.ui.tsm
 
             model.GetPicture((tex2D) =>
             {
-                if (tex2D != null)
+                if (tex2D != null && _cloudModel == model)
                 {
                     _image.mainTexture = tex2D;
                 }
