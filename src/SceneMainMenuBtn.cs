@@ -128,7 +128,7 @@ public class SceneMainMenuBtn : MonoBehaviour
 
     void OnDestroy()
     {
-        _last = null;
+        if (_last == this) _last = null;
         list.Remove(this);
     }
 

@@ -124,7 +124,7 @@ namespace sytelor.ui.tsm
                 _Rest();
                 // _last is cleared only when this button was the selected one, so it keeps
                 // pointing at any other current selection.
-                _last = null;
+                if (_last == this) _last = null;
             }
         }
 
@@ -166,7 +166,7 @@ namespace sytelor.ui.tsm
 
         void OnDestroy()
         {
-            _last = null;
+            if (_last == this) _last = null;
             list.Remove(this);
         }
     }
