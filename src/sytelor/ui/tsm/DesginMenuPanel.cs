@@ -645,7 +645,7 @@ namespace sytelor.ui.tsm
         #region 共用方法
         /// <summary>
         /// For a reused button, the one whose id equals lastId is selected and the rest are reset.
-        /// A newly created button is selected only at index 0, whatever lastId is.
+        /// A newly created button is selected when its id equals lastId.
         /// </summary>
         private void _Inst(int dataCount, int itemCount, int index, string id, string lastId, string name, Action<string, string> clickEvent, bool clickSelf = false)
         {
@@ -661,7 +661,7 @@ namespace sytelor.ui.tsm
             else
             {
                 SceneMenuBtn o = _Inst(id, name, clickEvent);
-                if (index == 0)
+                if (id == lastId)
                     o.SelectUI();
             }
         }
