@@ -179,7 +179,7 @@ namespace sytelor.ui.tsm
 
         public void SetDownloadName(string str)
         {
-            _download.SetName(str.Equals("全部") ? "下载" : str);
+            _download.SetName(str.Equals("全部") ? "下载状态" : str);
         }
 
         /// <summary>
@@ -331,7 +331,7 @@ namespace sytelor.ui.tsm
 
         public void SetHouseDownloadName(string str)
         {
-            _houseDownload.SetName(str.Equals("全部") ? "下载" : str);
+            _houseDownload.SetName(str.Equals("全部") ? "下载状态" : str);
         }
 
         /// <summary>
