@@ -42,6 +42,15 @@ public class DesignTests
 		Pick(p, 4, 1);
 		Assert.Equal("现代厨房,现代简约客厅", Listed(p));
 		Assert.Contains("Name \"最高人气\"", p.Screen());
+
+		// Logging out deletes the design centre with its menu buttons; the next one builds its menus again.
+		Do(p, "click DesginView/Top/Back");
+		Do(p, "click MainView/Buttons/More");
+		Do(p, "click MoreView/LoginOut");
+		Do(p, "click TitleBtns(Clone)/Confirm");
+		Do(Do(LogIn(p), "wait 0.5"), "click MainView/Buttons/Scene");
+		Pick(p, 1, 1);
+		Assert.Equal("现代简约客厅,现代厨房", Listed(p));
 	}
 
 	[Fact]
