@@ -331,7 +331,7 @@ namespace sytelor.ui.tsm
 
         public void SetHouseDownloadName(string str)
         {
-            _houseDownload.SetName(str.Equals("全部") ? "下载状态" : str);
+            _houseDownload.SetName(str.Equals("全部") ? "下载" : str);
         }
 
         /// <summary>
