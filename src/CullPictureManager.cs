@@ -143,8 +143,8 @@ public class CullPictureManager
 	    item.tex2D.wrapMode = TextureWrapMode.Repeat;
    
 
-        // The file name uses the count of saved entries for the current product, not the id of
-        // this item.
+        // The file name uses the slot this item takes in the list (the whole picture is 0), the
+        // index its saved entry has.
         string path = GetPath();
 
         SaveImageToCache(path, tex);
@@ -162,7 +162,6 @@ public class CullPictureManager
 		{
 			System.IO.Directory.CreateDirectory(folderPath);
 		}
-		List<CullPictureInfo> list = CullPictureInfoManager.FindListById(id);
 		int i = 0;
 		if (list == null)
 		{
