@@ -158,7 +158,6 @@ public class DropDownRefresh : MonoBehaviour {
 			{
 				/** 如果委託事件為空時的處理 */
 				Debug.Log("刷新事件为空");
-				isFinish = true;
 				_Timer();
 				PopupManager.CloseBox();
 			}
