@@ -350,6 +350,7 @@ public class MatrixList : WrapContent {
                 _PictureListDel(_mChildren[i], i);
                 _mChildren[i].gameObject.SetActive(true);
             }
+            _LastState = true;
 
             // Children from the remainder to the end of its row are the slots past the last item;
             // SwitchItem toggles them when the last row wraps into view. Example: 18 items, pool

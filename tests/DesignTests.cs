@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using com.sytelor;
 using Xunit;
 using static TestGame;
@@ -86,5 +88,24 @@ public class DesignTests
 		Pick(p, 2, 2);
 		Assert.Equal("滨江一号三室两厅", Listed(p));
 		Assert.Contains("Name \"楼\n\n盘\"", p.Screen());
+	}
+
+	[Fact]
+	public void ANewLongListScrolledToItsEndHidesTheSlotsPastItsLastSceneAgain()
+	{
+		// A server of its own with ten more scenes like 现代简约客厅 (X11..X20), sixteen in all.
+		string dir = Path.Combine(Path.GetTempPath(), "tsm-srv-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dir);
+		foreach (string f in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "ServerData"), "*.json")) File.Copy(f, Path.Combine(dir, Path.GetFileName(f)));
+		string rooms = Path.Combine(dir, "rooms.json"), r1 = File.ReadAllLines(rooms).First(l => l.Contains("\"id\": \"1\","));
+		File.WriteAllText(rooms, File.ReadAllText(rooms).Replace(r1, r1 + string.Concat(Enumerable.Range(11, 10).Select(i => "\n" + r1.Replace("\"id\": \"1\"", "\"id\": \"" + i + "\"").Replace("现代简约客厅", "X" + i)))));
+		var p = Do(LogIn(Start(Server(dir))), "click MainView/Buttons/Scene");
+		Do(p, "drag DesginView/Scenes/Grid/Item0 0 1500");
+		Do(p, "wait 3");
+		Assert.Equal("X17,X18,X19,X20,北欧主卧,现代厨房,北欧卧室", Listed(p));
+		Pick(p, 4, 1);
+		Do(p, "drag DesginView/Scenes/Grid/Item0 0 1500");
+		Do(p, "wait 3");
+		Assert.Equal("X17,X18,X19,X20,北欧主卧,中式餐厅,北欧卧室", Listed(p));
 	}
 }
