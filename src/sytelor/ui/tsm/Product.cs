@@ -73,7 +73,7 @@ namespace sytelor.ui.tsm
 						_isLoadedImage = false;
 						return;
 					}
-					model.GetPicture_512(_SetImage);
+					model.GetPicture_512(tex => { if (_model == model) _SetImage(tex); });
 				}
 			});
 		}
@@ -90,7 +90,9 @@ namespace sytelor.ui.tsm
 					continue;
 				if (_list[i]._isLoadedImage)
 					continue;
-				_list[i]._model.GetPicture_512(_list[i]._SetImage);
+				Product item = _list[i];
+				GoodsListItem model = item._model;
+				model.GetPicture_512(tex => { if (item._model == model) item._SetImage(tex); });
 			}
 		}
 		private void _SetImage(Texture2D tex)
