@@ -116,6 +116,10 @@ public class ProductForExperience : MonoBehaviour {
 
         // Falls back to the 256 image when the 128 image is null.
         productModel.GetPicture_128((image) =>{
+            if (_model != productModel)
+            {
+                return;
+            }
             if (image != null)
             {
                 _image.SetImage(image,100,100);
@@ -123,13 +127,11 @@ public class ProductForExperience : MonoBehaviour {
             else
             {
                 productModel.GetPicture_256((tex256) =>{
-                    if (null != tex256)
+                    if (null != tex256 && _model == productModel)
                     {
                         _image.SetImage(tex256,100,100);
                     }
                 });
-
-                _image.SetImage(image,100,100);
             }
         });
     }

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using com.sytelor;
 using UnityEngine;
@@ -65,5 +66,20 @@ public class CropTests
 		Assert.Equal(new[] { 0, 1, 3, 4 }, CullPictureInfoManager.FindShowListById("101").ConvertAll(c => c.index));
 		CullPictureInfoManager.AddToList("101", 700, 70, 5, 10, 20);
 		Assert.Equal(new[] { 0, 1, 3, 4, 5 }, CullPictureInfoManager.FindShowListById("101").ConvertAll(c => c.index));
+	}
+
+	[Fact]
+	public void AProductWithoutAPictureKeepsTheGrayThumbnailInTheRoomsList()
+	{
+		string src = Path.Combine(AppContext.BaseDirectory, "ServerData"), dir = Path.Combine(Path.GetTempPath(), "tsm-srv-" + Guid.NewGuid().ToString("N"));
+		foreach (string f in Directory.GetFiles(src, "*", SearchOption.AllDirectories))
+		{
+			string to = Path.Combine(dir, Path.GetRelativePath(src, f));
+			Directory.CreateDirectory(Path.GetDirectoryName(to));
+			File.Copy(f, to);
+		}
+		File.WriteAllText(Path.Combine(dir, "goods.json"), File.ReadAllText(Path.Combine(dir, "goods.json")).Replace("\"images/goods/108.png\"", "\"\""));
+		var p = TestGame.EditRoom(LogIn(Start(Server(dir))), "2");
+		Assert.Contains("Item7 texture=defauleGray\n", p.Screen());
 	}
 }
