@@ -150,6 +150,7 @@ public class MyScrollBar : MonoBehaviour {
         /** 所有条目的长度小于显示列表长度，则滚动条不可见 */
         if (allLenght <= panelRange)
         {
+            _exceedLength = 0;
             _scrollBar.barSize = 1;
             _HidePanel();
             return;
@@ -322,6 +323,10 @@ public class MyScrollBar : MonoBehaviour {
 
     void _OnDragFg(GameObject g, Vector2 v2)
     {
+        if (_exceedLength <= 0f)
+        {
+            return;
+        }
         float _value = _scrollBar.value;
 
         // Drag delta becomes bar value by dividing by the excess length, clamped to 0..1.
