@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using com.sytelor;
 using UnityEngine;
@@ -71,13 +70,7 @@ public class CropTests
 	[Fact]
 	public void AProductWithoutAPictureKeepsTheGrayThumbnailInTheRoomsList()
 	{
-		string src = Path.Combine(AppContext.BaseDirectory, "ServerData"), dir = Path.Combine(Path.GetTempPath(), "tsm-srv-" + Guid.NewGuid().ToString("N"));
-		foreach (string f in Directory.GetFiles(src, "*", SearchOption.AllDirectories))
-		{
-			string to = Path.Combine(dir, Path.GetRelativePath(src, f));
-			Directory.CreateDirectory(Path.GetDirectoryName(to));
-			File.Copy(f, to);
-		}
+		string dir = ServerData();
 		File.WriteAllText(Path.Combine(dir, "goods.json"), File.ReadAllText(Path.Combine(dir, "goods.json")).Replace("\"images/goods/108.png\"", "\"\""));
 		var p = TestGame.EditRoom(LogIn(Start(Server(dir))), "2");
 		Assert.Contains("Item7 texture=defauleGray\n", p.Screen());

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -103,10 +102,7 @@ public class DesignTests
 	public void ANewLongListScrolledToItsEndHidesTheSlotsPastItsLastSceneAgain()
 	{
 		// A server of its own with ten more scenes like 现代简约客厅 (X11..X20), sixteen in all.
-		string dir = Path.Combine(Path.GetTempPath(), "tsm-srv-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(dir);
-		foreach (string f in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "ServerData"), "*.json")) File.Copy(f, Path.Combine(dir, Path.GetFileName(f)));
-		string rooms = Path.Combine(dir, "rooms.json"), r1 = File.ReadAllLines(rooms).First(l => l.Contains("\"id\": \"1\","));
+		string dir = ServerData(), rooms = Path.Combine(dir, "rooms.json"), r1 = File.ReadAllLines(rooms).First(l => l.Contains("\"id\": \"1\","));
 		File.WriteAllText(rooms, File.ReadAllText(rooms).Replace(r1, r1 + string.Concat(Enumerable.Range(11, 10).Select(i => "\n" + r1.Replace("\"id\": \"1\"", "\"id\": \"" + i + "\"").Replace("现代简约客厅", "X" + i)))));
 		var p = Do(LogIn(Start(Server(dir))), "click MainView/Buttons/Scene");
 		Do(p, "drag DesginView/Scenes/Grid/Item0 0 1500");

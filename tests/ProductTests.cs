@@ -118,9 +118,7 @@ public class ProductTests
 	// A server of its own whose product table holds G1..G37 (pictures not yet cached), to scroll the recycled grid.
 	static PlayerSession LogInWith37Goods()
 	{
-		string data = Path.Combine(Path.GetTempPath(), "tsm-srv-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(data);
-		foreach (string f in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "ServerData"), "*.json")) File.Copy(f, Path.Combine(data, Path.GetFileName(f)));
+		string data = ServerData();
 		File.WriteAllText(Path.Combine(data, "goods.json"), "[" + string.Join(",", Enumerable.Range(1, 37).Select(i =>
 			$"{{\"id\":\"{300 + i}\",\"name\":\"G{i}\",\"category_id\":\"11\",\"goods_use\":\"1\",\"goods_type\":\"1\",\"sort\":\"{i}\",\"picture\":\"images/goods/{300 + i}.png\"}}")) + "]");
 		return Open(LogIn(Start(Server(data))));

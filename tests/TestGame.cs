@@ -24,6 +24,19 @@ public static class TestGame
 		return url;
 	}
 
+	// A copy of the server replacement's data set in a fresh folder, for a test that changes it before starting a server on it.
+	public static string ServerData()
+	{
+		string src = Path.Combine(AppContext.BaseDirectory, "ServerData"), dir = Path.Combine(Path.GetTempPath(), "tsm-srv-" + Guid.NewGuid().ToString("N"));
+		foreach (string f in Directory.GetFiles(src, "*", SearchOption.AllDirectories))
+		{
+			string to = Path.Combine(dir, Path.GetRelativePath(src, f));
+			Directory.CreateDirectory(Path.GetDirectoryName(to));
+			File.Copy(f, to);
+		}
+		return dir;
+	}
+
 	public static string Data() => Path.Combine(Path.GetTempPath(), "tsm-test-" + Guid.NewGuid().ToString("N"));
 
 	public static PlayerSession Start(string url = null, string data = null) => new PlayerSession(url ?? Url, data ?? Data());
