@@ -72,6 +72,9 @@ public class PaveCategoryPanel : MonoBehaviour {
 			if (list == null || list.Count < 1) {
 				Debug.Log ("该产品没有铺贴样式");
 				CurrentPaveGroup.instance._hasMorePave = false;
+				foreach (PaveCategory item in _categoryItem) {
+					item.ShowVsHeid (false);
+				}
 				return;
 			}
 			// goods_use must be a numeric string here, or int.Parse throws inside the callback.

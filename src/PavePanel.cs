@@ -122,6 +122,9 @@ public class PavePanel : MonoBehaviour
 		ModelManager.OnGetPavingTypeByProductType (productModel, (List<PavingTypeItem> list) => {
 			if (list == null || list.Count < 1) {
 				CurrentPaveGroup.instance._hasMorePave = false;
+				foreach (Paving item in _paveingItem) {
+					item.ShowVsHeid (false);
+				}
 				return;
 			}
 			_InstPave (list);
@@ -135,6 +138,9 @@ public class PavePanel : MonoBehaviour
 		// directly.
 		if (aimCount <= 1) {
 			CurrentPaveGroup.instance._hasMorePave = false;
+			foreach (Paving item in _paveingItem) {
+				item.ShowVsHeid (false);
+			}
 			if (aimCount == 1) {
 				CurrentPaveGroup.instance.CurrentPaveingSet (list[0], true);
 			} else {

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using com.sytelor;
 using UnityEngine;
 using Xunit;
@@ -105,9 +106,9 @@ public class PavingTests
 
 	// From the start: log in, open the room R101 from the design centre, switch to edit mode; the first product and
 	// its first pattern (正铺) are chosen by themselves.
-	static PlayerSession EditRoom()
+	static PlayerSession EditRoom(string url = null)
 	{
-		var p = TestGame.LogIn();
+		var p = TestGame.LogIn(url: url);
 		AppConfig.IsEnableTileGap = false; // the app's statics outlive a test's session
 		return TestGame.EditRoom(p, "2");
 	}
@@ -215,6 +216,48 @@ public class PavingTests
 		Assert.Contains("_MaskTex=texture:RZ_mask", floor);
 		Assert.Contains("_RedTex=texture:102_1024", floor);
 		Assert.Contains("_GapWidth=0.393 _GapColor=(0.902,0.824,0.667,1)", floor);
+	}
+
+	// A server of its own: 斜铺 names a product type that the server does not list, the wall products' category has no
+	// pattern, and 腰线 serves its main pieces only (not 金边腰线角花).
+	static string ServerWithGapsInItsPatterns()
+	{
+		string data = Data(), src = Path.Combine(AppContext.BaseDirectory, "ServerData");
+		foreach (string f in Directory.GetFiles(src, "*", SearchOption.AllDirectories))
+		{
+			string to = Path.Combine(data, Path.GetRelativePath(src, f));
+			Directory.CreateDirectory(Path.GetDirectoryName(to));
+			File.Copy(f, to);
+		}
+		string types = Path.Combine(data, "paving_types.json"), categories = Path.Combine(data, "paving_categories.json");
+		File.WriteAllText(types, File.ReadAllText(types).Replace("\"XP_gap_v.png\", \"product_type_id\": \"1\"", "\"XP_gap_v.png\", \"product_type_id\": \"9\""));
+		File.WriteAllText(categories, File.ReadAllText(categories).Replace("\"id\": \"3\"", "\"id\": \"4\"").Replace("\"9,10\"", "\"9\""));
+		return Server(data);
+	}
+
+	[Fact]
+	public void ThePatternPanelShowsOnlyTheChosenProductsRowsAndAPatternOfNoListedTypeLeavesTapsWorking()
+	{
+		var p = EditRoom(ServerWithGapsInItsPatterns());
+		Do(p, "click " + Edit + "ProductPanel/Root/CurrentPave");
+		Do(p, "click " + Edit + "ProductPanel/Root/Top/Category/Search");
+		// Each search chooses its first product while the panel stays open: a category with no pattern, the floor
+		// products' two patterns, 腰线's single pattern, no category at all.
+		Do(p, "type " + Edit + "ProductPanel/Root/Top/Search/Input 米黄");
+		Assert.DoesNotContain("Paving(Clone)", p.Screen());
+		Do(p, "type " + Edit + "ProductPanel/Root/Top/Search/Input 白玉");
+		Do(p, "type " + Edit + "ProductPanel/Root/Top/Search/Input 金边腰线");
+		Assert.DoesNotContain("Paving(Clone)", p.Screen());
+		Do(p, "type " + Edit + "ProductPanel/Root/Top/Search/Input 角花");
+		Assert.DoesNotContain("PaveCategory(Clone)", p.Screen());
+		Do(p, "click " + Edit + "ProductPanel/Root/Top/Search/Cancel");
+		// The floor is paved with 正铺; with 斜铺, whose product type is not listed, a tap in gap mode still finds it.
+		Do(p, "tap 800 100");
+		Do(p, "click " + Edit + "PavePanel/Root/Scroll/Grid/Paving(Clone)[1]");
+		Do(p, "click SceneView/FunctionGroup/Root/Gap");
+		Do(p, "tap 800 100");
+		Assert.Contains("TileGapPanel\n        Root", p.Screen());
+		Do(p, "click SceneView/FunctionGroup/Root/Gap");
 	}
 
 	static object Channel(string name) => typeof(PavingManager).GetProperty(name).GetValue(null);

@@ -859,6 +859,10 @@ namespace com.sytelor
                 Collider[] colliders = area.GetComponentsInChildren<Collider>();
                 this._GetPavingArea((pavingArea) =>
                 {
+                    if (pavingArea == null)
+                    {
+                        return;
+                    }
                     foreach (var area2 in colliders)
                     {
                         if (PavingManager.PavingTypeItem == null)
