@@ -23,7 +23,7 @@ public class DragItem : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
     public void OnBeginDrag(PointerEventData eventData)
     {
         //用于校验
-        if (MeshManager.CurMeshObject)
+        if (MeshManager.selectedDM)
         {
             MeshManager.selectedDM.EnableControl = false;
             MeshManager.selectedDM = null;

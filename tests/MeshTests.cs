@@ -1,6 +1,7 @@
 using System;
 using com.sytelor;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 using static TestGame;
 
@@ -55,6 +56,28 @@ public class MeshTests
 		Assert.StartsWith("(90,", Value(p, Piece, "rotation"));
 		Do(p, "click SceneView/FunctionGroup/Root/Mesh");
 		Assert.Contains("(inactive)", p.Run("inspect " + Piece + "/DMController"));
+	}
+
+	[Fact]
+	public void AScreenItemDroppedAboveTheWallsWithAPieceSelectedCanStillPlaceAPieceNext()
+	{
+		var p = OpenMeshMode();
+		Do(p, "drag SceneView/MeshPanel/Root/List/Grid/Wall 600 0 800 450");
+		Do(p, "tap 800 450");
+		// A screen-space item (uGUI) at the top of the view, where the ray passes over the walls into the open room: a
+		// drop there places nothing, the next one on the wall places a piece.
+		var canvas = new GameObject("Canvas");
+		canvas.AddComponent<GraphicRaycaster>();
+		var item = new GameObject("Item");
+		item.AddComponent<RectTransform>();
+		item.transform.SetParent(canvas.transform);
+		item.transform.position = new Vector3(800, 880, 0);
+		item.AddComponent<Image>();
+		item.AddComponent<DragItem>().areaType = DMGenerator.AreaType.Wall;
+		Do(p, "swipe 800 880 40 0");
+		Do(p, "swipe 800 880 -400 -430");
+		Assert.Equal(2, AppConfig.RoomSceneMeshRoot.GetComponentsInChildren<DMGenerator>().Length);
+		Do(p, "click SceneView/FunctionGroup/Root/Mesh");
 	}
 
 	static void Near(Vector3 expected, Vector3 actual) => Assert.True(Vector3.Distance(expected, actual) < 1e-4f, $"{expected} != {actual}");
