@@ -160,6 +160,8 @@ public class PavingTests
 		Assert.Contains("_UseDefaultLightIntensity=0.1 ", floor);
 		Assert.Contains("_GapTex=texture:ZP_gap_heng_v.png", floor);
 		Assert.Contains("_Type=2 _GapImageType=2 _GapWidth=0.393 _GapColor=(0.902,0.824,0.667,1)", floor);
+		// The strip by the far wall, tapped before closing, takes the panel; closing restores the floor's light too.
+		Do(p, "tap 800 180");
 		Do(p, "click " + Edit + "TileGapPanel/Root/Box/Close");
 		Assert.Contains("_UseDefaultLightIntensity=0 ", p.Run(Floor));
 		Assert.DoesNotContain("TileGapPanel\n        Root", p.Screen());

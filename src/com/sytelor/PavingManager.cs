@@ -188,8 +188,12 @@ namespace com.sytelor
         /// </summary>
         public void OnAdjustEnded()
         {
-            // _lastTran is only set by a gap or scale tap, so this must not run before such a tap
-            // has happened.
+            // _lastTran is set by a gap or scale tap and cleared here, so with no adjustment open
+            // this does nothing.
+            if (_lastTran == null)
+            {
+                return;
+            }
             bool isMesh = false;
             if (_lastTran.parent.name.Contains(AppConfig.MeshRootName))
             {
@@ -218,6 +222,7 @@ namespace com.sytelor
                     MeshManager.Instance.CurrentMeshLightState(_lastTran, false);
                 }
             }
+            _lastTran = null;
         }
 
         /// <summary>
@@ -348,9 +353,11 @@ namespace com.sytelor
                                     return;
                                 }
 
-                                // The current global intensity is saved before the scene is
-                                // dimmed, so OnAdjustEnded can restore it. New scenes use fixed
-                                // values instead: -0.5 now, and 0 when the adjustment ends.
+                                // An adjustment still open on an area is ended first. The current
+                                // global intensity is saved before the scene is dimmed, so
+                                // OnAdjustEnded can restore it. New scenes use fixed values
+                                // instead: -0.5 now, and 0 when the adjustment ends.
+                                OnAdjustEnded();
                                 if (!AppConfig.IsNewScene)
                                 {
                                     _lastGlobalLightIntensity = ShaderUtility.GlobalLightIntensity;
