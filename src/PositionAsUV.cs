@@ -20,6 +20,10 @@ public class PositionAsUV : MonoBehaviour
         if (_meshFilter != null)
         {
             Mesh mesh = _meshFilter.sharedMesh;
+            if (mesh == null)
+            {
+                return;
+            }
             Vector3[] vertices = mesh.vertices;
             List<Vector2> uvs = new List<Vector2>();
 
