@@ -41,7 +41,9 @@ public class Paving : MonoBehaviour
 	/// Clears the shared highlight reference so it never points to a destroyed row.
 	/// </summary>
 	private void OnDestroy () {
-		_last = null;
+		if (_last == this) {
+			_last = null;
+		}
 	}
 
 	private void OnClick () {
