@@ -416,12 +416,13 @@ public class TileGapPanel : MonoBehaviour
             }
             string gapImageName = ResetGapImageName(name, type);
             Debug.Log("最终名:" + gapImageName);
-            // The texture is downloaded asynchronously and applied to the renderer cached at
-            // request time, which may already differ by then.
+            // The texture is downloaded asynchronously and applied to the renderer that asked
+            // for it, even if another area is selected by then.
+            Renderer target = _cacheMaterial;
             PavingManager.Instance.DownloadImage(tex2D =>
             {
                 tex2D.name = gapImageName;
-                ShaderUtility.SetGapTexture(_cacheMaterial, tex2D);
+                ShaderUtility.SetGapTexture(target, tex2D);
             }, gapImageName);
         }
     }
