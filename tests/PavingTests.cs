@@ -130,7 +130,8 @@ public class PavingTests
 		var p = EditRoom();
 		Do(p, "tap 800 450");
 		Assert.Contains("material SYTELOR/Opaque/M\n", p.Run("inspect R101/Mesh/QYX/North"));
-		PaveFloorHerringbone(p);
+		// The pattern's offsets and rotations are read alike on a device that writes decimals with a comma.
+		InCommaCulture(() => PaveFloorHerringbone(p));
 		Assert.Contains("Name \"人字拼\"", p.Screen());
 		string floor = p.Run(Floor);
 		Assert.Contains("material SYTELOR/Opaque/MRGB ", floor);
@@ -224,13 +225,7 @@ public class PavingTests
 	// pattern, and 腰线 serves its main pieces only (not 金边腰线角花).
 	static string ServerWithGapsInItsPatterns()
 	{
-		string data = Data(), src = Path.Combine(AppContext.BaseDirectory, "ServerData");
-		foreach (string f in Directory.GetFiles(src, "*", SearchOption.AllDirectories))
-		{
-			string to = Path.Combine(data, Path.GetRelativePath(src, f));
-			Directory.CreateDirectory(Path.GetDirectoryName(to));
-			File.Copy(f, to);
-		}
+		string data = ServerData();
 		string types = Path.Combine(data, "paving_types.json"), categories = Path.Combine(data, "paving_categories.json");
 		File.WriteAllText(types, File.ReadAllText(types).Replace("\"XP_gap_v.png\", \"product_type_id\": \"1\"", "\"XP_gap_v.png\", \"product_type_id\": \"9\""));
 		File.WriteAllText(categories, File.ReadAllText(categories).Replace("\"id\": \"3\"", "\"id\": \"4\"").Replace("\"9,10\"", "\"9\""));

@@ -1,4 +1,3 @@
-using System.Globalization;
 using System.IO;
 using com.sytelor;
 using UnityEngine;
@@ -138,10 +137,7 @@ public class RoomViewTests
 	public void HotspotsKeepTheirPlaceUnderACommaLocaleAndTheHotspotButtonFollowsTheRoom()
 	{
 		var p = TestGame.LogIn();
-		var culture = CultureInfo.CurrentCulture;
-		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
-		try { OpenRoom(p); }
-		finally { CultureInfo.CurrentCulture = culture; }
+		InCommaCulture(() => OpenRoom(p));
 		Assert.Equal("(2.5,1.2,-3)", Value(p, "UI Root/SceneView/Hotspot/Root/Navigate/NavigateName", "position"));
 		Do(p, "click SceneView/Preview/Root/Right/Hotspot");
 		Do(p, "click SceneView/Preview/Root/Back");

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -71,6 +72,15 @@ public static class TestGame
 
 	// Opens the room R101 (现代简约客厅) and switches to edit mode.
 	public static PlayerSession EditRoom(PlayerSession p, string wait = "0.5") => Do(OpenRoom(p, wait: wait), "click SceneView/Preview/Switch");
+
+	// Runs a step as on a device whose numbers use a decimal comma.
+	public static void InCommaCulture(Action step)
+	{
+		var culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try { step(); }
+		finally { CultureInfo.CurrentCulture = culture; }
+	}
 
 	// The value of one field (name=value) in the inspect report of PATH.
 	public static string Value(PlayerSession p, string path, string field)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Globalization;
 using System.Reflection;
 using UnityEngine;
 
@@ -548,14 +549,14 @@ namespace com.sytelor
                 maskTexInfo.Offset = this._StringToVector2(pavingType.mask_offset);
                 // Unlike the offsets, an empty or non-numeric rotation string throws here instead
                 // of becoming zero.
-                maskTexInfo.Rotation = float.Parse(pavingType.mask_rotation);
+                maskTexInfo.Rotation = float.Parse(pavingType.mask_rotation, CultureInfo.InvariantCulture);
 
                 pavingType.GetImage(new Action<Texture2D>((gapTex) =>
                 {
                     TextureInfo gapTexInfo = new TextureInfo(gapTex);
                     gapTexInfo.Scale = this._StringToVector2(pavingType.gap_scale_times);
                     gapTexInfo.Offset = this._StringToVector2(pavingType.gap_offset);
-                    gapTexInfo.Rotation = float.Parse(pavingType.gap_rotation);
+                    gapTexInfo.Rotation = float.Parse(pavingType.gap_rotation, CultureInfo.InvariantCulture);
 
                     // This check runs only after the mask and gap images have both loaded, so the
                     // prompt comes late.
@@ -573,15 +574,15 @@ namespace com.sytelor
                         // values are used. Either string must parse as a float.
                         string Horizontal = (null != mainInfo && productMain.good.GetCurrentIndex() != 0) ? mainInfo.width.ToString() : productMain.good.horizontal;
                         string Vertical = (null != mainInfo && productMain.good.GetCurrentIndex() != 0) ? mainInfo.height.ToString() : productMain.good.vertical;
-                        TextureInfo mainTexInfo = new TextureInfo(mainTex, float.Parse(Horizontal), float.Parse(Vertical));
+                        TextureInfo mainTexInfo = new TextureInfo(mainTex, float.Parse(Horizontal, CultureInfo.InvariantCulture), float.Parse(Vertical, CultureInfo.InvariantCulture));
                         mainTexInfo.Scale = new Vector2(0, 0);
                         mainTexInfo.Offset = this._StringToVector2(pavingType.main_offset);
                         mainTexInfo.Rotation = 0;
                         if (productRed == null)
                         {
-                            this._Excute(pavingType, mesh, maskTexInfo, gapTexInfo, mainTexInfo, new TextureInfo(mainTex, mainTexInfo.Size, mainTexInfo.Scale, this._StringToVector2(pavingType.red_offset), float.Parse(pavingType.red_rotation)),
-                                new TextureInfo(mainTex, mainTexInfo.Size, mainTexInfo.Scale, this._StringToVector2(pavingType.green_offset), float.Parse(pavingType.green_rotation)), 
-                                new TextureInfo(mainTex, mainTexInfo.Size, mainTexInfo.Scale, this._StringToVector2(pavingType.blue_offset), float.Parse(pavingType.blue_rotation)), productList, isRecord);
+                            this._Excute(pavingType, mesh, maskTexInfo, gapTexInfo, mainTexInfo, new TextureInfo(mainTex, mainTexInfo.Size, mainTexInfo.Scale, this._StringToVector2(pavingType.red_offset), float.Parse(pavingType.red_rotation, CultureInfo.InvariantCulture)),
+                                new TextureInfo(mainTex, mainTexInfo.Size, mainTexInfo.Scale, this._StringToVector2(pavingType.green_offset), float.Parse(pavingType.green_rotation, CultureInfo.InvariantCulture)), 
+                                new TextureInfo(mainTex, mainTexInfo.Size, mainTexInfo.Scale, this._StringToVector2(pavingType.blue_offset), float.Parse(pavingType.blue_rotation, CultureInfo.InvariantCulture)), productList, isRecord);
                             return;
                         }
 
@@ -590,13 +591,13 @@ namespace com.sytelor
                             CullPictureInfo redInfo = productRed.good.GetCurrentInfo();
                             string redHorizontal = null != redInfo && productRed.good.GetCurrentIndex() != 0 ? redInfo.width.ToString() : productRed.good.horizontal;
                             string redVertical = null != redInfo && productRed.good.GetCurrentIndex() != 0 ? redInfo.height.ToString() : productRed.good.vertical;
-                            TextureInfo redTexInfo = new TextureInfo(redTex, float.Parse(redHorizontal), float.Parse(redVertical));
+                            TextureInfo redTexInfo = new TextureInfo(redTex, float.Parse(redHorizontal, CultureInfo.InvariantCulture), float.Parse(redVertical, CultureInfo.InvariantCulture));
                             redTexInfo.Scale = new Vector2(0, 0);
                             redTexInfo.Offset = this._StringToVector2(pavingType.red_offset);
-                            redTexInfo.Rotation = float.Parse(pavingType.red_rotation);
+                            redTexInfo.Rotation = float.Parse(pavingType.red_rotation, CultureInfo.InvariantCulture);
                             if (productGreen == null)
                             {
-                                this._Excute(pavingType, mesh, maskTexInfo, gapTexInfo, mainTexInfo, redTexInfo, new TextureInfo(mainTex, mainTexInfo.Size, mainTexInfo.Scale, this._StringToVector2(pavingType.green_offset), float.Parse(pavingType.green_rotation)), new TextureInfo(mainTex, mainTexInfo.Size, mainTexInfo.Scale, this._StringToVector2(pavingType.blue_offset), float.Parse(pavingType.blue_rotation)), productList, isRecord);
+                                this._Excute(pavingType, mesh, maskTexInfo, gapTexInfo, mainTexInfo, redTexInfo, new TextureInfo(mainTex, mainTexInfo.Size, mainTexInfo.Scale, this._StringToVector2(pavingType.green_offset), float.Parse(pavingType.green_rotation, CultureInfo.InvariantCulture)), new TextureInfo(mainTex, mainTexInfo.Size, mainTexInfo.Scale, this._StringToVector2(pavingType.blue_offset), float.Parse(pavingType.blue_rotation, CultureInfo.InvariantCulture)), productList, isRecord);
                                 return;
                             }
 
@@ -605,13 +606,13 @@ namespace com.sytelor
                                 CullPictureInfo greenInfo = productGreen.good.GetCurrentInfo();
                                 string greenHorizontal = null != greenInfo && productGreen.good.GetCurrentIndex() != 0 ? greenInfo.width.ToString() : productGreen.good.horizontal;
                                 string greenVertical = null != greenInfo && productGreen.good.GetCurrentIndex() != 0 ? greenInfo.height.ToString() : productGreen.good.vertical;
-                                TextureInfo greenTexInfo = new TextureInfo(greenTex, float.Parse(greenHorizontal), float.Parse(greenVertical));
+                                TextureInfo greenTexInfo = new TextureInfo(greenTex, float.Parse(greenHorizontal, CultureInfo.InvariantCulture), float.Parse(greenVertical, CultureInfo.InvariantCulture));
                                 greenTexInfo.Scale = new Vector2(0, 0);
                                 greenTexInfo.Offset = this._StringToVector2(pavingType.green_offset);
-                                greenTexInfo.Rotation = float.Parse(pavingType.green_rotation);
+                                greenTexInfo.Rotation = float.Parse(pavingType.green_rotation, CultureInfo.InvariantCulture);
                                 if (productBlue == null)
                                 {
-                                    this._Excute(pavingType, mesh, maskTexInfo, gapTexInfo, mainTexInfo, redTexInfo, greenTexInfo, new TextureInfo(mainTex, mainTexInfo.Size, mainTexInfo.Scale, this._StringToVector2(pavingType.blue_offset), float.Parse(pavingType.blue_rotation)), productList, isRecord);
+                                    this._Excute(pavingType, mesh, maskTexInfo, gapTexInfo, mainTexInfo, redTexInfo, greenTexInfo, new TextureInfo(mainTex, mainTexInfo.Size, mainTexInfo.Scale, this._StringToVector2(pavingType.blue_offset), float.Parse(pavingType.blue_rotation, CultureInfo.InvariantCulture)), productList, isRecord);
                                     return;
                                 }
                                 productBlue.good.GetPicture_1024(new Action<Texture2D>((blueTex) =>
@@ -619,10 +620,10 @@ namespace com.sytelor
                                     CullPictureInfo blueInfo = productBlue.good.GetCurrentInfo();
                                     string blueHorizontal = null != blueInfo && productBlue.good.GetCurrentIndex() != 0 ? blueInfo.width.ToString() : productBlue.good.horizontal;
                                     string blueVertical = null != blueInfo && productBlue.good.GetCurrentIndex() != 0 ? blueInfo.height.ToString() : productBlue.good.vertical;
-                                    TextureInfo blueTexInfo = new TextureInfo(blueTex, float.Parse(blueHorizontal), float.Parse(blueVertical));
+                                    TextureInfo blueTexInfo = new TextureInfo(blueTex, float.Parse(blueHorizontal, CultureInfo.InvariantCulture), float.Parse(blueVertical, CultureInfo.InvariantCulture));
                                     blueTexInfo.Scale = new Vector2(0, 0);
                                     blueTexInfo.Offset = this._StringToVector2(pavingType.blue_offset);
-                                    blueTexInfo.Rotation = float.Parse(pavingType.blue_rotation);
+                                    blueTexInfo.Rotation = float.Parse(pavingType.blue_rotation, CultureInfo.InvariantCulture);
                                     this._Excute(pavingType, mesh, maskTexInfo, gapTexInfo, mainTexInfo, redTexInfo, greenTexInfo, blueTexInfo, productList, isRecord);
                                 }),productBlue.good.GetCurrentIndex());
 
@@ -653,8 +654,8 @@ namespace com.sytelor
             }
             else if (arr.Length == 2)
             {
-                float x = string.IsNullOrEmpty(arr[0]) ? 0 : float.Parse(arr[0]);
-                float y = string.IsNullOrEmpty(arr[1]) ? 0 : float.Parse(arr[1]);
+                float x = string.IsNullOrEmpty(arr[0]) ? 0 : float.Parse(arr[0], CultureInfo.InvariantCulture);
+                float y = string.IsNullOrEmpty(arr[1]) ? 0 : float.Parse(arr[1], CultureInfo.InvariantCulture);
                 return new Vector2(x, y);
             }
             else
