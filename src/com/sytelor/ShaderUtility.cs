@@ -145,15 +145,14 @@ namespace com.sytelor
         /// <param name="degrees">360</param>
         public static void AddToGlobalRotation(Material mat, float degrees)
         {
-            float v = GetGlobalRotation(mat);
-            float t = v + degrees;
+            float rotation = GetGlobalRotation(mat) + degrees;
             // Only one wrap is applied, and only upward. A sum of 720 or more stays at 360 or
             // above, and a negative sum stays negative.
-            if (t >= 360f)
+            if (rotation >= 360f)
             {
-                t -= 360f;
+                rotation -= 360f;
             }
-            SetGlobalRotation(mat, t);
+            SetGlobalRotation(mat, rotation);
         }
 
         /// <summary>
@@ -252,8 +251,7 @@ namespace com.sytelor
         /// <returns></returns>
         public static float GetGlobalScaleWithoutLerp(Material mat)
         {
-            float v = GetFloat(mat, "_GlobalScale");
-            return v;
+            return GetFloat(mat, "_GlobalScale");
         }
 
         /// <summary>
@@ -1212,8 +1210,7 @@ namespace com.sytelor
                     // In the old-scene path _Exposure is set globally for all shaders at Lerp(0,
                     // 2, value). Lerp clamps value to 0..1, so 0.5 gives 1.0 and anything above 1
                     // gives 2.
-                    float f = Mathf.Lerp(0f, 2f, value);
-                    Shader.SetGlobalFloat(_cExposure, f);
+                    Shader.SetGlobalFloat(_cExposure, Mathf.Lerp(0f, 2f, value));
                 }
             }
             get { return _globalLightIntensity; }
@@ -1223,9 +1220,9 @@ namespace com.sytelor
         /// Writes the global _Exposure directly, with no Lerp and without changing the stored
         /// GlobalLightIntensity.
         /// </summary>
-        public static void SetGlobalLoghtIntensity(float f)
+        public static void SetGlobalLoghtIntensity(float exposure)
         {
-            Shader.SetGlobalFloat(_cExposure, f);
+            Shader.SetGlobalFloat(_cExposure, exposure);
         }
 
         /// <summary>
