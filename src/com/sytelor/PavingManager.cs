@@ -871,22 +871,22 @@ namespace com.sytelor
                     {
                         return;
                     }
-                    foreach (var area2 in colliders)
+                    foreach (var collider in colliders)
                     {
                         if (PavingManager.PavingTypeItem == null)
                         {
-                            area2.enabled = true;
+                            collider.enabled = true;
                         }
 
                         if (type == PavingAreaType.QYXBottom || type == PavingAreaType.QYXTop)
                         {
                             // QYXTop and QYXBottom colliders follow the permission for QYX, not
                             // their own names.
-                            area2.enabled = enableAll ? true : pavingArea.Contains(PavingAreaType.QYX.ToString());
+                            collider.enabled = enableAll ? true : pavingArea.Contains(PavingAreaType.QYX.ToString());
                         }
                         else
                         {
-                            area2.enabled = enableAll ? true : pavingArea.Contains(type.ToString());
+                            collider.enabled = enableAll ? true : pavingArea.Contains(type.ToString());
                         }
                     }
                 });
@@ -920,7 +920,7 @@ namespace com.sytelor
             return gapImageName;
         }
 
-        private string GetGapImageName(int type, string name, string extension)
+        private string GetGapImageName(int type, string name, string versionSuffix)
         {
             string img = string.Empty;
             if (type == 1)
@@ -929,14 +929,14 @@ namespace com.sytelor
             }
             else if (type == 2)
             {
-                // For example, with extension "_v", "a_v.png" becomes "a" + AppConfig.Horizon +
-                // "_v.png". When extension is null the pattern is just ".", so every dot gains the
+                // For example, with versionSuffix "_v", "a_v.png" becomes "a" + AppConfig.Horizon +
+                // "_v.png". When versionSuffix is null the pattern is just ".", so every dot gains the
                 // prefix. A type other than 1, 2 or 3 returns an empty string.
-                img = name.Replace(string.Format("{0}." , extension), string.Format("{0}{1}.",AppConfig.Horizon, extension));
+                img = name.Replace(string.Format("{0}." , versionSuffix), string.Format("{0}{1}.",AppConfig.Horizon, versionSuffix));
             }
             else if (type == 3)
             {
-                img = name.Replace(string.Format("{0}.", extension), string.Format("{0}{1}.",AppConfig.Vertical,extension));
+                img = name.Replace(string.Format("{0}.", versionSuffix), string.Format("{0}{1}.",AppConfig.Vertical,versionSuffix));
             }
             return img;
         }
@@ -944,8 +944,8 @@ namespace com.sytelor
         //请求官方砖缝图资源
         public void DownloadImage(Action<Texture2D> callback, string name) {
             string type = null;
-            bool isVertical = name.Contains("_v");
-            if (isVertical == true)
+            bool isVersioned = name.Contains("_v");
+            if (isVersioned == true)
             {
                 string[] arr = name.Split('.');
                 type = arr[0].Substring(arr[0].Length - 1, 1);
