@@ -498,8 +498,7 @@ namespace com.sytelor
             List<NewGoodsListItem> result = new List<NewGoodsListItem>();
             goods.ForEach((item) =>
             {
-                NewGoodsListItem newItem = new NewGoodsListItem(item, item.GetCurrentIndex());
-                result.Add(newItem);
+                result.Add(new NewGoodsListItem(item, item.GetCurrentIndex()));
             });
 
             return result;
@@ -512,9 +511,7 @@ namespace com.sytelor
         /// <returns></returns>
         private NewGoodsListItem ChangeToNewGood(GoodsListItem good)
         {
-            NewGoodsListItem newItem = new NewGoodsListItem(good, good.GetCurrentIndex());
-
-            return newItem;
+            return new NewGoodsListItem(good, good.GetCurrentIndex());
         }
 
         /// <summary>
@@ -542,7 +539,7 @@ namespace com.sytelor
             productList.Insert(2, productGreen);
             productList.Insert(3, productBlue);
 
-            pavingType.GetImage(new Action<Texture2D>((maskTex) =>
+            pavingType.GetImage((maskTex) =>
             {
                 TextureInfo maskTexInfo = new TextureInfo(maskTex);
                 maskTexInfo.Scale = this._StringToVector2(pavingType.mask_scale_times);
@@ -551,7 +548,7 @@ namespace com.sytelor
                 // of becoming zero.
                 maskTexInfo.Rotation = float.Parse(pavingType.mask_rotation, CultureInfo.InvariantCulture);
 
-                pavingType.GetImage(new Action<Texture2D>((gapTex) =>
+                pavingType.GetImage((gapTex) =>
                 {
                     TextureInfo gapTexInfo = new TextureInfo(gapTex);
                     gapTexInfo.Scale = this._StringToVector2(pavingType.gap_scale_times);
@@ -566,7 +563,7 @@ namespace com.sytelor
                         return;
                     }
 
-                    productMain.good.GetPicture_1024(new Action<Texture2D>((mainTex) =>
+                    productMain.good.GetPicture_1024((mainTex) =>
                     {
                         CullPictureInfo mainInfo = productMain.good.GetCurrentInfo();
                         // Crop width and height are used only when crop info exists and the
@@ -586,7 +583,7 @@ namespace com.sytelor
                             return;
                         }
 
-                        productRed.good.GetPicture_1024(new Action<Texture2D>((redTex) =>
+                        productRed.good.GetPicture_1024((redTex) =>
                         {
                             CullPictureInfo redInfo = productRed.good.GetCurrentInfo();
                             string redHorizontal = null != redInfo && productRed.good.GetCurrentIndex() != 0 ? redInfo.width.ToString() : productRed.good.horizontal;
@@ -601,7 +598,7 @@ namespace com.sytelor
                                 return;
                             }
 
-                            productGreen.good.GetPicture_1024(new Action<Texture2D>((greenTex) =>
+                            productGreen.good.GetPicture_1024((greenTex) =>
                             {
                                 CullPictureInfo greenInfo = productGreen.good.GetCurrentInfo();
                                 string greenHorizontal = null != greenInfo && productGreen.good.GetCurrentIndex() != 0 ? greenInfo.width.ToString() : productGreen.good.horizontal;
@@ -615,7 +612,7 @@ namespace com.sytelor
                                     this._Excute(pavingType, mesh, maskTexInfo, gapTexInfo, mainTexInfo, redTexInfo, greenTexInfo, new TextureInfo(mainTex, mainTexInfo.Size, mainTexInfo.Scale, this._StringToVector2(pavingType.blue_offset), float.Parse(pavingType.blue_rotation, CultureInfo.InvariantCulture)), productList, isRecord);
                                     return;
                                 }
-                                productBlue.good.GetPicture_1024(new Action<Texture2D>((blueTex) =>
+                                productBlue.good.GetPicture_1024((blueTex) =>
                                 {
                                     CullPictureInfo blueInfo = productBlue.good.GetCurrentInfo();
                                     string blueHorizontal = null != blueInfo && productBlue.good.GetCurrentIndex() != 0 ? blueInfo.width.ToString() : productBlue.good.horizontal;
@@ -625,14 +622,14 @@ namespace com.sytelor
                                     blueTexInfo.Offset = this._StringToVector2(pavingType.blue_offset);
                                     blueTexInfo.Rotation = float.Parse(pavingType.blue_rotation, CultureInfo.InvariantCulture);
                                     this._Excute(pavingType, mesh, maskTexInfo, gapTexInfo, mainTexInfo, redTexInfo, greenTexInfo, blueTexInfo, productList, isRecord);
-                                }),productBlue.good.GetCurrentIndex());
+                                },productBlue.good.GetCurrentIndex());
 
-                            }), productGreen.good.GetCurrentIndex());
-                        }), productRed.good.GetCurrentIndex());
-                    }), productMain.good.GetCurrentIndex());
-                }), PavingType.Gap, type);
+                            }, productGreen.good.GetCurrentIndex());
+                        }, productRed.good.GetCurrentIndex());
+                    }, productMain.good.GetCurrentIndex());
+                }, PavingType.Gap, type);
 
-            }), PavingType.Mask,type);
+            }, PavingType.Mask,type);
         }
 
         /// <summary>
