@@ -278,7 +278,7 @@ namespace com.sytelor
                         }
 
                         RaycastHit? hit = this._GetMainCameraRaycastHit();
-                        if (hit.HasValue && hit.HasValue)
+                        if (hit.HasValue)
                         {
                             // Red marks an area this product cannot go on. Meshes under the mesh
                             // root are never marked.
@@ -317,7 +317,7 @@ namespace com.sytelor
                     {
                         RaycastHit? hit = this._GetMainCameraRaycastHit();
 
-                        if (hit.HasValue && hit.HasValue)
+                        if (hit.HasValue)
                         {
                             PavingAreaController controller = hit.Value.transform.GetComponent<PavingAreaController>();
 
