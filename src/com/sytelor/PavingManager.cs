@@ -278,7 +278,7 @@ namespace com.sytelor
                         }
 
                         RaycastHit? hit = this._GetMainCameraRaycastHit();
-                        if (hit.HasValue && hit.HasValue)
+                        if (hit.HasValue)
                         {
                             // Red marks an area this product cannot go on. Meshes under the mesh
                             // root are never marked.
@@ -317,7 +317,7 @@ namespace com.sytelor
                     {
                         RaycastHit? hit = this._GetMainCameraRaycastHit();
 
-                        if (hit.HasValue && hit.HasValue)
+                        if (hit.HasValue)
                         {
                             PavingAreaController controller = hit.Value.transform.GetComponent<PavingAreaController>();
 
@@ -498,8 +498,7 @@ namespace com.sytelor
             List<NewGoodsListItem> result = new List<NewGoodsListItem>();
             goods.ForEach((item) =>
             {
-                NewGoodsListItem newItem = new NewGoodsListItem(item, item.GetCurrentIndex());
-                result.Add(newItem);
+                result.Add(new NewGoodsListItem(item, item.GetCurrentIndex()));
             });
 
             return result;
@@ -512,9 +511,7 @@ namespace com.sytelor
         /// <returns></returns>
         private NewGoodsListItem ChangeToNewGood(GoodsListItem good)
         {
-            NewGoodsListItem newItem = new NewGoodsListItem(good, good.GetCurrentIndex());
-
-            return newItem;
+            return new NewGoodsListItem(good, good.GetCurrentIndex());
         }
 
         /// <summary>
@@ -542,7 +539,7 @@ namespace com.sytelor
             productList.Insert(2, productGreen);
             productList.Insert(3, productBlue);
 
-            pavingType.GetImage(new Action<Texture2D>((maskTex) =>
+            pavingType.GetImage((maskTex) =>
             {
                 TextureInfo maskTexInfo = new TextureInfo(maskTex);
                 maskTexInfo.Scale = this._StringToVector2(pavingType.mask_scale_times);
@@ -551,7 +548,7 @@ namespace com.sytelor
                 // of becoming zero.
                 maskTexInfo.Rotation = float.Parse(pavingType.mask_rotation, CultureInfo.InvariantCulture);
 
-                pavingType.GetImage(new Action<Texture2D>((gapTex) =>
+                pavingType.GetImage((gapTex) =>
                 {
                     TextureInfo gapTexInfo = new TextureInfo(gapTex);
                     gapTexInfo.Scale = this._StringToVector2(pavingType.gap_scale_times);
@@ -566,7 +563,7 @@ namespace com.sytelor
                         return;
                     }
 
-                    productMain.good.GetPicture_1024(new Action<Texture2D>((mainTex) =>
+                    productMain.good.GetPicture_1024((mainTex) =>
                     {
                         CullPictureInfo mainInfo = productMain.good.GetCurrentInfo();
                         // Crop width and height are used only when crop info exists and the
@@ -586,7 +583,7 @@ namespace com.sytelor
                             return;
                         }
 
-                        productRed.good.GetPicture_1024(new Action<Texture2D>((redTex) =>
+                        productRed.good.GetPicture_1024((redTex) =>
                         {
                             CullPictureInfo redInfo = productRed.good.GetCurrentInfo();
                             string redHorizontal = null != redInfo && productRed.good.GetCurrentIndex() != 0 ? redInfo.width.ToString() : productRed.good.horizontal;
@@ -601,7 +598,7 @@ namespace com.sytelor
                                 return;
                             }
 
-                            productGreen.good.GetPicture_1024(new Action<Texture2D>((greenTex) =>
+                            productGreen.good.GetPicture_1024((greenTex) =>
                             {
                                 CullPictureInfo greenInfo = productGreen.good.GetCurrentInfo();
                                 string greenHorizontal = null != greenInfo && productGreen.good.GetCurrentIndex() != 0 ? greenInfo.width.ToString() : productGreen.good.horizontal;
@@ -615,7 +612,7 @@ namespace com.sytelor
                                     this._Excute(pavingType, mesh, maskTexInfo, gapTexInfo, mainTexInfo, redTexInfo, greenTexInfo, new TextureInfo(mainTex, mainTexInfo.Size, mainTexInfo.Scale, this._StringToVector2(pavingType.blue_offset), float.Parse(pavingType.blue_rotation, CultureInfo.InvariantCulture)), productList, isRecord);
                                     return;
                                 }
-                                productBlue.good.GetPicture_1024(new Action<Texture2D>((blueTex) =>
+                                productBlue.good.GetPicture_1024((blueTex) =>
                                 {
                                     CullPictureInfo blueInfo = productBlue.good.GetCurrentInfo();
                                     string blueHorizontal = null != blueInfo && productBlue.good.GetCurrentIndex() != 0 ? blueInfo.width.ToString() : productBlue.good.horizontal;
@@ -625,14 +622,14 @@ namespace com.sytelor
                                     blueTexInfo.Offset = this._StringToVector2(pavingType.blue_offset);
                                     blueTexInfo.Rotation = float.Parse(pavingType.blue_rotation, CultureInfo.InvariantCulture);
                                     this._Excute(pavingType, mesh, maskTexInfo, gapTexInfo, mainTexInfo, redTexInfo, greenTexInfo, blueTexInfo, productList, isRecord);
-                                }),productBlue.good.GetCurrentIndex());
+                                },productBlue.good.GetCurrentIndex());
 
-                            }), productGreen.good.GetCurrentIndex());
-                        }), productRed.good.GetCurrentIndex());
-                    }), productMain.good.GetCurrentIndex());
-                }), PavingType.Gap, type);
+                            }, productGreen.good.GetCurrentIndex());
+                        }, productRed.good.GetCurrentIndex());
+                    }, productMain.good.GetCurrentIndex());
+                }, PavingType.Gap, type);
 
-            }), PavingType.Mask,type);
+            }, PavingType.Mask,type);
         }
 
         /// <summary>
@@ -871,22 +868,22 @@ namespace com.sytelor
                     {
                         return;
                     }
-                    foreach (var area2 in colliders)
+                    foreach (var collider in colliders)
                     {
                         if (PavingManager.PavingTypeItem == null)
                         {
-                            area2.enabled = true;
+                            collider.enabled = true;
                         }
 
                         if (type == PavingAreaType.QYXBottom || type == PavingAreaType.QYXTop)
                         {
                             // QYXTop and QYXBottom colliders follow the permission for QYX, not
                             // their own names.
-                            area2.enabled = enableAll ? true : pavingArea.Contains(PavingAreaType.QYX.ToString());
+                            collider.enabled = enableAll ? true : pavingArea.Contains(PavingAreaType.QYX.ToString());
                         }
                         else
                         {
-                            area2.enabled = enableAll ? true : pavingArea.Contains(type.ToString());
+                            collider.enabled = enableAll ? true : pavingArea.Contains(type.ToString());
                         }
                     }
                 });
@@ -920,7 +917,7 @@ namespace com.sytelor
             return gapImageName;
         }
 
-        private string GetGapImageName(int type, string name, string extension)
+        private string GetGapImageName(int type, string name, string versionSuffix)
         {
             string img = string.Empty;
             if (type == 1)
@@ -929,14 +926,14 @@ namespace com.sytelor
             }
             else if (type == 2)
             {
-                // For example, with extension "_v", "a_v.png" becomes "a" + AppConfig.Horizon +
-                // "_v.png". When extension is null the pattern is just ".", so every dot gains the
+                // For example, with versionSuffix "_v", "a_v.png" becomes "a" + AppConfig.Horizon +
+                // "_v.png". When versionSuffix is null the pattern is just ".", so every dot gains the
                 // prefix. A type other than 1, 2 or 3 returns an empty string.
-                img = name.Replace(string.Format("{0}." , extension), string.Format("{0}{1}.",AppConfig.Horizon, extension));
+                img = name.Replace(string.Format("{0}." , versionSuffix), string.Format("{0}{1}.",AppConfig.Horizon, versionSuffix));
             }
             else if (type == 3)
             {
-                img = name.Replace(string.Format("{0}.", extension), string.Format("{0}{1}.",AppConfig.Vertical,extension));
+                img = name.Replace(string.Format("{0}.", versionSuffix), string.Format("{0}{1}.",AppConfig.Vertical,versionSuffix));
             }
             return img;
         }
@@ -944,8 +941,8 @@ namespace com.sytelor
         //请求官方砖缝图资源
         public void DownloadImage(Action<Texture2D> callback, string name) {
             string type = null;
-            bool isVertical = name.Contains("_v");
-            if (isVertical == true)
+            bool isVersioned = name.Contains("_v");
+            if (isVersioned == true)
             {
                 string[] arr = name.Split('.');
                 type = arr[0].Substring(arr[0].Length - 1, 1);
