@@ -79,7 +79,7 @@ namespace sytelor.ui.tsm
             _style = _InstMainMenuBtn(6, itemCount, 1, "风格", _OnSceneStyle);    //风格
             _area = _InstMainMenuBtn(6, itemCount, 2, "配饰", _OnSceneArea);    //区域
             _download = _InstMainMenuBtn(6, itemCount, 3, "下载状态", _OnSceneDownload);    //下载
-            _sort = _InstMainMenuBtn(6, itemCount, 4, "排序", _OnSceneShot); //排序
+            _sort = _InstMainMenuBtn(6, itemCount, 4, "排序", _OnSceneSort); //排序
             _recommend = _InstMainMenuBtn(6, itemCount, 5, "商家推荐", _OnRecommend); //推荐
 
             // Reposition runs after all six buttons exist so UIGrid lays out new and reused
@@ -186,13 +186,13 @@ namespace sytelor.ui.tsm
         /// 点击排序
         /// </summary>
         /// <param name="str"></param>
-        private void _OnSceneShot(string str)
+        private void _OnSceneSort(string str)
         {
             Debug.Log("排序");
             //打开排序菜单
             DesginMenuUIControl.instance.Show();
             DesginMenuUIControl.instance.SetTitle_Single();
-            DesginMenuPanel.instance.InstSceneShot();
+            DesginMenuPanel.instance.InstSceneSort();
         }
 
         /// <summary>
@@ -238,7 +238,7 @@ namespace sytelor.ui.tsm
             _city = _InstMainMenuBtn(6, itemCount, 2, "城市", _OnCity);    //城市
             _estate = _InstMainMenuBtn(6, itemCount, 3, "楼盘", _OnEstate);    //楼盘
             _houseDownload = _InstMainMenuBtn(6, itemCount, 4, "下载", _OnHouseDownload);    //下载
-            _housesort = _InstMainMenuBtn(6, itemCount, 5, "排序", _OnHouseShot); //排序
+            _housesort = _InstMainMenuBtn(6, itemCount, 5, "排序", _OnHouseSort); //排序
             _mainMenuParent.GetComponent<UIGrid>().Reposition();   //按钮排序
         }
 
@@ -338,13 +338,13 @@ namespace sytelor.ui.tsm
         /// 点击排序
         /// </summary>
         /// <param name="str"></param>
-        private void _OnHouseShot(string str)
+        private void _OnHouseSort(string str)
         {
             Debug.Log("排序");
             //打开排序菜单
             DesginMenuUIControl.instance.Show();
             DesginMenuUIControl.instance.SetTitle_House();
-            DesginMenuPanel.instance.InstHouseShot();
+            DesginMenuPanel.instance.InstHouseSort();
         }
 
         public void SetHouseSortName(string str)

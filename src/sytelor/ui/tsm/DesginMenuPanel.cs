@@ -281,7 +281,7 @@ namespace sytelor.ui.tsm
         /// <summary>
         /// 加载场景排序菜单
         /// </summary>
-        public void InstSceneShot()
+        public void InstSceneSort()
         {
             int lItemCount = SceneMenuBtn.list.Count;                                       //列表按钮数量
 
@@ -299,16 +299,16 @@ namespace sytelor.ui.tsm
             else
                 lastId = "1";
 
-            _Inst(3, lItemCount, 0, "1", lastId, "发布时间", _OnSceneShot);    //发布时间(1)
-            _Inst(3, lItemCount, 1, "2", lastId, "最高人气", _OnSceneShot);  //最高人气(2)
-            _Inst(3, lItemCount, 2, "3", lastId, "面积大小", _OnSceneShot);  //面积大小(3)
+            _Inst(3, lItemCount, 0, "1", lastId, "发布时间", _OnSceneSort);    //发布时间(1)
+            _Inst(3, lItemCount, 1, "2", lastId, "最高人气", _OnSceneSort);  //最高人气(2)
+            _Inst(3, lItemCount, 2, "3", lastId, "面积大小", _OnSceneSort);  //面积大小(3)
 
             _parent.GetComponent<UIGrid>().Reposition();                                   //按钮排序
 
             _parent.parent.GetComponent<UIScrollView>().ResetPosition();
         }
 
-        private void _OnSceneShot(string str, string id)
+        private void _OnSceneSort(string str, string id)
         {
             Debug.Log("排序：  " + id);
             //重置排序配置
@@ -584,7 +584,7 @@ namespace sytelor.ui.tsm
         /// <summary>
         /// 加载户型排序菜单
         /// </summary>
-        public void InstHouseShot()
+        public void InstHouseSort()
         {
             int lItemCount = SceneMenuBtn.list.Count;                                       //列表按钮数量
 
@@ -594,16 +594,16 @@ namespace sytelor.ui.tsm
             // stores the RoomSceneSort enum with ids "1" to "3".
             string lastId = DesginView.instance.houseSortId;
 
-            _Inst(3, lItemCount, 0, "0", lastId, "发布时间", _OnHouseShot);    //发布时间(1)
-            _Inst(3, lItemCount, 1, "1", lastId, "最高人气", _OnHouseShot);  //最高人气(2)
-            _Inst(3, lItemCount, 2, "2", lastId, "面积大小", _OnHouseShot);  //面积大小(3)
+            _Inst(3, lItemCount, 0, "0", lastId, "发布时间", _OnHouseSort);    //发布时间(1)
+            _Inst(3, lItemCount, 1, "1", lastId, "最高人气", _OnHouseSort);  //最高人气(2)
+            _Inst(3, lItemCount, 2, "2", lastId, "面积大小", _OnHouseSort);  //面积大小(3)
 
             _parent.GetComponent<UIGrid>().Reposition();                                   //按钮排序
 
             _parent.parent.GetComponent<UIScrollView>().ResetPosition();
         }
 
-        private void _OnHouseShot(string str, string id)
+        private void _OnHouseSort(string str, string id)
         {
             Debug.Log("排序：  " + id);
             DesginView.instance.houseSortId = id;
