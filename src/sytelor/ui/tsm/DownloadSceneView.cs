@@ -94,25 +94,25 @@ namespace sytelor.ui.tsm {
 
         /// <summary>
         /// Rebinds the grid to the new list and scrolls back to the start; index values in
-        /// _SetProductInfo refer to this list.
+        /// _SetSceneInfo refer to this list.
         /// </summary>
         public void InstList(List<RoomSceneListItem> list) {
             sceneListData = list;
-            _imageList.SetItemInfo(list.Count, _SetProductInfo, _CacherItemCompoment);
+            _imageList.SetItemInfo(list.Count, _SetSceneInfo, _CacherItemCompoment);
             _imageList.RestItemPos();
             _imageList.RestScrollView();
         }
 
-        private void _SetProductInfo(UnityEngine.Transform t, int index) {
+        private void _SetSceneInfo(UnityEngine.Transform t, int index) {
             // The indexer throws if the object was never cached, so the null check only covers a
             // cached object that has no tile component.
-            var product = _sceneItemList[t.gameObject];
-            if (product == null) {
+            var scene = _sceneItemList[t.gameObject];
+            if (scene == null) {
                 UnityEngine.Debug.LogError("没有添加 ItemInfo 组件");
                 return;
             }
 
-            product.InfoSet(sceneListData[index]);
+            scene.InfoSet(sceneListData[index]);
         }
 
         private void _CacherItemCompoment(UnityEngine.GameObject g) {
