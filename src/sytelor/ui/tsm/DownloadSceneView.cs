@@ -41,7 +41,7 @@ namespace sytelor.ui.tsm {
         }
 
         private void _OnEditor(GameObject g) {
-            DownloadedScene.SwitchTag(true);
+            DownloadedScene.SwitchSelectBorder(true);
             _editor.SetActive(false);
             _cancel.SetActive(true);
         }
@@ -54,7 +54,7 @@ namespace sytelor.ui.tsm {
 
         private void _Cancel() {
             DownloadedScene.CancelSeleAll();
-            DownloadedScene.SwitchTag(false);
+            DownloadedScene.SwitchSelectBorder(false);
             CancelSelectAllState();
         }
 

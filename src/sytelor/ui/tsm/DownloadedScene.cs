@@ -124,7 +124,7 @@ namespace sytelor.ui.tsm {
             _selectTag.SetActive(false);
         }
 
-        public static void SwitchTag(bool isShow) {
+        public static void SwitchSelectBorder(bool isShow) {
             for (int i = 0, max = _list.Count; i < max; i++) {
                 _list[i]._selectBorder.SetActive(isShow);
             }
