@@ -204,10 +204,10 @@ namespace sytelor.ui.tsm
         {
             Debug.Log("区域：  " + id);
 
-            List<string> array = DesginView.instance.areaIdList;
-            for (int i = 0, beyond = array.Count; i < beyond; i++)
+            List<string> areaIds = DesginView.instance.areaIdList;
+            for (int i = 0, beyond = areaIds.Count; i < beyond; i++)
             {
-                if (array[i].Equals(id))
+                if (areaIds[i].Equals(id))
                 {
                     // Returns right after removing the id, which is safe because the loop does not
                     // continue over the changed list.
@@ -673,8 +673,8 @@ namespace sytelor.ui.tsm
             {
                 SceneMenuBtn o = SceneMenuBtn.list[index];
                 o.InfoSet(id, name, clickSelf, clickEvent);
-                if (lastId.Find((string aa)=> {
-                    return aa == id;
+                if (lastId.Find((string selectedId)=> {
+                    return selectedId == id;
                 }) != null)
                     o.SelectUI();
                 else
