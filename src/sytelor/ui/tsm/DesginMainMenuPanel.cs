@@ -367,9 +367,9 @@ namespace sytelor.ui.tsm
         {
             if (index < itemCount)
             {
-                SceneMainMenuBtn o = SceneMainMenuBtn.list[index];
-                o.InfoSet(name, clickEvent);
-                return o;
+                SceneMainMenuBtn btn = SceneMainMenuBtn.list[index];
+                btn.InfoSet(name, clickEvent);
+                return btn;
             }
             else 
                 return _InstMainMenuBtn(name, clickEvent);
@@ -382,12 +382,12 @@ namespace sytelor.ui.tsm
         /// </summary>
         private SceneMainMenuBtn _InstMainMenuBtn(string name, Action<string> clickEvent)
         {
-            SceneMainMenuBtn o = Instantiate(_mainMenuPrefab);
-            Transform tr = o.transform;
+            SceneMainMenuBtn btn = Instantiate(_mainMenuPrefab);
+            Transform tr = btn.transform;
             tr.parent = _mainMenuParent;
             tr.localScale = Vector3.one;
-            o.InfoSet(name, clickEvent);
-            return o;
+            btn.InfoSet(name, clickEvent);
+            return btn;
         }
 
         /// <summary>

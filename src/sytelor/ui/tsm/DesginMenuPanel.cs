@@ -261,17 +261,17 @@ namespace sytelor.ui.tsm
         {
             Debug.Log("下载：  " + id);
             //重置下载配置
-            DownloadState o = DownloadState.None;
+            DownloadState state = DownloadState.None;
             // Reverse of the mapping in InstSceneDownload; any id other than "0" or "1" becomes
             // Cache.
             if (id.Equals("0")) 
-                o = DownloadState.None;
+                state = DownloadState.None;
             else if (id.Equals("1"))
-                o = DownloadState.NonCache;
+                state = DownloadState.NonCache;
             else
-                o = DownloadState.Cache;
+                state = DownloadState.Cache;
 
-            DesginView.instance.sceneDownoad = o;
+            DesginView.instance.sceneDownoad = state;
 
             DesginMainMenuPanel.instance.SetDownloadName(str);
         }
@@ -312,19 +312,19 @@ namespace sytelor.ui.tsm
         {
             Debug.Log("排序：  " + id);
             //重置排序配置
-            RoomSceneSort o = RoomSceneSort.Time;
+            RoomSceneSort sort = RoomSceneSort.Time;
             // Any id not in 1 to 3 falls back to Time, matching the default used when the menu is
             // built.
             if (id.Equals("1"))
-                o = RoomSceneSort.Time;
+                sort = RoomSceneSort.Time;
             else if (id.Equals("2"))
-                o = RoomSceneSort.Popular;
+                sort = RoomSceneSort.Popular;
             else if (id.Equals("3"))
-                o = RoomSceneSort.Square;
+                sort = RoomSceneSort.Square;
             else
-                o = RoomSceneSort.Time;
+                sort = RoomSceneSort.Time;
 
-            DesginView.instance.sceneSort = o;
+            DesginView.instance.sceneSort = sort;
 
             DesginMainMenuPanel.instance.SetSortName(str);
         }
@@ -651,18 +651,18 @@ namespace sytelor.ui.tsm
         {
             if (index < itemCount)
             {
-                SceneMenuBtn o = SceneMenuBtn.list[index];
-                o.InfoSet(id, name, clickSelf, clickEvent);
+                SceneMenuBtn btn = SceneMenuBtn.list[index];
+                btn.InfoSet(id, name, clickSelf, clickEvent);
                 if (id == lastId)
-                    o.SelectUI();
+                    btn.SelectUI();
                 else
-                    o.RestUI();
+                    btn.RestUI();
             }
             else
             {
-                SceneMenuBtn o = _Inst(id, name, clickEvent);
+                SceneMenuBtn btn = _Inst(id, name, clickEvent);
                 if (id == lastId)
-                    o.SelectUI();
+                    btn.SelectUI();
             }
         }
 
@@ -671,16 +671,16 @@ namespace sytelor.ui.tsm
         {
             if (index < itemCount)
             {
-                SceneMenuBtn o = SceneMenuBtn.list[index];
-                o.InfoSet(id, name, clickSelf, clickEvent);
+                SceneMenuBtn btn = SceneMenuBtn.list[index];
+                btn.InfoSet(id, name, clickSelf, clickEvent);
                 if (lastId.Find((string selectedId)=> {
                     return selectedId == id;
                 }) != null)
-                    o.SelectUI();
+                    btn.SelectUI();
                 else
-                    o.RestUI();
+                    btn.RestUI();
 
-                return o;
+                return btn;
             }
             else
                 return _Inst(id, name, clickEvent, clickSelf);
@@ -692,12 +692,12 @@ namespace sytelor.ui.tsm
         /// </summary>
         private SceneMenuBtn _Inst(string id, string name, Action<string, string> clickEvent, bool clickSelf = false)
         {
-            SceneMenuBtn o = Instantiate(_prefab);
-            Transform tr = o.transform;
+            SceneMenuBtn btn = Instantiate(_prefab);
+            Transform tr = btn.transform;
             tr.parent = _parent;
             tr.localScale = Vector3.one;
-            o.InfoSet(id, name, clickSelf, clickEvent);
-            return o;
+            btn.InfoSet(id, name, clickSelf, clickEvent);
+            return btn;
         }
 
         /// <summary>
