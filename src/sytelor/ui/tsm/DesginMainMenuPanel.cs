@@ -144,23 +144,23 @@ namespace sytelor.ui.tsm
         /// Accessories allow several choices at once; a null or empty list shows the category title
         /// "配饰".
         /// </summary>
-        public void SetAreaName(List<string> str)
+        public void SetAreaName(List<string> names)
         {
-            if (str == null || str.Count == 0)
+            if (names == null || names.Count == 0)
                 _area.SetName("配饰");
             else
             {
                 // Names are joined with "、", for example ["A","B","C"] gives "A、B、C" with no
                 // trailing separator.
-                string tStr = string.Empty;
-                for (int i = 0; i < str.Count; i++)
+                string joined = string.Empty;
+                for (int i = 0; i < names.Count; i++)
                 {
-                    tStr += str[i];
+                    joined += names[i];
 
-                    if (i < str.Count - 1)
-                        tStr += "、";
+                    if (i < names.Count - 1)
+                        joined += "、";
                 }
-                _area.SetName(tStr);
+                _area.SetName(joined);
             }
         }
 
