@@ -359,7 +359,7 @@ namespace sytelor.ui.tsm
         {
             Debug.Log("推荐：  " + id);
             //重置推荐配置
-            DesginView.instance.recommend = id == "1" ? true : false;
+            DesginView.instance.recommend = id == "1";
 
             DesginMainMenuPanel.instance.SetRecommendName(str);
         }
