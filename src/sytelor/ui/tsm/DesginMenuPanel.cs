@@ -492,7 +492,7 @@ namespace sytelor.ui.tsm
 
                     _CloseRedundantMenuBtn(lDataCount, lItemCount);
 
-                    string lastId = DesginView.instance.cityId; ;
+                    string lastId = DesginView.instance.cityId;
 
                     for (int i = 0, beyond = tList.Count; i < beyond; i++)
                     {
@@ -559,7 +559,7 @@ namespace sytelor.ui.tsm
 
                 _CloseRedundantMenuBtn(lDataCount, lItemCount);         //隐藏不需要的按钮
 
-                string lastId = DesginView.instance.estateId; ;
+                string lastId = DesginView.instance.estateId;
                 //加载菜单物体
                 for (int i = 0, beyond = list.Count; i < beyond; i++)
                 {
