@@ -124,7 +124,7 @@ namespace sytelor.ui.tsm
 
             _localList = LocalPanoramaListModel.GetList();
 
-            _list.SetItemInfo(_localList.Count,_SetInfo1, _AddCompoment);
+            _list.SetItemInfo(_localList.Count,_SetLocalInfo, _AddCompoment);
             _list.RestItemPos();
             _list.RestScrollView();
             _list.RestListTrans();
@@ -167,7 +167,7 @@ namespace sytelor.ui.tsm
 
                 _cloudList = list;
 
-                _list.SetItemInfo(list.Count, _SetInfo, _AddCompoment);
+                _list.SetItemInfo(list.Count, _SetCloudInfo, _AddCompoment);
                 _list.RestItemPos();
                 _list.RestScrollView();
 
@@ -207,13 +207,13 @@ namespace sytelor.ui.tsm
         /// cell is registered twice.
         /// </summary>
         Dictionary<GameObject, FullShotImage> _itemDic = new Dictionary<GameObject, FullShotImage>();
-        private void _SetInfo(Transform t, int index)
+        private void _SetCloudInfo(Transform t, int index)
         {
             FullShotImage img = _itemDic[t.gameObject];
             img.InfoSet(_cloudList[index]);
         }
 
-        private void _SetInfo1(Transform t, int index)
+        private void _SetLocalInfo(Transform t, int index)
         {
             FullShotImage img = _itemDic[t.gameObject];
             img.InfoSet(_localList[index]);
@@ -241,7 +241,7 @@ namespace sytelor.ui.tsm
             {
                 _localList = LocalPanoramaListModel.GetList();
                 _localList = _localList.FindAll((item) => item.name.Contains(str));
-                _list.SetItemInfo(_localList.Count,_SetInfo1, _AddCompoment);
+                _list.SetItemInfo(_localList.Count,_SetLocalInfo, _AddCompoment);
                 _list.RestItemPos();
                 _list.RestScrollView();
                 _list.RestListTrans();
@@ -258,7 +258,7 @@ namespace sytelor.ui.tsm
                     list = list.FindAll((item => item.name.Contains(str)));
                     _cloudList = list;
 
-                    _list.SetItemInfo(list.Count, _SetInfo, _AddCompoment);
+                    _list.SetItemInfo(list.Count, _SetCloudInfo, _AddCompoment);
                     _list.RestItemPos();
                     _list.RestScrollView();
 
