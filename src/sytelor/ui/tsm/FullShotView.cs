@@ -195,7 +195,7 @@ namespace sytelor.ui.tsm
             _cloud.transform.Find("Select").gameObject.SetActive(true);
         }
 
-        private void _Invoke()
+        private void _ResetListPosition()
         {
             _list.ScrollView.ResetPosition();
             _list.Panel.clipOffset = Vector2.zero;
