@@ -209,14 +209,12 @@ namespace sytelor.ui.tsm
         Dictionary<GameObject, FullShotImage> _itemDic = new Dictionary<GameObject, FullShotImage>();
         private void _SetCloudInfo(Transform t, int index)
         {
-            FullShotImage img = _itemDic[t.gameObject];
-            img.InfoSet(_cloudList[index]);
+            _itemDic[t.gameObject].InfoSet(_cloudList[index]);
         }
 
         private void _SetLocalInfo(Transform t, int index)
         {
-            FullShotImage img = _itemDic[t.gameObject];
-            img.InfoSet(_localList[index]);
+            _itemDic[t.gameObject].InfoSet(_localList[index]);
         }
 
         private void _AddCompoment(GameObject g)
