@@ -247,14 +247,12 @@ namespace sytelor.ui.tsm
 
         private void _RestLikePreviewPos()
         {
-            UIWidget vei = _browse.transform.GetChild(0).GetComponent<UIWidget>();
-            vei.ResetAnchors();
+            _browse.transform.GetChild(0).GetComponent<UIWidget>().ResetAnchors();
             // Puts the like label's left anchor one width to the left of its right anchor. For
             // example, a right offset of -20 and a width of 60 gives a left offset of -80.
             _like.leftAnchor.absolute = _like.rightAnchor.absolute - _like.width;
             _like.ResetAnchors();
-            UIWidget vei1 = _like.transform.GetChild(0).GetComponent<UIWidget>();
-            vei1.ResetAnchors();
+            _like.transform.GetChild(0).GetComponent<UIWidget>().ResetAnchors();
         }
 
         private void _OnDownload()
