@@ -25,7 +25,7 @@ namespace sytelor.ui.tsm
 		int _categoryIndex;
 
 		string _lastCategoryName = "全部";
-		string _lastFirstCategoryId = "全部";
+		string _firstLevelCategoryName = "全部";
 
 		void Awake()
 		{
@@ -61,7 +61,7 @@ namespace sytelor.ui.tsm
 			_categoryIndex++;
 			if (_categoryIndex == 1)
 			{
-				_lastFirstCategoryId = lastName;
+				_firstLevelCategoryName = lastName;
 			}
 		}
 	
@@ -75,7 +75,7 @@ namespace sytelor.ui.tsm
 				_categoryIndex = 0;
 			}else if (_categoryIndex == 1)
 			{
-				_lastCateName.text = _lastFirstCategoryId;
+				_lastCateName.text = _firstLevelCategoryName;
 			}
 
 			// Parent id "0" marks the top level, where the back entry is hidden and the panel
