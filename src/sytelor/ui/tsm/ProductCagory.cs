@@ -41,7 +41,7 @@ namespace sytelor.ui.tsm
             if (null != _last && this != _last)
             {
                 _last._bg.spriteName = "Icon_Bg";
-                _last._name.color = new Color32(0x2F, 0x2F, 0x2F, 0xFF);
+                _last._name.color = UIManager.Color47;
             }
 
             _bg.spriteName = "Icon_Select";
@@ -74,7 +74,7 @@ namespace sytelor.ui.tsm
             if (this == _last)
             {
                 _last._bg.spriteName = "Icon_Bg";
-                _last._name.color = new Color32(0x2F, 0x2F, 0x2F, 0xFF);
+                _last._name.color = UIManager.Color47;
             }
 
             // Id "0" never gets an arrow and skips the HasChild query.
