@@ -272,13 +272,13 @@ namespace sytelor.ui.tsm
 
 		private ProductCagory _InstCategory()
 		{
-			ProductCagory obj = Instantiate<ProductCagory>(_catePrefab);
-			Transform temp = obj.transform;
-			temp.parent = _cateParent;
-			temp.localScale = Vector3.one;
+			ProductCagory cate = Instantiate<ProductCagory>(_catePrefab);
+			Transform cateTrans = cate.transform;
+			cateTrans.parent = _cateParent;
+			cateTrans.localScale = Vector3.one;
 
-			obj.clickEvent = this._ClickCategory;
-			return obj;
+			cate.clickEvent = this._ClickCategory;
+			return cate;
 		}
 
 		private void _ClickCategory(GoodsCategoryItem model, bool hasChild)
