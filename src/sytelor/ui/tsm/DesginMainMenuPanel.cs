@@ -79,7 +79,7 @@ namespace sytelor.ui.tsm
             _style = _InstMainMenuBtn(6, itemCount, 1, "风格", _OnSceneStyle);    //风格
             _area = _InstMainMenuBtn(6, itemCount, 2, "配饰", _OnSceneArea);    //区域
             _download = _InstMainMenuBtn(6, itemCount, 3, "下载状态", _OnSceneDownload);    //下载
-            _sort = _InstMainMenuBtn(6, itemCount, 4, "排序", _OnSceneShot); //排序
+            _sort = _InstMainMenuBtn(6, itemCount, 4, "排序", _OnSceneSort); //排序
             _recommend = _InstMainMenuBtn(6, itemCount, 5, "商家推荐", _OnRecommend); //推荐
 
             // Reposition runs after all six buttons exist so UIGrid lays out new and reused
@@ -144,23 +144,23 @@ namespace sytelor.ui.tsm
         /// Accessories allow several choices at once; a null or empty list shows the category title
         /// "配饰".
         /// </summary>
-        public void SetAreaName(List<string> str)
+        public void SetAreaName(List<string> names)
         {
-            if (str == null || str.Count == 0)
+            if (names == null || names.Count == 0)
                 _area.SetName("配饰");
             else
             {
                 // Names are joined with "、", for example ["A","B","C"] gives "A、B、C" with no
                 // trailing separator.
-                string tStr = string.Empty;
-                for (int i = 0; i < str.Count; i++)
+                string joined = string.Empty;
+                for (int i = 0; i < names.Count; i++)
                 {
-                    tStr += str[i];
+                    joined += names[i];
 
-                    if (i < str.Count - 1)
-                        tStr += "、";
+                    if (i < names.Count - 1)
+                        joined += "、";
                 }
-                _area.SetName(tStr);
+                _area.SetName(joined);
             }
         }
 
@@ -186,13 +186,13 @@ namespace sytelor.ui.tsm
         /// 点击排序
         /// </summary>
         /// <param name="str"></param>
-        private void _OnSceneShot(string str)
+        private void _OnSceneSort(string str)
         {
             Debug.Log("排序");
             //打开排序菜单
             DesginMenuUIControl.instance.Show();
             DesginMenuUIControl.instance.SetTitle_Single();
-            DesginMenuPanel.instance.InstSceneShot();
+            DesginMenuPanel.instance.InstSceneSort();
         }
 
         /// <summary>
@@ -238,7 +238,7 @@ namespace sytelor.ui.tsm
             _city = _InstMainMenuBtn(6, itemCount, 2, "城市", _OnCity);    //城市
             _estate = _InstMainMenuBtn(6, itemCount, 3, "楼盘", _OnEstate);    //楼盘
             _houseDownload = _InstMainMenuBtn(6, itemCount, 4, "下载", _OnHouseDownload);    //下载
-            _housesort = _InstMainMenuBtn(6, itemCount, 5, "排序", _OnHouseShot); //排序
+            _housesort = _InstMainMenuBtn(6, itemCount, 5, "排序", _OnHouseSort); //排序
             _mainMenuParent.GetComponent<UIGrid>().Reposition();   //按钮排序
         }
 
@@ -338,13 +338,13 @@ namespace sytelor.ui.tsm
         /// 点击排序
         /// </summary>
         /// <param name="str"></param>
-        private void _OnHouseShot(string str)
+        private void _OnHouseSort(string str)
         {
             Debug.Log("排序");
             //打开排序菜单
             DesginMenuUIControl.instance.Show();
             DesginMenuUIControl.instance.SetTitle_House();
-            DesginMenuPanel.instance.InstHouseShot();
+            DesginMenuPanel.instance.InstHouseSort();
         }
 
         public void SetHouseSortName(string str)
@@ -367,9 +367,9 @@ namespace sytelor.ui.tsm
         {
             if (index < itemCount)
             {
-                SceneMainMenuBtn o = SceneMainMenuBtn.list[index];
-                o.InfoSet(name, clickEvent);
-                return o;
+                SceneMainMenuBtn btn = SceneMainMenuBtn.list[index];
+                btn.InfoSet(name, clickEvent);
+                return btn;
             }
             else 
                 return _InstMainMenuBtn(name, clickEvent);
@@ -382,12 +382,12 @@ namespace sytelor.ui.tsm
         /// </summary>
         private SceneMainMenuBtn _InstMainMenuBtn(string name, Action<string> clickEvent)
         {
-            SceneMainMenuBtn o = Instantiate(_mainMenuPrefab);
-            Transform tr = o.transform;
+            SceneMainMenuBtn btn = Instantiate(_mainMenuPrefab);
+            Transform tr = btn.transform;
             tr.parent = _mainMenuParent;
             tr.localScale = Vector3.one;
-            o.InfoSet(name, clickEvent);
-            return o;
+            btn.InfoSet(name, clickEvent);
+            return btn;
         }
 
         /// <summary>

@@ -204,10 +204,10 @@ namespace sytelor.ui.tsm
         {
             Debug.Log("区域：  " + id);
 
-            List<string> array = DesginView.instance.areaIdList;
-            for (int i = 0, beyond = array.Count; i < beyond; i++)
+            List<string> areaIds = DesginView.instance.areaIdList;
+            for (int i = 0, beyond = areaIds.Count; i < beyond; i++)
             {
-                if (array[i].Equals(id))
+                if (areaIds[i].Equals(id))
                 {
                     // Returns right after removing the id, which is safe because the loop does not
                     // continue over the changed list.
@@ -261,17 +261,17 @@ namespace sytelor.ui.tsm
         {
             Debug.Log("下载：  " + id);
             //重置下载配置
-            DownloadState o = DownloadState.None;
+            DownloadState state = DownloadState.None;
             // Reverse of the mapping in InstSceneDownload; any id other than "0" or "1" becomes
             // Cache.
             if (id.Equals("0")) 
-                o = DownloadState.None;
+                state = DownloadState.None;
             else if (id.Equals("1"))
-                o = DownloadState.NonCache;
+                state = DownloadState.NonCache;
             else
-                o = DownloadState.Cache;
+                state = DownloadState.Cache;
 
-            DesginView.instance.sceneDownoad = o;
+            DesginView.instance.sceneDownoad = state;
 
             DesginMainMenuPanel.instance.SetDownloadName(str);
         }
@@ -281,7 +281,7 @@ namespace sytelor.ui.tsm
         /// <summary>
         /// 加载场景排序菜单
         /// </summary>
-        public void InstSceneShot()
+        public void InstSceneSort()
         {
             int lItemCount = SceneMenuBtn.list.Count;                                       //列表按钮数量
 
@@ -299,32 +299,32 @@ namespace sytelor.ui.tsm
             else
                 lastId = "1";
 
-            _Inst(3, lItemCount, 0, "1", lastId, "发布时间", _OnSceneShot);    //发布时间(1)
-            _Inst(3, lItemCount, 1, "2", lastId, "最高人气", _OnSceneShot);  //最高人气(2)
-            _Inst(3, lItemCount, 2, "3", lastId, "面积大小", _OnSceneShot);  //面积大小(3)
+            _Inst(3, lItemCount, 0, "1", lastId, "发布时间", _OnSceneSort);    //发布时间(1)
+            _Inst(3, lItemCount, 1, "2", lastId, "最高人气", _OnSceneSort);  //最高人气(2)
+            _Inst(3, lItemCount, 2, "3", lastId, "面积大小", _OnSceneSort);  //面积大小(3)
 
             _parent.GetComponent<UIGrid>().Reposition();                                   //按钮排序
 
             _parent.parent.GetComponent<UIScrollView>().ResetPosition();
         }
 
-        private void _OnSceneShot(string str, string id)
+        private void _OnSceneSort(string str, string id)
         {
             Debug.Log("排序：  " + id);
             //重置排序配置
-            RoomSceneSort o = RoomSceneSort.Time;
+            RoomSceneSort sort = RoomSceneSort.Time;
             // Any id not in 1 to 3 falls back to Time, matching the default used when the menu is
             // built.
             if (id.Equals("1"))
-                o = RoomSceneSort.Time;
+                sort = RoomSceneSort.Time;
             else if (id.Equals("2"))
-                o = RoomSceneSort.Popular;
+                sort = RoomSceneSort.Popular;
             else if (id.Equals("3"))
-                o = RoomSceneSort.Square;
+                sort = RoomSceneSort.Square;
             else
-                o = RoomSceneSort.Time;
+                sort = RoomSceneSort.Time;
 
-            DesginView.instance.sceneSort = o;
+            DesginView.instance.sceneSort = sort;
 
             DesginMainMenuPanel.instance.SetSortName(str);
         }
@@ -359,7 +359,7 @@ namespace sytelor.ui.tsm
         {
             Debug.Log("推荐：  " + id);
             //重置推荐配置
-            DesginView.instance.recommend = id == "1" ? true : false;
+            DesginView.instance.recommend = id == "1";
 
             DesginMainMenuPanel.instance.SetRecommendName(str);
         }
@@ -492,7 +492,7 @@ namespace sytelor.ui.tsm
 
                     _CloseRedundantMenuBtn(lDataCount, lItemCount);
 
-                    string lastId = DesginView.instance.cityId; ;
+                    string lastId = DesginView.instance.cityId;
 
                     for (int i = 0, beyond = tList.Count; i < beyond; i++)
                     {
@@ -559,7 +559,7 @@ namespace sytelor.ui.tsm
 
                 _CloseRedundantMenuBtn(lDataCount, lItemCount);         //隐藏不需要的按钮
 
-                string lastId = DesginView.instance.estateId; ;
+                string lastId = DesginView.instance.estateId;
                 //加载菜单物体
                 for (int i = 0, beyond = list.Count; i < beyond; i++)
                 {
@@ -584,7 +584,7 @@ namespace sytelor.ui.tsm
         /// <summary>
         /// 加载户型排序菜单
         /// </summary>
-        public void InstHouseShot()
+        public void InstHouseSort()
         {
             int lItemCount = SceneMenuBtn.list.Count;                                       //列表按钮数量
 
@@ -594,16 +594,16 @@ namespace sytelor.ui.tsm
             // stores the RoomSceneSort enum with ids "1" to "3".
             string lastId = DesginView.instance.houseSortId;
 
-            _Inst(3, lItemCount, 0, "0", lastId, "发布时间", _OnHouseShot);    //发布时间(1)
-            _Inst(3, lItemCount, 1, "1", lastId, "最高人气", _OnHouseShot);  //最高人气(2)
-            _Inst(3, lItemCount, 2, "2", lastId, "面积大小", _OnHouseShot);  //面积大小(3)
+            _Inst(3, lItemCount, 0, "0", lastId, "发布时间", _OnHouseSort);    //发布时间(1)
+            _Inst(3, lItemCount, 1, "1", lastId, "最高人气", _OnHouseSort);  //最高人气(2)
+            _Inst(3, lItemCount, 2, "2", lastId, "面积大小", _OnHouseSort);  //面积大小(3)
 
             _parent.GetComponent<UIGrid>().Reposition();                                   //按钮排序
 
             _parent.parent.GetComponent<UIScrollView>().ResetPosition();
         }
 
-        private void _OnHouseShot(string str, string id)
+        private void _OnHouseSort(string str, string id)
         {
             Debug.Log("排序：  " + id);
             DesginView.instance.houseSortId = id;
@@ -651,18 +651,18 @@ namespace sytelor.ui.tsm
         {
             if (index < itemCount)
             {
-                SceneMenuBtn o = SceneMenuBtn.list[index];
-                o.InfoSet(id, name, clickSelf, clickEvent);
+                SceneMenuBtn btn = SceneMenuBtn.list[index];
+                btn.InfoSet(id, name, clickSelf, clickEvent);
                 if (id == lastId)
-                    o.SelectUI();
+                    btn.SelectUI();
                 else
-                    o.RestUI();
+                    btn.RestUI();
             }
             else
             {
-                SceneMenuBtn o = _Inst(id, name, clickEvent);
+                SceneMenuBtn btn = _Inst(id, name, clickEvent);
                 if (id == lastId)
-                    o.SelectUI();
+                    btn.SelectUI();
             }
         }
 
@@ -671,16 +671,16 @@ namespace sytelor.ui.tsm
         {
             if (index < itemCount)
             {
-                SceneMenuBtn o = SceneMenuBtn.list[index];
-                o.InfoSet(id, name, clickSelf, clickEvent);
-                if (lastId.Find((string aa)=> {
-                    return aa == id;
+                SceneMenuBtn btn = SceneMenuBtn.list[index];
+                btn.InfoSet(id, name, clickSelf, clickEvent);
+                if (lastId.Find((string selectedId)=> {
+                    return selectedId == id;
                 }) != null)
-                    o.SelectUI();
+                    btn.SelectUI();
                 else
-                    o.RestUI();
+                    btn.RestUI();
 
-                return o;
+                return btn;
             }
             else
                 return _Inst(id, name, clickEvent, clickSelf);
@@ -692,12 +692,12 @@ namespace sytelor.ui.tsm
         /// </summary>
         private SceneMenuBtn _Inst(string id, string name, Action<string, string> clickEvent, bool clickSelf = false)
         {
-            SceneMenuBtn o = Instantiate(_prefab);
-            Transform tr = o.transform;
+            SceneMenuBtn btn = Instantiate(_prefab);
+            Transform tr = btn.transform;
             tr.parent = _parent;
             tr.localScale = Vector3.one;
-            o.InfoSet(id, name, clickSelf, clickEvent);
-            return o;
+            btn.InfoSet(id, name, clickSelf, clickEvent);
+            return btn;
         }
 
         /// <summary>
