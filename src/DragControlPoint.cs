@@ -23,15 +23,15 @@ public class DragControlPoint : MonoBehaviour, IDragHandler, IBeginDragHandler {
     }
     public void OnBeginDrag(PointerEventData eventData) {
         if (MeshManager.Instance._isRotate) return;
-        Vector3 screenPos = transform.position;
+        Vector3 worldPos = transform.position;
         // Keeps the handle's screen depth so that later pointer positions are unprojected at the
         // same distance from the camera.
-        _targetPosInScreenSpace = Camera.main.WorldToScreenPoint(screenPos);
+        _targetPosInScreenSpace = Camera.main.WorldToScreenPoint(worldPos);
         Vector3 screenSpace = new Vector3(Input.mousePosition.x, Input.mousePosition.y, _targetPosInScreenSpace.z);
         // Offset between the handle and the point under the pointer, so the handle does not jump
         // to the cursor when the drag starts.
-        _offsetInWorldSpace = screenPos - Camera.main.ScreenToWorldPoint(screenSpace);
-        _lastTargetPosition = screenPos;
+        _offsetInWorldSpace = worldPos - Camera.main.ScreenToWorldPoint(screenSpace);
+        _lastTargetPosition = worldPos;
     }
     public void OnDrag(PointerEventData eventData) {
         if (MeshManager.Instance._isRotate) return;
