@@ -40,27 +40,27 @@ public class DragControlPoint : MonoBehaviour, IDragHandler, IBeginDragHandler {
             Vector3 curScreenPosInWorldSpace = Camera.main.ScreenToWorldPoint(screenSpace) + _offsetInWorldSpace;
             // The movement is measured in the generator's local space, so rotating the piece does
             // not change which way a handle moves. Z is dropped.
-            Vector3 dm = _dmTransform.InverseTransformPoint(curScreenPosInWorldSpace) - _dmTransform.InverseTransformPoint(_lastTargetPosition);
-            Vector2 diss = new Vector2(dm.x, dm.y);
+            Vector3 localDelta = _dmTransform.InverseTransformPoint(curScreenPosInWorldSpace) - _dmTransform.InverseTransformPoint(_lastTargetPosition);
+            Vector2 delta = new Vector2(localDelta.x, localDelta.y);
             // Movement is incremental: each call sends only the change since the previous call.
             _lastTargetPosition = curScreenPosInWorldSpace;
             switch (_controlPointType) {
                 case DMGenerator.ControlPointType.TopLeft:
-                    _dmGenerator.OnDragTopLeftCorner(diss); break;
+                    _dmGenerator.OnDragTopLeftCorner(delta); break;
                 case DMGenerator.ControlPointType.TopRight:
-                    _dmGenerator.OnDragTopRightCorner(diss); break;
+                    _dmGenerator.OnDragTopRightCorner(delta); break;
                 case DMGenerator.ControlPointType.BottomRight:
-                    _dmGenerator.OnDragBottomRightCorner(diss); break;
+                    _dmGenerator.OnDragBottomRightCorner(delta); break;
                 case DMGenerator.ControlPointType.BottomLeft:
-                    _dmGenerator.OnDragBottomLeftCorner(diss); break;
+                    _dmGenerator.OnDragBottomLeftCorner(delta); break;
                 case DMGenerator.ControlPointType.Left:
-                    _dmGenerator.OnDragLeftSide(diss); break;
+                    _dmGenerator.OnDragLeftSide(delta); break;
                 case DMGenerator.ControlPointType.Right:
-                    _dmGenerator.OnDragRightSide(diss); break;
+                    _dmGenerator.OnDragRightSide(delta); break;
                 case DMGenerator.ControlPointType.Up:
-                    _dmGenerator.OnDragUpSide(diss); break;
+                    _dmGenerator.OnDragUpSide(delta); break;
                 case DMGenerator.ControlPointType.Down:
-                    _dmGenerator.OnDragDownSide(diss); break;
+                    _dmGenerator.OnDragDownSide(delta); break;
                 default:
                     break;
             }
