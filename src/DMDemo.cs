@@ -57,16 +57,16 @@ public class DMDemo : MonoBehaviour
                 {
 					//判断如果是添加的mesh又或者是市面上的mesh
 
-					string n;//看看是不是hidemesh类型
+					string meshRootName;//看看是不是hidemesh类型
 					// For a controller hit the root is one level higher, so the grandparent's name
 					// is used.
 					if (ht.parent.name.Contains(AppConfig.MeshRootName))
 					{
-                        n = ht.parent.name;
+                        meshRootName = ht.parent.name;
                     }
                     else
                     {
-                        n = htp.parent.name;
+                        meshRootName = htp.parent.name;
                     }
 
                     //每次都能击中其他的mesh，调用的是其他mesh的_dmGenerator
@@ -86,8 +86,8 @@ public class DMDemo : MonoBehaviour
 
                     // Found by name under the room root, so the names there must be unique or the
                     // first match wins.
-                    var temp = AppConfig.RoomSceneMeshRoot.Find(n);
-                    MeshManager.selectedDM = temp.GetComponent<DMGenerator>();
+                    var meshRoot = AppConfig.RoomSceneMeshRoot.Find(meshRootName);
+                    MeshManager.selectedDM = meshRoot.GetComponent<DMGenerator>();
                     MeshManager.selectedDM.EnableControl = true;
 
                     Singleton<MeshManager>.Instance.SetMeshLightIntensity(ht);
@@ -97,8 +97,8 @@ public class DMDemo : MonoBehaviour
 
 
                     //新模型被点到了
-                    if (MeshManager.CurMeshObject != temp.gameObject) MeshControlContentPanel.instance.Hide();
-                    MeshManager.CurMeshObject = temp.gameObject;
+                    if (MeshManager.CurMeshObject != meshRoot.gameObject) MeshControlContentPanel.instance.Hide();
+                    MeshManager.CurMeshObject = meshRoot.gameObject;
                     //之前没选中，之后选中了
 					if (Singleton<MeshManager>.Instance._isFinding)
                     {
