@@ -114,13 +114,13 @@ public class DragMesh : MonoBehaviour
 
         //先进行一次信息匹配
 
-        var tempInfo = _rt.GetComponent<MeshInfoCheck>();
+        var infoCheck = _rt.GetComponent<MeshInfoCheck>();
 
         // Clicks the info check only when it is not already the current one, so the same item is
         // not clicked twice.
-        if (MeshInfoCheck._last != tempInfo)
+        if (MeshInfoCheck._last != infoCheck)
         {
-            tempInfo.Click();
+            infoCheck.Click();
         }
 
             Singleton<MeshManager>.Instance.CurMesh = this.gameObject;
