@@ -141,9 +141,8 @@ public class DragMesh : MonoBehaviour
         //模型替换了应该可以点击瓷砖
         if (MeshManager.CurMeshObject != null)
         {
-            DMGenerator temp = MeshManager.CurMeshObject.GetComponent<DMGenerator>();
             // Replaces the selected scene mesh only when its area type differs from this item's.
-            if (temp.MeshAreaType != areaType)
+            if (MeshManager.CurMeshObject.GetComponent<DMGenerator>().MeshAreaType != areaType)
             {
                 Singleton<MeshManager>.Instance.ReplaceMesh(MeshManager.CurMeshObject.transform, areaType);
             }
