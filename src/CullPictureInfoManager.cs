@@ -91,15 +91,14 @@ public class CullPictureInfoManager
 			return;
 		}
 		// The index counts only entries with this id, including hidden ones, in list order.
-		var tempList = manager.List.FindAll (item => item.id == id);
-		if (index < 0 || index >= tempList.Count) {
+		var entriesForId = manager.List.FindAll (item => item.id == id);
+		if (index < 0 || index >= entriesForId.Count) {
 			Debug.Log ("尝试删除一个不存在的数据：" + id + "  , " + (index - 1));
 			return;
 		}
-		var temp = tempList [index];
 		// Entries are only hidden, never removed, so FindListById and the next saved index still
 		// count them.
-		temp.isShow = false;
+		entriesForId [index].isShow = false;
 	}
 
 	public static List<CullPictureInfo> FindListById (string id)
