@@ -107,9 +107,9 @@ public class CullPictureInfoManager
 		if (manager == null) {
 			return null;
 		}
-		var temp = manager.List.FindAll (item => item.id == id);
-		if (temp != null) {
-			return temp;
+		var found = manager.List.FindAll (item => item.id == id);
+		if (found != null) {
+			return found;
 		}
 		return null;
 	}
@@ -121,10 +121,10 @@ public class CullPictureInfoManager
         {
             return null;
         }
-        var temp = manager.List.FindAll(item => item.id == id && item.isShow);
-        if (temp != null)
+        var shown = manager.List.FindAll(item => item.id == id && item.isShow);
+        if (shown != null)
         {
-			return temp;
+			return shown;
         }
 		return null;
     }
@@ -136,10 +136,10 @@ public class CullPictureInfoManager
         {
             return false;
         }
-        var temp = manager.List.FindAll(item => item.id == id && item.isShow);
+        var shown = manager.List.FindAll(item => item.id == id && item.isShow);
         // True while fewer than five shown entries exist for the id, e.g. four shown gives true
         // and five gives false.
-        if (temp != null &&  temp.Count < MaxCount && temp.Count>=0)
+        if (shown != null &&  shown.Count < MaxCount && shown.Count>=0)
         {
 			return true;
         }
