@@ -162,18 +162,17 @@ public class CullPictureManager
 		{
 			System.IO.Directory.CreateDirectory(folderPath);
 		}
-		int i = 0;
+		int slot = 0;
 		if (list == null)
 		{
-			i = 0;
+			slot = 0;
 		}
 		else 
 		{
-			i = list.Count;			
+			slot = list.Count;			
 		}
         string exName = ".jpg";
-		string path = folderPath + id + "-" + i + exName;
-		return path;
+		return folderPath + id + "-" + slot + exName;
 	}
 
     private void SaveImageToCache(string path,Texture2D texture)
