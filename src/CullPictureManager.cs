@@ -113,9 +113,9 @@ public class CullPictureManager
 		// always the full picture.
 		if (list != null && list.Count<=0)
 		{
-			var temp = new PictureInfo(Vector2.zero, Vector2.zero);
-			temp.tex2D = oriImage;
-			list.Add(temp);
+			var whole = new PictureInfo(Vector2.zero, Vector2.zero);
+			whole.tex2D = oriImage;
+			list.Add(whole);
 		}
 
 		// StartPos and EndPos are fractions of the image; e.g. 0.25 to 0.75 on a 400 wide picture
