@@ -145,9 +145,7 @@ public class CullPictureManager
 
         // The file name uses the slot this item takes in the list (the whole picture is 0), the
         // index its saved entry has.
-        string path = GetPath();
-
-        SaveImageToCache(path, tex);
+        SaveImageToCache(GetPath(), tex);
 
 		Debug.Log(tex.width);
 		Debug.Log(tex.height);
