@@ -78,14 +78,9 @@ public class DropDownRefresh : MonoBehaviour {
 			return;
 		}
 
-		Action _a = () =>
-		{
-			_dragStart = true;
-		};
-
 		_scroll.panel.onClipMove += _OnRefresh;
 		_scroll.onDragStarted += delegate () {
-			_a();
+			_dragStart = true;
 		};
 		_scroll.onDragFinished += _OnDragFinish;
 
