@@ -60,7 +60,7 @@ public class DropDownRefresh : MonoBehaviour {
 	float _refreshValue = 180f;
 
 	/** 滑动开始 */
-	Vector3 _startPos = new Vector3(0f,0f,0f);
+	Vector3 _startPos = Vector3.zero;
 	/** 拖动标记 */
 	bool _dragStart = true;
 
