@@ -64,17 +64,17 @@ public class HouseMapZoom : MonoBehaviour {
             {
                 // Gap between the scaled half-width, based on 1440, and the 1125 half-viewport; a
                 // negative value means the edge has pulled inside the view.
-                float a = _root.localScale.x * 1440f * 0.5f + x - (1125f / 2f);
-                if (a < 0f)
+                float overhang = _root.localScale.x * 1440f * 0.5f + x - (1125f / 2f);
+                if (overhang < 0f)
                 {
                     //自行向零点滑动
-                    _root.localPosition += Vector3.Lerp(Vector3.zero, new Vector3(-a, 0), 0.5f);
+                    _root.localPosition += Vector3.Lerp(Vector3.zero, new Vector3(-overhang, 0), 0.5f);
                 }
 
-                float b = _root.localScale.x - _startScale.x;
+                float extraScale = _root.localScale.x - _startScale.x;
                 // Once the scale is back at the start, the position is eased halfway toward the
                 // centre on each frame.
-                if (b < 0.01f && b > -0.01f)
+                if (extraScale < 0.01f && extraScale > -0.01f)
                 {
                     _root.localPosition = Vector3.Lerp(_root.localPosition, Vector3.zero, 0.5f);
                 }
@@ -82,15 +82,15 @@ public class HouseMapZoom : MonoBehaviour {
             }
             else
             {
-                float a = _root.localScale.x * 1440f * 0.5f - x - (1125f / 2f);
-                if (a < 0f)
+                float overhang = _root.localScale.x * 1440f * 0.5f - x - (1125f / 2f);
+                if (overhang < 0f)
                 {
                     //自行向零点滑动
-                    _root.localPosition += Vector3.Lerp(Vector3.zero, new Vector3(a, 0), 0.5f);
+                    _root.localPosition += Vector3.Lerp(Vector3.zero, new Vector3(overhang, 0), 0.5f);
                 }
 
-                float b = _root.localScale.x - _startScale.x;
-                if (b < 0.01f && b > -0.01f)
+                float extraScale = _root.localScale.x - _startScale.x;
+                if (extraScale < 0.01f && extraScale > -0.01f)
                 {
                     _root.localPosition = Vector3.Lerp(_root.localPosition, Vector3.zero, 0.5f);
                 }
