@@ -32,9 +32,7 @@ public class HouseMapZoom : MonoBehaviour {
         {
             return;
         }
-        float pinch = 0;
-
-        pinch = TouchManager.PinchScale;
+        float pinch = TouchManager.PinchScale;
 
         if (pinch == 0f)
         {
