@@ -10,7 +10,7 @@ public class HouseMapZoom : MonoBehaviour {
     private GameObject _bg;
     private Vector3 _startScale = Vector3.one;
     private float _maxSize = 2f;
-    private bool _isNewX;
+    private bool _isScaleChanged;
     private float _borderMost;
 
     private void OnEnable()
@@ -52,7 +52,7 @@ public class HouseMapZoom : MonoBehaviour {
         }
         _root.localScale = s;
         // Forces the drag limit to be recalculated on the next drag after a scale change.
-        _isNewX = true;
+        _isScaleChanged = true;
         if (pinch < 0)
         {
             float x = _root.localPosition.x;
@@ -106,12 +106,12 @@ public class HouseMapZoom : MonoBehaviour {
         _root.localPosition += Vector3.Slerp(Vector3.zero, new Vector3(v2.x, 0), 0.5f);
         if (v2.x < 0f)
         {
-            if (_isNewX)
+            if (_isScaleChanged)
             {
                 // The allowed travel is the added scale times 720, half of 1440; for example 1.5
                 // from 1 gives 360.
                 _borderMost = (_root.localScale.x - _startScale.x) * 720f;
-                _isNewX = false;
+                _isScaleChanged = false;
             }
             if (_root.localPosition.x < -_borderMost)
             {
@@ -122,10 +122,10 @@ public class HouseMapZoom : MonoBehaviour {
         }
         else if (v2.x > 0f)
         {
-            if (_isNewX)
+            if (_isScaleChanged)
             {
                 _borderMost = (_root.localScale.x - _startScale.x) * 720f;
-                _isNewX = false;
+                _isScaleChanged = false;
             }
             if (_root.localPosition.x >= _borderMost)
             {
@@ -147,7 +147,7 @@ public class HouseMapZoom : MonoBehaviour {
         {
             _root.localScale = _startScale * 2f;
         }
-        _isNewX = true;
+        _isScaleChanged = true;
     }
 
 }
