@@ -27,7 +27,7 @@ public class HouseMap : MonoBehaviour {
     /// <summary>
     /// Hover and press tint applied to hotspots that are not selected.
     /// </summary>
-    private Color32 _tweenFrom = new Color32(200, 200, 200, 255);
+    private Color32 _hoverColor = new Color32(200, 200, 200, 255);
 
     private void Awake()
     {
@@ -169,8 +169,8 @@ public class HouseMap : MonoBehaviour {
                 if (null != _lastHotSpot)
                 {
                     _lastHotSpot.defaultColor = Color.white;
-                    _lastHotSpot.hover = _tweenFrom;
-                    _lastHotSpot.pressed = _tweenFrom;
+                    _lastHotSpot.hover = _hoverColor;
+                    _lastHotSpot.pressed = _hoverColor;
                 }
                 _lastHotSpot = _pointList[i].GetComponent<UIButtonColor>();
                 _lastHotSpot.defaultColor = _hotSpotColor;
@@ -186,8 +186,8 @@ public class HouseMap : MonoBehaviour {
         if (null != _lastHotSpot)
         {
             _lastHotSpot.defaultColor = Color.white;
-            _lastHotSpot.hover = _tweenFrom;
-            _lastHotSpot.pressed = _tweenFrom;
+            _lastHotSpot.hover = _hoverColor;
+            _lastHotSpot.pressed = _hoverColor;
         }
         else
         {
