@@ -12,18 +12,18 @@ public class MeshRotatePanel : MonoBehaviour {
     UILabel _sliderValue;
 
     void OnEnable() {
-        float z = 0;
+        float angle = 0;
         // When local X is within 5 degrees of 90 or 270, the slider reads and writes Y. Otherwise
         // it uses Z. _ChangeSliderValue repeats the same test.
         if ((MeshManager.CurMeshObject.transform.localEulerAngles.x < 275 && MeshManager.CurMeshObject.transform.localEulerAngles.x > 265)
             || (MeshManager.CurMeshObject.transform.localEulerAngles.x < 95 && MeshManager.CurMeshObject.transform.localEulerAngles.x > 85)) {
-            z = MeshManager.CurMeshObject.transform.localEulerAngles.y;
+            angle = MeshManager.CurMeshObject.transform.localEulerAngles.y;
         } else {
-            z = MeshManager.CurMeshObject.transform.localEulerAngles.z;
+            angle = MeshManager.CurMeshObject.transform.localEulerAngles.z;
         }
         // The slider runs from 0 to 1 for 0 to 360 degrees, so 90 degrees gives 0.25.
-        _slider.value = z / 360;
-        _sliderValue.text = ((int)z).ToString();
+        _slider.value = angle / 360;
+        _sliderValue.text = ((int)angle).ToString();
         EventDelegate.Add(_slider.onChange, _ChangeSliderValue);
     }
     void _ChangeSliderValue() {
