@@ -257,20 +257,20 @@ public class MatrixList : WrapContent {
     }
 
     /// <summary>设置图片</summary>
-    void UpdateItem(Transform item, int realIndex, int num)
+    void UpdateItem(Transform item, int realIndex, int childIndex)
     {
         if (realIndex < 0)
         {
             return;
         }
         // Data index is row * columns + column. Example: row 3, child 6 with 4 columns gives 14.
-        int dataSource = realIndex * _Column + num % _Column;
-        if (dataSource >= _DataCount)
+        int dataIndex = realIndex * _Column + childIndex % _Column;
+        if (dataIndex >= _DataCount)
         {
             SwitchItem(false);
             return;
         }
-        _PictureListDel(item, dataSource);
+        _PictureListDel(item, dataIndex);
     }
 
     public void SetItemInfo(int listLength, Action<Transform, int> itemInfo, Action<GameObject> listItemInfo = null)
