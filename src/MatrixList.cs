@@ -47,8 +47,8 @@ public class MatrixList : WrapContent {
     int _AllLine = 0;
     float _ListHalfLength = 1f;
     int _DataCount = 0;
-    List<Transform> _ColoseItem = new List<Transform>();
-    int _ColoseItemCount = 0;
+    List<Transform> _surplusItems = new List<Transform>();
+    int _surplusItemCount = 0;
     int minIndex, maxIndex;
 
     /** 是否已經運行了Start */
@@ -356,7 +356,7 @@ public class MatrixList : WrapContent {
             // SwitchItem toggles them when the last row wraps into view. Example: 18 items, pool
             // 16 gives remainder 2, so children 2 and 3.
             int _surplusIndex = _DataCount % _AllItem;
-            _ColoseItem.Clear();
+            _surplusItems.Clear();
 
             for (int i = 0; i < _Line; i++)
             {
@@ -364,10 +364,10 @@ public class MatrixList : WrapContent {
                 {
                     for (int j = _surplusIndex; j < (i + 1) * _Column; j++)
                     {
-                        _ColoseItem.Add(_mChildren[j]);
+                        _surplusItems.Add(_mChildren[j]);
                     }
 
-                    _ColoseItemCount = _ColoseItem.Count;
+                    _surplusItemCount = _surplusItems.Count;
 
                     break;
                 }
@@ -377,7 +377,7 @@ public class MatrixList : WrapContent {
 
     void SwitchItem(bool isOpen)
     {
-        if (_ColoseItemCount < 1)
+        if (_surplusItemCount < 1)
         {
             return;
         }
@@ -391,9 +391,9 @@ public class MatrixList : WrapContent {
 
         _LastState = isOpen;
 
-        for (int i = 0; i < _ColoseItemCount; i++)
+        for (int i = 0; i < _surplusItemCount; i++)
         {
-            _ColoseItem[i].gameObject.SetActive(isOpen);
+            _surplusItems[i].gameObject.SetActive(isOpen);
         }
     }
 
