@@ -404,23 +404,23 @@ public class MatrixList : WrapContent {
     public override void BackToList(int index, Transform t)
     {
         // One-based row of the item. Example: index 5 with 4 columns is row 2.
-        float _allLine = Mathf.Ceil((index + 1) / (float)_Column);
+        float _itemLine = Mathf.Ceil((index + 1) / (float)_Column);
 
         Vector3[] corners = Panel.worldCorners;
         float top = _Trans.InverseTransformPoint(corners[1]).y;
         float bottom = _Trans.InverseTransformPoint(corners[0]).y;
 
-        float _reset = _Trans.InverseTransformPoint(t.position).y;
-        float _halLength = _ItemSize * 0.5f;
+        float _itemY = _Trans.InverseTransformPoint(t.position).y;
+        float _halfItemSize = _ItemSize * 0.5f;
 
         // An item already fully inside the panel needs no scroll.
-        if (_reset - _halLength >= bottom && _reset + _halLength < top)
+        if (_itemY - _halfItemSize >= bottom && _itemY + _halfItemSize < top)
         {
             return;
         }
         
         // 是第一行时, 设置为0
-        if (_allLine == 1f)
+        if (_itemLine == 1f)
         {
             Panel.transform.localPosition = Vector3.zero;
             Panel.clipOffset = Vector2.zero;
@@ -431,13 +431,13 @@ public class MatrixList : WrapContent {
 
 		// Item cut off at the top: scroll it to the top row; otherwise place it at the bottom of
 		// the _showLine visible rows.
-		if(_reset + _halLength > top)
+		if(_itemY + _halfItemSize > top)
 		{
-			_finalResult = (_allLine - 1) * _ItemSize;
+			_finalResult = (_itemLine - 1) * _ItemSize;
 		}
 		else
 		{
-			_finalResult = (_allLine - _showLine) * _ItemSize - _redundantHighly;
+			_finalResult = (_itemLine - _showLine) * _ItemSize - _redundantHighly;
 		}
 
         Panel.transform.localPosition = new Vector3(0, _finalResult, 0);
