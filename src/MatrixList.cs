@@ -168,9 +168,7 @@ public class MatrixList : WrapContent {
 
         for (int i = 0; i < 4; ++i)
         {
-            Vector3 v = corners[i];
-            v = _Trans.InverseTransformPoint(v);
-            corners[i] = v;
+            corners[i] = _Trans.InverseTransformPoint(corners[i]);
         }
 
         Vector3 center = Vector3.Lerp(corners[0], corners[2], 0.5f);
