@@ -469,8 +469,7 @@ public class MatrixList : WrapContent {
 
         for (int i = 0; i < _AllItem; i++)
         {
-            Vector3 _v2 = new Vector3(((float)i % _Column) * _rankDistance, (i / _Column) * -_ItemSize,0);
-            _mChildren[i].transform.localPosition = _v2;
+            _mChildren[i].transform.localPosition = new Vector3(((float)i % _Column) * _rankDistance, (i / _Column) * -_ItemSize,0);
         }
 
         Invoke("_SetScrollDragEffect",0.2f);
