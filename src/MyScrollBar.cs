@@ -168,8 +168,7 @@ public class MyScrollBar : MonoBehaviour {
         // Uses the serialized field directly, so it must be assigned in the inspector here or this
         // throws.
         _mScrollBarFg.autoResizeBoxCollider = false;      
-        Vector3 _searchSize = _scrollFgBox.size;
-        float _x = _searchSize.x;
+        float _x = _scrollFgBox.size.x;
         float _y = _scrollBar.barSize * _scrollBarFg.height;
 
         /** 右拉的长度不能小于40 */
