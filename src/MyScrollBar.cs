@@ -307,16 +307,16 @@ public class MyScrollBar : MonoBehaviour {
         if (!isPress)
         {
             _HidePanel();
-            SpringPanel _panel = _scrillView.transform.GetComponent<SpringPanel>();
-            if (null == _panel)
+            SpringPanel _spring = _scrillView.transform.GetComponent<SpringPanel>();
+            if (null == _spring)
             {
-                _panel = _scrillView.gameObject.AddComponent<SpringPanel>();
+                _spring = _scrillView.gameObject.AddComponent<SpringPanel>();
             }
             // On release the list springs to the spot matching the bar value.
             float value = _scrollBar.value * _exceedLength;
 
-            _panel.target = new Vector3(_scrillView.transform.localPosition.x, value, 0);
-            _panel.enabled = true;
+            _spring.target = new Vector3(_scrillView.transform.localPosition.x, value, 0);
+            _spring.enabled = true;
         }
     }
 
