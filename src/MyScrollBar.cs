@@ -210,16 +210,16 @@ public class MyScrollBar : MonoBehaviour {
         /** 调整滚动条区域碰撞框位置 */
         _UpdateFgBox();
 
-        float _pos = _scrillView.moveValue.y;
+        float _speed = _scrillView.moveValue.y;
 
-        if(_pos < 0f)
+        if(_speed < 0f)
         {
-            _pos = -_pos;
+            _speed = -_speed;
         }
 
         // Fast movement or dragging shows the bar at full alpha; otherwise it fades by 0.2 per
         // call.
-        if (_pos > 4f || _scrillView.isDragging)
+        if (_speed > 4f || _scrillView.isDragging)
         {
             if (_scrollBar.alpha != 1f)
             {
@@ -237,22 +237,22 @@ public class MyScrollBar : MonoBehaviour {
             return;
         }
 
-        if (_pos < 2.5f)
+        if (_speed < 2.5f)
         {
-            _pos = 0f;
+            _speed = 0f;
         }
 
-        float _value = _scrollBar.alpha;
+        float _alpha = _scrollBar.alpha;
 
-        _value -= 0.2f;
-        if (_value <= 0f)
+        _alpha -= 0.2f;
+        if (_alpha <= 0f)
         {
-            _value = 0f;
+            _alpha = 0f;
         }
 
-        if (_scrollBar.alpha != _value)
+        if (_scrollBar.alpha != _alpha)
         {
-            _scrollBar.alpha = _value;
+            _scrollBar.alpha = _alpha;
         }
     }
 
