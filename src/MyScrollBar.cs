@@ -373,13 +373,13 @@ public class MyScrollBar : MonoBehaviour {
     void _UpdateFgBox()
     {
         UIWidget _w = _scrollBarFg;
-        Vector4 _v4 = _w.drawRegion;
+        Vector4 _drawRegion = _w.drawRegion;
         // A draw region other than the full 0..1 means the sprite is partly drawn, so the collider
         // centres on the drawn part.
-        if (_v4.x != 0f || _v4.y != 0f || _v4.z != 1f || _v4.w != 1f)
+        if (_drawRegion.x != 0f || _drawRegion.y != 0f || _drawRegion.z != 1f || _drawRegion.w != 1f)
         {
-            Vector4 _v42 = _w.drawingDimensions;
-            _scrollFgBox.center = new Vector3((_v42.x + _v42.z) * 0.5f, (_v42.y + _v42.w) * 0.5f);
+            Vector4 _drawingDimensions = _w.drawingDimensions;
+            _scrollFgBox.center = new Vector3((_drawingDimensions.x + _drawingDimensions.z) * 0.5f, (_drawingDimensions.y + _drawingDimensions.w) * 0.5f);
         }
         else
         {
