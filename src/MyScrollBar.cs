@@ -194,9 +194,9 @@ public class MyScrollBar : MonoBehaviour {
     /// <summary>
     /// 设置内容的左边位置
     /// </summary>
-    /// <param name="Pos_xy">内容控件偏移的坐标，高或者宽的</param>
+    /// <param name="panelOffset">内容控件偏移的坐标，高或者宽的</param>
     /// <param name="exceedDis">列表比显示范围长出的长度</param>
-    public void ScrollBarPos(float Pos_xy, float exceedDis)
+    public void ScrollBarPos(float panelOffset, float exceedDis)
     {
         if (exceedDis <= 0)
         {
@@ -206,7 +206,7 @@ public class MyScrollBar : MonoBehaviour {
         }
 
         // Maps the panel offset to 0..1. Example: offset 333 with 999 excess gives 0.333.
-        _scrollBar.value = Pos_xy / exceedDis;
+        _scrollBar.value = panelOffset / exceedDis;
         /** 调整滚动条区域碰撞框位置 */
         _UpdateFgBox();
 
