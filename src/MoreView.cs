@@ -36,7 +36,7 @@ public class MoreView : MonoBehaviour {
         _about.GetComponent<UISprite>().color = UIManager.Select;
         _about.GetComponentInChildren<UILabel>().color = Color.white;
 
-        UIEventListener.Get(_about).onClick += _OnAbount;
+        UIEventListener.Get(_about).onClick += _OnAbout;
         UIEventListener.Get(_sceneDownload).onClick += _OnDownloadScene;
         UIEventListener.Get(_downloadAll).onClick += _OnDownloadAll;
         UIEventListener.Get(_fullScreen).onClick += _OnFullScreen;
@@ -61,7 +61,7 @@ public class MoreView : MonoBehaviour {
         });
     }
 
-    private void _OnAbount(UnityEngine.GameObject g) {
+    private void _OnAbout(UnityEngine.GameObject g) {
         // Clicking the active tab again would delete the view that was just shown, so it returns
         // early.
         if (_lastView == ViewName.AboutView) return;
