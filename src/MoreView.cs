@@ -52,8 +52,7 @@ public class MoreView : MonoBehaviour {
         // instead.
         ModelInfo.GetStoreInfo(AppConfig.IsLogined, kv => {
             if (kv.Key) {
-                var response = kv.Value;
-                _account.text = response.name;
+                _account.text = kv.Value.name;
             }
             else {
                 PopupManager.Prompt(kv.Value.errmsg);
