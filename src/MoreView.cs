@@ -75,7 +75,7 @@ public class MoreView : MonoBehaviour {
         g.GetComponentInChildren<UILabel>().color = UnityEngine.Color.white;
         _sceneDownload.GetComponent<UISprite>().color = UnityEngine.Color.white;
         // Grey, alpha 255, marks the inactive tab label.
-        _sceneDownload.GetComponentInChildren<UILabel>().color = new UnityEngine.Color32(102, 102, 102, 255);
+        _sceneDownload.GetComponentInChildren<UILabel>().color = UIManager.Color102;
     }
 
     private void _OnDownloadScene(UnityEngine.GameObject g) {
@@ -85,7 +85,7 @@ public class MoreView : MonoBehaviour {
         _lastView = ViewName.DownloadedSceneView;
 
         _about.GetComponent<UISprite>().color = UnityEngine.Color.white;
-        _about.GetComponentInChildren<UILabel>().color = new UnityEngine.Color32(102, 102, 102, 255);
+        _about.GetComponentInChildren<UILabel>().color = UIManager.Color102;
         g.GetComponent<UISprite>().color = UIManager.Select;
         g.GetComponentInChildren<UILabel>().color = UnityEngine.Color.white;
     }
