@@ -90,7 +90,7 @@ public class DMDemo : MonoBehaviour
                     MeshManager.selectedDM = meshRoot.GetComponent<DMGenerator>();
                     MeshManager.selectedDM.EnableControl = true;
 
-                    Singleton<MeshManager>.Instance.SetMeshLightIntensity(ht);
+                    Singleton<MeshManager>.Instance.SetMeshHighlight(ht);
 
 
                     PavingManager.IsDraging = true;
@@ -123,7 +123,7 @@ public class DMDemo : MonoBehaviour
 					//没有之前事被选中，之后选中了null
 					if (MeshManager.CurMeshObject != null&&!Singleton<MeshManager>.Instance._isFinding)
 					{
-						Singleton<MeshManager>.Instance.ReSetMeshLightIntensity();
+						Singleton<MeshManager>.Instance.ResetMeshHighlight();
 					}
 
 					//之前有选中了mesh，之后取消选中，需要处理，但是_isFinding为true的话，panel已经被建设显示了

@@ -46,13 +46,13 @@ public class MeshManager : Singleton<MeshManager>
 	}
 
 	// Lights up the piece that was hit (its surface or a handle) in place of the one selected before.
-	public void SetMeshLightIntensity(Transform hit)
+	public void SetMeshHighlight(Transform hit)
 	{
-		ReSetMeshLightIntensity();
+		ResetMeshHighlight();
 		_Highlight(hit.GetComponentInParent<DMGenerator>().transform, true);
 	}
 
-	public void ReSetMeshLightIntensity()
+	public void ResetMeshHighlight()
 	{
 		if (CurMeshObject != null)
 		{

@@ -50,7 +50,7 @@ public class MeshPanel : MonoBehaviour
 		Hide();
 		MeshControlContentPanel.instance.Hide();
 		MeshManager.Instance.ReleaseMeshControl();
-		MeshManager.Instance.ReSetMeshLightIntensity();
+		MeshManager.Instance.ResetMeshHighlight();
 		MeshManager.Instance.CurMesh = null;
 		MeshManager.CurMeshObject = null;
 		PavingManager.IsDraging = false;
