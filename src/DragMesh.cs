@@ -19,7 +19,7 @@ public class DragMesh : MonoBehaviour
     public DMGenerator.AreaType areaType;
 
     /// <summary>
-    /// Set when a drag starts and cleared when it ends; DraingMesh reads it.
+    /// Set when a drag starts and cleared when it ends; StartMeshDrag reads it.
     /// </summary>
     Transform _rt;
 
@@ -59,7 +59,7 @@ public class DragMesh : MonoBehaviour
             if (distance < 40 && _outDistanct>40)
             {
                 // Clears _isDrag, so this runs at most once per drag.
-                DraingMesh();
+                StartMeshDrag();
             }
         }
 
@@ -93,7 +93,7 @@ public class DragMesh : MonoBehaviour
             
     }
 
-    private void DraingMesh()
+    private void StartMeshDrag()
     {
         _isDrag = false;
         PavingManager.IsDraging = true;

@@ -43,7 +43,7 @@ public class IPAD_DragMesh : MonoBehaviour
             // list's scrolling.
             if (Mathf.Abs(_scrollDistance) < 40 && _outDistanct > 40)
             {
-                DraingMesh();
+                StartMeshDrag();
             }
         }
         // The preview follows the pointer on every drag event, including before it is opened.
@@ -61,7 +61,7 @@ public class IPAD_DragMesh : MonoBehaviour
     /// <summary>
     /// 拖拽面片时
     /// </summary>
-    private void DraingMesh()
+    private void StartMeshDrag()
     {
         // Clearing the flag here makes the preview start at most once per drag, since OnDragStart
         // is the only place that sets it again.
