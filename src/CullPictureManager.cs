@@ -113,9 +113,9 @@ public class CullPictureManager
 		// always the full picture.
 		if (list != null && list.Count<=0)
 		{
-			var temp = new PictureInfo(Vector2.zero, Vector2.zero);
-			temp.tex2D = oriImage;
-			list.Add(temp);
+			var whole = new PictureInfo(Vector2.zero, Vector2.zero);
+			whole.tex2D = oriImage;
+			list.Add(whole);
 		}
 
 		// StartPos and EndPos are fractions of the image; e.g. 0.25 to 0.75 on a 400 wide picture
@@ -145,9 +145,7 @@ public class CullPictureManager
 
         // The file name uses the slot this item takes in the list (the whole picture is 0), the
         // index its saved entry has.
-        string path = GetPath();
-
-        SaveImageToCache(path, tex);
+        SaveImageToCache(GetPath(), tex);
 
 		Debug.Log(tex.width);
 		Debug.Log(tex.height);
@@ -162,18 +160,17 @@ public class CullPictureManager
 		{
 			System.IO.Directory.CreateDirectory(folderPath);
 		}
-		int i = 0;
+		int slot = 0;
 		if (list == null)
 		{
-			i = 0;
+			slot = 0;
 		}
 		else 
 		{
-			i = list.Count;			
+			slot = list.Count;			
 		}
         string exName = ".jpg";
-		string path = folderPath + id + "-" + i + exName;
-		return path;
+		return folderPath + id + "-" + slot + exName;
 	}
 
     private void SaveImageToCache(string path,Texture2D texture)

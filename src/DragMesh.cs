@@ -19,7 +19,7 @@ public class DragMesh : MonoBehaviour
     public DMGenerator.AreaType areaType;
 
     /// <summary>
-    /// Set when a drag starts and cleared when it ends; DraingMesh reads it.
+    /// Set when a drag starts and cleared when it ends; StartMeshDrag reads it.
     /// </summary>
     Transform _rt;
 
@@ -59,7 +59,7 @@ public class DragMesh : MonoBehaviour
             if (distance < 40 && _outDistanct>40)
             {
                 // Clears _isDrag, so this runs at most once per drag.
-                DraingMesh();
+                StartMeshDrag();
             }
         }
 
@@ -93,7 +93,7 @@ public class DragMesh : MonoBehaviour
             
     }
 
-    private void DraingMesh()
+    private void StartMeshDrag()
     {
         _isDrag = false;
         PavingManager.IsDraging = true;
@@ -114,13 +114,13 @@ public class DragMesh : MonoBehaviour
 
         //先进行一次信息匹配
 
-        var tempInfo = _rt.GetComponent<MeshInfoCheck>();
+        var infoCheck = _rt.GetComponent<MeshInfoCheck>();
 
         // Clicks the info check only when it is not already the current one, so the same item is
         // not clicked twice.
-        if (MeshInfoCheck._last != tempInfo)
+        if (MeshInfoCheck._last != infoCheck)
         {
-            tempInfo.Click();
+            infoCheck.Click();
         }
 
             Singleton<MeshManager>.Instance.CurMesh = this.gameObject;
@@ -141,9 +141,8 @@ public class DragMesh : MonoBehaviour
         //模型替换了应该可以点击瓷砖
         if (MeshManager.CurMeshObject != null)
         {
-            DMGenerator temp = MeshManager.CurMeshObject.GetComponent<DMGenerator>();
             // Replaces the selected scene mesh only when its area type differs from this item's.
-            if (temp.MeshAreaType != areaType)
+            if (MeshManager.CurMeshObject.GetComponent<DMGenerator>().MeshAreaType != areaType)
             {
                 Singleton<MeshManager>.Instance.ReplaceMesh(MeshManager.CurMeshObject.transform, areaType);
             }

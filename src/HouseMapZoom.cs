@@ -10,7 +10,7 @@ public class HouseMapZoom : MonoBehaviour {
     private GameObject _bg;
     private Vector3 _startScale = Vector3.one;
     private float _maxSize = 2f;
-    private bool _isNewX;
+    private bool _isScaleChanged;
     private float _borderMost;
 
     private void OnEnable()
@@ -32,9 +32,7 @@ public class HouseMapZoom : MonoBehaviour {
         {
             return;
         }
-        float pinch = 0;
-
-        pinch = TouchManager.PinchScale;
+        float pinch = TouchManager.PinchScale;
 
         if (pinch == 0f)
         {
@@ -54,7 +52,7 @@ public class HouseMapZoom : MonoBehaviour {
         }
         _root.localScale = s;
         // Forces the drag limit to be recalculated on the next drag after a scale change.
-        _isNewX = true;
+        _isScaleChanged = true;
         if (pinch < 0)
         {
             float x = _root.localPosition.x;
@@ -64,17 +62,17 @@ public class HouseMapZoom : MonoBehaviour {
             {
                 // Gap between the scaled half-width, based on 1440, and the 1125 half-viewport; a
                 // negative value means the edge has pulled inside the view.
-                float a = _root.localScale.x * 1440f * 0.5f + x - (1125f / 2f);
-                if (a < 0f)
+                float overhang = _root.localScale.x * 1440f * 0.5f + x - (1125f / 2f);
+                if (overhang < 0f)
                 {
                     //自行向零点滑动
-                    _root.localPosition += Vector3.Lerp(Vector3.zero, new Vector3(-a, 0), 0.5f);
+                    _root.localPosition += Vector3.Lerp(Vector3.zero, new Vector3(-overhang, 0), 0.5f);
                 }
 
-                float b = _root.localScale.x - _startScale.x;
+                float extraScale = _root.localScale.x - _startScale.x;
                 // Once the scale is back at the start, the position is eased halfway toward the
                 // centre on each frame.
-                if (b < 0.01f && b > -0.01f)
+                if (extraScale < 0.01f && extraScale > -0.01f)
                 {
                     _root.localPosition = Vector3.Lerp(_root.localPosition, Vector3.zero, 0.5f);
                 }
@@ -82,15 +80,15 @@ public class HouseMapZoom : MonoBehaviour {
             }
             else
             {
-                float a = _root.localScale.x * 1440f * 0.5f - x - (1125f / 2f);
-                if (a < 0f)
+                float overhang = _root.localScale.x * 1440f * 0.5f - x - (1125f / 2f);
+                if (overhang < 0f)
                 {
                     //自行向零点滑动
-                    _root.localPosition += Vector3.Lerp(Vector3.zero, new Vector3(a, 0), 0.5f);
+                    _root.localPosition += Vector3.Lerp(Vector3.zero, new Vector3(overhang, 0), 0.5f);
                 }
 
-                float b = _root.localScale.x - _startScale.x;
-                if (b < 0.01f && b > -0.01f)
+                float extraScale = _root.localScale.x - _startScale.x;
+                if (extraScale < 0.01f && extraScale > -0.01f)
                 {
                     _root.localPosition = Vector3.Lerp(_root.localPosition, Vector3.zero, 0.5f);
                 }
@@ -108,12 +106,12 @@ public class HouseMapZoom : MonoBehaviour {
         _root.localPosition += Vector3.Slerp(Vector3.zero, new Vector3(v2.x, 0), 0.5f);
         if (v2.x < 0f)
         {
-            if (_isNewX)
+            if (_isScaleChanged)
             {
                 // The allowed travel is the added scale times 720, half of 1440; for example 1.5
                 // from 1 gives 360.
                 _borderMost = (_root.localScale.x - _startScale.x) * 720f;
-                _isNewX = false;
+                _isScaleChanged = false;
             }
             if (_root.localPosition.x < -_borderMost)
             {
@@ -124,10 +122,10 @@ public class HouseMapZoom : MonoBehaviour {
         }
         else if (v2.x > 0f)
         {
-            if (_isNewX)
+            if (_isScaleChanged)
             {
                 _borderMost = (_root.localScale.x - _startScale.x) * 720f;
-                _isNewX = false;
+                _isScaleChanged = false;
             }
             if (_root.localPosition.x >= _borderMost)
             {
@@ -149,7 +147,7 @@ public class HouseMapZoom : MonoBehaviour {
         {
             _root.localScale = _startScale * 2f;
         }
-        _isNewX = true;
+        _isScaleChanged = true;
     }
 
 }

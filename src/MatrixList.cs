@@ -47,8 +47,8 @@ public class MatrixList : WrapContent {
     int _AllLine = 0;
     float _ListHalfLength = 1f;
     int _DataCount = 0;
-    List<Transform> _ColoseItem = new List<Transform>();
-    int _ColoseItemCount = 0;
+    List<Transform> _surplusItems = new List<Transform>();
+    int _surplusItemCount = 0;
     int minIndex, maxIndex;
 
     /** 是否已經運行了Start */
@@ -168,9 +168,7 @@ public class MatrixList : WrapContent {
 
         for (int i = 0; i < 4; ++i)
         {
-            Vector3 v = corners[i];
-            v = _Trans.InverseTransformPoint(v);
-            corners[i] = v;
+            corners[i] = _Trans.InverseTransformPoint(corners[i]);
         }
 
         Vector3 center = Vector3.Lerp(corners[0], corners[2], 0.5f);
@@ -257,20 +255,20 @@ public class MatrixList : WrapContent {
     }
 
     /// <summary>设置图片</summary>
-    void UpdateItem(Transform item, int realIndex, int num)
+    void UpdateItem(Transform item, int realIndex, int childIndex)
     {
         if (realIndex < 0)
         {
             return;
         }
         // Data index is row * columns + column. Example: row 3, child 6 with 4 columns gives 14.
-        int dataSource = realIndex * _Column + num % _Column;
-        if (dataSource >= _DataCount)
+        int dataIndex = realIndex * _Column + childIndex % _Column;
+        if (dataIndex >= _DataCount)
         {
             SwitchItem(false);
             return;
         }
-        _PictureListDel(item, dataSource);
+        _PictureListDel(item, dataIndex);
     }
 
     public void SetItemInfo(int listLength, Action<Transform, int> itemInfo, Action<GameObject> listItemInfo = null)
@@ -356,7 +354,7 @@ public class MatrixList : WrapContent {
             // SwitchItem toggles them when the last row wraps into view. Example: 18 items, pool
             // 16 gives remainder 2, so children 2 and 3.
             int _surplusIndex = _DataCount % _AllItem;
-            _ColoseItem.Clear();
+            _surplusItems.Clear();
 
             for (int i = 0; i < _Line; i++)
             {
@@ -364,10 +362,10 @@ public class MatrixList : WrapContent {
                 {
                     for (int j = _surplusIndex; j < (i + 1) * _Column; j++)
                     {
-                        _ColoseItem.Add(_mChildren[j]);
+                        _surplusItems.Add(_mChildren[j]);
                     }
 
-                    _ColoseItemCount = _ColoseItem.Count;
+                    _surplusItemCount = _surplusItems.Count;
 
                     break;
                 }
@@ -377,7 +375,7 @@ public class MatrixList : WrapContent {
 
     void SwitchItem(bool isOpen)
     {
-        if (_ColoseItemCount < 1)
+        if (_surplusItemCount < 1)
         {
             return;
         }
@@ -391,9 +389,9 @@ public class MatrixList : WrapContent {
 
         _LastState = isOpen;
 
-        for (int i = 0; i < _ColoseItemCount; i++)
+        for (int i = 0; i < _surplusItemCount; i++)
         {
-            _ColoseItem[i].gameObject.SetActive(isOpen);
+            _surplusItems[i].gameObject.SetActive(isOpen);
         }
     }
 
@@ -404,23 +402,23 @@ public class MatrixList : WrapContent {
     public override void BackToList(int index, Transform t)
     {
         // One-based row of the item. Example: index 5 with 4 columns is row 2.
-        float _allLine = Mathf.Ceil((index + 1) / (float)_Column);
+        float _itemLine = Mathf.Ceil((index + 1) / (float)_Column);
 
         Vector3[] corners = Panel.worldCorners;
         float top = _Trans.InverseTransformPoint(corners[1]).y;
         float bottom = _Trans.InverseTransformPoint(corners[0]).y;
 
-        float _reset = _Trans.InverseTransformPoint(t.position).y;
-        float _halLength = _ItemSize * 0.5f;
+        float _itemY = _Trans.InverseTransformPoint(t.position).y;
+        float _halfItemSize = _ItemSize * 0.5f;
 
         // An item already fully inside the panel needs no scroll.
-        if (_reset - _halLength >= bottom && _reset + _halLength < top)
+        if (_itemY - _halfItemSize >= bottom && _itemY + _halfItemSize < top)
         {
             return;
         }
         
         // 是第一行时, 设置为0
-        if (_allLine == 1f)
+        if (_itemLine == 1f)
         {
             Panel.transform.localPosition = Vector3.zero;
             Panel.clipOffset = Vector2.zero;
@@ -431,13 +429,13 @@ public class MatrixList : WrapContent {
 
 		// Item cut off at the top: scroll it to the top row; otherwise place it at the bottom of
 		// the _showLine visible rows.
-		if(_reset + _halLength > top)
+		if(_itemY + _halfItemSize > top)
 		{
-			_finalResult = (_allLine - 1) * _ItemSize;
+			_finalResult = (_itemLine - 1) * _ItemSize;
 		}
 		else
 		{
-			_finalResult = (_allLine - _showLine) * _ItemSize - _redundantHighly;
+			_finalResult = (_itemLine - _showLine) * _ItemSize - _redundantHighly;
 		}
 
         Panel.transform.localPosition = new Vector3(0, _finalResult, 0);
@@ -471,8 +469,7 @@ public class MatrixList : WrapContent {
 
         for (int i = 0; i < _AllItem; i++)
         {
-            Vector3 _v2 = new Vector3(((float)i % _Column) * _rankDistance, (i / _Column) * -_ItemSize,0);
-            _mChildren[i].transform.localPosition = _v2;
+            _mChildren[i].transform.localPosition = new Vector3(((float)i % _Column) * _rankDistance, (i / _Column) * -_ItemSize,0);
         }
 
         Invoke("_SetScrollDragEffect",0.2f);

@@ -36,7 +36,7 @@ public class MoreView : MonoBehaviour {
         _about.GetComponent<UISprite>().color = UIManager.Select;
         _about.GetComponentInChildren<UILabel>().color = Color.white;
 
-        UIEventListener.Get(_about).onClick += _OnAbount;
+        UIEventListener.Get(_about).onClick += _OnAbout;
         UIEventListener.Get(_sceneDownload).onClick += _OnDownloadScene;
         UIEventListener.Get(_downloadAll).onClick += _OnDownloadAll;
         UIEventListener.Get(_fullScreen).onClick += _OnFullScreen;
@@ -52,8 +52,7 @@ public class MoreView : MonoBehaviour {
         // instead.
         ModelInfo.GetStoreInfo(AppConfig.IsLogined, kv => {
             if (kv.Key) {
-                var response = kv.Value;
-                _account.text = response.name;
+                _account.text = kv.Value.name;
             }
             else {
                 PopupManager.Prompt(kv.Value.errmsg);
@@ -61,7 +60,7 @@ public class MoreView : MonoBehaviour {
         });
     }
 
-    private void _OnAbount(UnityEngine.GameObject g) {
+    private void _OnAbout(UnityEngine.GameObject g) {
         // Clicking the active tab again would delete the view that was just shown, so it returns
         // early.
         if (_lastView == ViewName.AboutView) return;
@@ -76,7 +75,7 @@ public class MoreView : MonoBehaviour {
         g.GetComponentInChildren<UILabel>().color = UnityEngine.Color.white;
         _sceneDownload.GetComponent<UISprite>().color = UnityEngine.Color.white;
         // Grey, alpha 255, marks the inactive tab label.
-        _sceneDownload.GetComponentInChildren<UILabel>().color = new UnityEngine.Color32(102, 102, 102, 255);
+        _sceneDownload.GetComponentInChildren<UILabel>().color = UIManager.Color102;
     }
 
     private void _OnDownloadScene(UnityEngine.GameObject g) {
@@ -86,7 +85,7 @@ public class MoreView : MonoBehaviour {
         _lastView = ViewName.DownloadedSceneView;
 
         _about.GetComponent<UISprite>().color = UnityEngine.Color.white;
-        _about.GetComponentInChildren<UILabel>().color = new UnityEngine.Color32(102, 102, 102, 255);
+        _about.GetComponentInChildren<UILabel>().color = UIManager.Color102;
         g.GetComponent<UISprite>().color = UIManager.Select;
         g.GetComponentInChildren<UILabel>().color = UnityEngine.Color.white;
     }

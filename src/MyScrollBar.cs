@@ -168,8 +168,7 @@ public class MyScrollBar : MonoBehaviour {
         // Uses the serialized field directly, so it must be assigned in the inspector here or this
         // throws.
         _mScrollBarFg.autoResizeBoxCollider = false;      
-        Vector3 _searchSize = _scrollFgBox.size;
-        float _x = _searchSize.x;
+        float _x = _scrollFgBox.size.x;
         float _y = _scrollBar.barSize * _scrollBarFg.height;
 
         /** 右拉的长度不能小于40 */
@@ -195,9 +194,9 @@ public class MyScrollBar : MonoBehaviour {
     /// <summary>
     /// 设置内容的左边位置
     /// </summary>
-    /// <param name="Pos_xy">内容控件偏移的坐标，高或者宽的</param>
+    /// <param name="panelOffset">内容控件偏移的坐标，高或者宽的</param>
     /// <param name="exceedDis">列表比显示范围长出的长度</param>
-    public void ScrollBarPos(float Pos_xy, float exceedDis)
+    public void ScrollBarPos(float panelOffset, float exceedDis)
     {
         if (exceedDis <= 0)
         {
@@ -207,20 +206,20 @@ public class MyScrollBar : MonoBehaviour {
         }
 
         // Maps the panel offset to 0..1. Example: offset 333 with 999 excess gives 0.333.
-        _scrollBar.value = Pos_xy / exceedDis;
+        _scrollBar.value = panelOffset / exceedDis;
         /** 调整滚动条区域碰撞框位置 */
         _UpdateFgBox();
 
-        float _pos = _scrillView.moveValue.y;
+        float _speed = _scrillView.moveValue.y;
 
-        if(_pos < 0f)
+        if(_speed < 0f)
         {
-            _pos = -_pos;
+            _speed = -_speed;
         }
 
         // Fast movement or dragging shows the bar at full alpha; otherwise it fades by 0.2 per
         // call.
-        if (_pos > 4f || _scrillView.isDragging)
+        if (_speed > 4f || _scrillView.isDragging)
         {
             if (_scrollBar.alpha != 1f)
             {
@@ -238,22 +237,22 @@ public class MyScrollBar : MonoBehaviour {
             return;
         }
 
-        if (_pos < 2.5f)
+        if (_speed < 2.5f)
         {
-            _pos = 0f;
+            _speed = 0f;
         }
 
-        float _value = _scrollBar.alpha;
+        float _alpha = _scrollBar.alpha;
 
-        _value -= 0.2f;
-        if (_value <= 0f)
+        _alpha -= 0.2f;
+        if (_alpha <= 0f)
         {
-            _value = 0f;
+            _alpha = 0f;
         }
 
-        if (_scrollBar.alpha != _value)
+        if (_scrollBar.alpha != _alpha)
         {
-            _scrollBar.alpha = _value;
+            _scrollBar.alpha = _alpha;
         }
     }
 
@@ -308,16 +307,16 @@ public class MyScrollBar : MonoBehaviour {
         if (!isPress)
         {
             _HidePanel();
-            SpringPanel _panel = _scrillView.transform.GetComponent<SpringPanel>();
-            if (null == _panel)
+            SpringPanel _spring = _scrillView.transform.GetComponent<SpringPanel>();
+            if (null == _spring)
             {
-                _panel = _scrillView.gameObject.AddComponent<SpringPanel>();
+                _spring = _scrillView.gameObject.AddComponent<SpringPanel>();
             }
             // On release the list springs to the spot matching the bar value.
             float value = _scrollBar.value * _exceedLength;
 
-            _panel.target = new Vector3(_scrillView.transform.localPosition.x, value, 0);
-            _panel.enabled = true;
+            _spring.target = new Vector3(_scrillView.transform.localPosition.x, value, 0);
+            _spring.enabled = true;
         }
     }
 
@@ -374,13 +373,13 @@ public class MyScrollBar : MonoBehaviour {
     void _UpdateFgBox()
     {
         UIWidget _w = _scrollBarFg;
-        Vector4 _v4 = _w.drawRegion;
+        Vector4 _drawRegion = _w.drawRegion;
         // A draw region other than the full 0..1 means the sprite is partly drawn, so the collider
         // centres on the drawn part.
-        if (_v4.x != 0f || _v4.y != 0f || _v4.z != 1f || _v4.w != 1f)
+        if (_drawRegion.x != 0f || _drawRegion.y != 0f || _drawRegion.z != 1f || _drawRegion.w != 1f)
         {
-            Vector4 _v42 = _w.drawingDimensions;
-            _scrollFgBox.center = new Vector3((_v42.x + _v42.z) * 0.5f, (_v42.y + _v42.w) * 0.5f);
+            Vector4 _drawingDimensions = _w.drawingDimensions;
+            _scrollFgBox.center = new Vector3((_drawingDimensions.x + _drawingDimensions.z) * 0.5f, (_drawingDimensions.y + _drawingDimensions.w) * 0.5f);
         }
         else
         {
