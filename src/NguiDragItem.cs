@@ -38,8 +38,7 @@ public class NguiDragItem : MonoBehaviour
 	public void OnDrag (Vector2 v2)
 	{
 		//获取方框的相对画布的偏移量
-		Vector2 pos = v2;
-		CheckPos(pos);
+		CheckPos(v2);
 	}
 
 	public void OnDragEnd ()
