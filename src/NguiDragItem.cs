@@ -35,10 +35,10 @@ public class NguiDragItem : MonoBehaviour
 	{
 	}
 
-	public void OnDrag (Vector2 v2)
+	public void OnDrag (Vector2 delta)
 	{
 		//获取方框的相对画布的偏移量
-		CheckPos(v2);
+		CheckPos(delta);
 	}
 
 	public void OnDragEnd ()
@@ -49,16 +49,16 @@ public class NguiDragItem : MonoBehaviour
 	/// <summary>
 	/// 移动时拿到这次拖拽的起始位置
 	/// </summary>
-	/// <param name="v2"></param>
-	private void CheckPos(Vector2 v2)
+	/// <param name="delta"></param>
+	private void CheckPos(Vector2 delta)
 	{
 
 		var temp = _transform.localPosition + _imageTex.localCorners[0];
 		var temp4 = _transform.localPosition + _imageTex.localCorners[2];
 
 		// The NGUI drag delta is in screen pixels; pixelSizeAdjustment turns it into UI units.
-		float x = v2.x * mRoot.pixelSizeAdjustment;
-		float y = v2.y * mRoot.pixelSizeAdjustment;
+		float x = delta.x * mRoot.pixelSizeAdjustment;
+		float y = delta.y * mRoot.pixelSizeAdjustment;
 
 		Vector2 tempv2 = new Vector2(temp.x, temp.y);
 		Vector2 tempv4 = new Vector2(temp4.x, temp4.y);
