@@ -53,43 +53,43 @@ public class NguiDragItem : MonoBehaviour
 	private void CheckPos(Vector2 delta)
 	{
 
-		var temp = _transform.localPosition + _imageTex.localCorners[0];
-		var temp4 = _transform.localPosition + _imageTex.localCorners[2];
+		var frameLowerLeft = _transform.localPosition + _imageTex.localCorners[0];
+		var frameUpperRight = _transform.localPosition + _imageTex.localCorners[2];
 
 		// The NGUI drag delta is in screen pixels; pixelSizeAdjustment turns it into UI units.
 		float x = delta.x * mRoot.pixelSizeAdjustment;
 		float y = delta.y * mRoot.pixelSizeAdjustment;
 
-		Vector2 tempv2 = new Vector2(temp.x, temp.y);
-		Vector2 tempv4 = new Vector2(temp4.x, temp4.y);
+		Vector2 lowerLeft = new Vector2(frameLowerLeft.x, frameLowerLeft.y);
+		Vector2 upperRight = new Vector2(frameUpperRight.x, frameUpperRight.y);
 
 		// Each clamp acts only when moving toward that edge, so a frame already outside can still
 		// move back.
-		if (tempv2.x + x <= _oriImageTex.localCorners[0].x && x < 0)
+		if (lowerLeft.x + x <= _oriImageTex.localCorners[0].x && x < 0)
 		{
 			// Left edge: shrinks the step so the frame's lower left corner stops at the picture's
 			// corner.
-			x = _oriImageTex.localCorners[0].x - tempv2.x;
+			x = _oriImageTex.localCorners[0].x - lowerLeft.x;
 		}
-	    if (tempv2.y + y <= _oriImageTex.localCorners[0].y && y < 0)
+	    if (lowerLeft.y + y <= _oriImageTex.localCorners[0].y && y < 0)
 	    {
-	        y = _oriImageTex.localCorners[0].y - tempv2.y;
+	        y = _oriImageTex.localCorners[0].y - lowerLeft.y;
 	    }
         // Right and top edges are checked with the frame's upper right corner against the
         // picture's.
-        if (tempv4.x + x >= _oriImageTex.localCorners[2].x && x>0)
+        if (upperRight.x + x >= _oriImageTex.localCorners[2].x && x>0)
         {
-            x = _oriImageTex.localCorners[2].x - tempv4.x;
+            x = _oriImageTex.localCorners[2].x - upperRight.x;
         }
-        if (tempv4.y + y >= _oriImageTex.localCorners[2].y && y>0)
+        if (upperRight.y + y >= _oriImageTex.localCorners[2].y && y>0)
         {
-            y = _oriImageTex.localCorners[2].y - tempv4.y;
+            y = _oriImageTex.localCorners[2].y - upperRight.y;
         }
 
 
         _transform.localPosition += _transform.InverseTransformDirection(new Vector3(x, y, 0));
-		var temp2 = _transform.localPosition + _imageTex.localCorners[0];
+		var movedLowerLeft = _transform.localPosition + _imageTex.localCorners[0];
 		// The corner is read after the move so the shader gets the clamped position.
-		test.SetPos(new Vector2(temp2.x, temp2.y));
+		test.SetPos(new Vector2(movedLowerLeft.x, movedLowerLeft.y));
 	}
 }
