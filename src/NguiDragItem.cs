@@ -13,7 +13,7 @@ public class NguiDragItem : MonoBehaviour
 
 	private UIRoot mRoot;
 
-	private NguiShaderTest test;
+	private NguiShaderTest _shader;
     
 
 
@@ -24,7 +24,7 @@ public class NguiDragItem : MonoBehaviour
 
 		mRoot = _oriImage.transform.root.GetComponent<UIRoot>();
 
-		test = _oriImage.GetComponent<NguiShaderTest>();
+		_shader = _oriImage.GetComponent<NguiShaderTest>();
 	}
 
 	void Update () {
@@ -90,6 +90,6 @@ public class NguiDragItem : MonoBehaviour
         _transform.localPosition += _transform.InverseTransformDirection(new Vector3(x, y, 0));
 		var movedLowerLeft = _transform.localPosition + _imageTex.localCorners[0];
 		// The corner is read after the move so the shader gets the clamped position.
-		test.SetPos(new Vector2(movedLowerLeft.x, movedLowerLeft.y));
+		_shader.SetPos(new Vector2(movedLowerLeft.x, movedLowerLeft.y));
 	}
 }
