@@ -81,12 +81,12 @@ public class NguiShaderTest : MonoBehaviour
 		_oriImageTex = _oriImage.GetComponent<UITexture>();
 		_cullFrame = _oriImage.transform.Find ("CullFrame").GetComponent<UITexture>();
 
-		_oriImageTex.onRender += CheckPos;
+		_oriImageTex.onRender += InitMaterial;
 	}
 
 	private void OnDisable()
 	{
-		_oriImageTex.onRender -= CheckPos;
+		_oriImageTex.onRender -= InitMaterial;
 	}
 
 	void Update()
@@ -175,7 +175,7 @@ public class NguiShaderTest : MonoBehaviour
 	/// Runs on every render of the picture but only initializes once, when the material first
 	/// arrives.
 	/// </summary>
-	public void CheckPos(Material mat)
+	public void InitMaterial(Material mat)
 	{
 		if (_mat == null)
 		{
