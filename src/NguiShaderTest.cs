@@ -109,14 +109,14 @@ public class NguiShaderTest : MonoBehaviour
 
 	    // Clamped so a crop larger than the picture covers the whole image rather than
 	    // overflowing.
-	    var tempWidth = Mathf.Clamp01((float) width/oriWidth);
-        var tempHeight = Mathf.Clamp01((float) height / oriHeight);
+	    var widthRatio = Mathf.Clamp01((float) width/oriWidth);
+        var heightRatio = Mathf.Clamp01((float) height / oriHeight);
        
         // Centres the region; e.g. a width ratio of 0.4 puts the start at 0.3.
-        var tempxp = 0.5f - tempWidth / 2;
-        var tempyp = 0.5f - tempHeight / 2;
+        var startX = 0.5f - widthRatio / 2;
+        var startY = 0.5f - heightRatio / 2;
 		// _Vector holds the start x, start y, width and height, all as fractions of the picture.
-		_mat.SetVector("_Vector", new Vector4(tempxp, tempyp, tempWidth, tempHeight));
+		_mat.SetVector("_Vector", new Vector4(startX, startY, widthRatio, heightRatio));
 	}
 
 	public void CullPic(Texture2D tex,string id)
