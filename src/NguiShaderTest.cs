@@ -124,12 +124,12 @@ public class NguiShaderTest : MonoBehaviour
 			
 		// The region is read back from the material, so it reflects SetSize and every later
 		// SetPos.
-		var temp = _mat.GetVector("_Vector");
+		var region = _mat.GetVector("_Vector");
 
-		float xp = temp.x;
-		float yp = temp.y;
-		float endxp = temp.x + temp.z;
-		float endyp = temp.y + temp.w;
+		float xp = region.x;
+		float yp = region.y;
+		float endxp = region.x + region.z;
+		float endyp = region.y + region.w;
 
 
         int xMin = Mathf.RoundToInt(tex.width * xp);
