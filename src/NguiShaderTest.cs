@@ -196,15 +196,15 @@ public class NguiShaderTest : MonoBehaviour
 
 	public void SetPos(Vector2 p)
 	{
-		var temp = _mat.GetVector("_Vector");
+		var region = _mat.GetVector("_Vector");
 
 		float oriWidth = _oriImageTex.width;
 		float oriHeight = _oriImageTex.height;
         // Turns a centred local position into a fraction; e.g. -200 on a 400 wide picture gives 0.
-        var tempWidth = (p.x + oriWidth / 2) / (oriWidth);
-        var tempHeight = (p.y + oriHeight / 2) / (oriHeight);
+        var startX = (p.x + oriWidth / 2) / (oriWidth);
+        var startY = (p.y + oriHeight / 2) / (oriHeight);
 
-        _mat.SetVector("_Vector", new Vector4(tempWidth, tempHeight, temp.z, temp.w));
+        _mat.SetVector("_Vector", new Vector4(startX, startY, region.z, region.w));
     }
 
     //截图
