@@ -266,8 +266,7 @@ public class NguiShaderTest : MonoBehaviour
 			i = list.Count;
 		}
 		string exName = ".jpg";
-		string path = folderPath + id + "-" + i + exName;
-		return path;
+		return folderPath + id + "-" + i + exName;
 	}
 
 	private void SaveImageToCache(string path, Texture2D texture)
