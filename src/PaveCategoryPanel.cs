@@ -111,12 +111,12 @@ public class PaveCategoryPanel : MonoBehaviour {
 					_categoryItem[0].Select ();
 				}
 			} else {
-				PaveCategory temp = _InstCategory ();
-				temp.InfoSet (list[i], group);
-				_categoryItem.Add (temp);
+				PaveCategory row = _InstCategory ();
+				row.InfoSet (list[i], group);
+				_categoryItem.Add (row);
 				// The select callback is attached only when a row is created; reused rows keep the
 				// one set at creation.
-				temp._selectDel = (PavingCategoryItem category) => {
+				row._selectDel = (PavingCategoryItem category) => {
 					_OnPaveCategory (category);
 				};
 				if (i == 0 && list[i].name != "单片") {
@@ -128,12 +128,12 @@ public class PaveCategoryPanel : MonoBehaviour {
 	}
 
 	private PaveCategory _InstCategory () {
-		var go = GameObject.Instantiate (_categoryPrefab);
-		Transform tran = go.transform;
+		var row = GameObject.Instantiate (_categoryPrefab);
+		Transform tran = row.transform;
 		tran.parent = _categoryParent;
 		tran.localScale = Vector3.one;
 		tran.localPosition = Vector3.zero;
-		return go;
+		return row;
 	}
 
 	/// <summary>
