@@ -169,10 +169,10 @@ public class PavePanel : MonoBehaviour
 				_paveingItem[i].ShowVsHeid (true);
 				_paveingItem[i].InfoSet (list[i], i == 0);
 			} else {
-				Paving temp = _Inst ();
-				temp.InfoSet (list[i], i == 0);
-				_paveingItem.Add (temp);
-				temp._selectDel = (PavingTypeItem pave) => {
+				Paving row = _Inst ();
+				row.InfoSet (list[i], i == 0);
+				_paveingItem.Add (row);
+				row._selectDel = (PavingTypeItem pave) => {
 					_ClickPave (pave);
 				};
 			}
@@ -181,12 +181,12 @@ public class PavePanel : MonoBehaviour
 	}
 
 	private Paving _Inst () {
-		var go = GameObject.Instantiate (_pavePrefab);
-		Transform tran = go.transform;
+		var row = GameObject.Instantiate (_pavePrefab);
+		Transform tran = row.transform;
 		tran.parent = _paveParent;
 		tran.localScale = Vector3.one;
 		tran.localPosition = Vector3.zero;
-		return go;
+		return row;
 	}
 
 	/// <summary>
