@@ -144,7 +144,7 @@ public class PavePanel : MonoBehaviour
 			if (aimCount == 1) {
 				CurrentPaveGroup.instance.CurrentPaveingSet (list[0], true);
 			} else {
-				CurrentPaveGroup.instance.CurrentPaveingSet ((PavingTypeItem) null, true);
+				CurrentPaveGroup.instance.CurrentPaveingSet (null, true);
 			}
 			return;
 		}
