@@ -117,9 +117,9 @@ public class PavePanel : MonoBehaviour
 	/// <summary>
 	/// 实例化全部铺贴面板
 	/// </summary>
-	/// <param name="productModel">铺贴产品数据 </param>
-	public void InstPave (PavingCategoryItem productModel) {
-		ModelManager.OnGetPavingTypeByProductType (productModel, (List<PavingTypeItem> list) => {
+	/// <param name="category">铺贴产品数据 </param>
+	public void InstPave (PavingCategoryItem category) {
+		ModelManager.OnGetPavingTypeByProductType (category, (List<PavingTypeItem> list) => {
 			if (list == null || list.Count < 1) {
 				CurrentPaveGroup.instance._hasMorePave = false;
 				foreach (Paving item in _paveingItem) {
