@@ -103,12 +103,12 @@ public class PavePassPanel : MonoBehaviour {
 			UIManager.SetGreen (product);
 			UIManager.SetBlue (product);
 		} else {
-			string temp = product.goods_use;
+			string use = product.goods_use;
 
-			if (temp == "10" || temp == "12") {
+			if (use == "10" || use == "12") {
 				_passList[2].InfoSet (product);
 				_passList[2].Select ();
-			} else if (temp == "9" || temp == "11") {
+			} else if (use == "9" || use == "11") {
 				if (PassProduct._currtntIndex == 1) {
 					_passList[1].InfoSet (product);
 					_passList[0].Select ();
