@@ -40,9 +40,9 @@ public class PositionAsUV : MonoBehaviour
             Debug.LogError("Missing <MeshFilter> component...");
         }
 
-        foreach(var i in _meshFilter.sharedMesh.uv)
+        foreach(var uv in _meshFilter.sharedMesh.uv)
         {
-            Debug.Log(i);
+            Debug.Log(uv);
         }
     }
 }
