@@ -14,8 +14,8 @@ public class Printer : MonoBehaviour
     public static string curName;
     public static string curNum;
 
-    private static string _mCurName;
-    private static string _mCurNum;
+    private static string _pendingName;
+    private static string _pendingNum;
 
     [SerializeField]
     private UILabel _name;
@@ -44,8 +44,8 @@ public class Printer : MonoBehaviour
         }
         _OnSelect();
 
-        _mCurName = _name.text;
-        _mCurNum = _num;
+        _pendingName = _name.text;
+        _pendingNum = _num;
         last = this;
 
     }
@@ -87,8 +87,8 @@ public class Printer : MonoBehaviour
 
     public static void Confirm()
     {
-        curName = _mCurName;
-        curNum = _mCurNum;
+        curName = _pendingName;
+        curNum = _pendingNum;
     }
 
 
