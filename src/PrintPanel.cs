@@ -360,11 +360,11 @@ public class PrintPanel : MonoBehaviour {
         Debug.Log("实例化打印机 " + list.Count);
         Printer.last = null;
 
-        int pNum = _parent.childCount;
-        if (pNum > 0)
+        int childCount = _parent.childCount;
+        if (childCount > 0)
         {
             //清理列表
-            for (int i = 0; i < pNum; i++)
+            for (int i = 0; i < childCount; i++)
             {
                 GameObject.Destroy(_parent.GetChild(i).gameObject);
             }
