@@ -438,8 +438,7 @@ public class PrintPanel : MonoBehaviour {
         {
             val = 1;
         }
-        string str = val.ToString();
-        _printNum.value = str;
+        _printNum.value = val.ToString();
     }
     private void _OnReduce(GameObject g)
     {
@@ -461,8 +460,7 @@ public class PrintPanel : MonoBehaviour {
             val = 1;
         }
 
-        string str = val.ToString();
-        _printNum.value = str;
+        _printNum.value = val.ToString();
     }
 
     /// <summary>
