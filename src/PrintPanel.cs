@@ -429,8 +429,7 @@ public class PrintPanel : MonoBehaviour {
         // The value is taken from the label text, so the count follows what is displayed; anything
         // that does not parse becomes 1.
         _printNum.value = _printNum.label.text.Trim();
-        bool b = int.TryParse(_printNum.value, out val);
-        if (b)
+        if (int.TryParse(_printNum.value, out val))
         {
             val++;
         }
@@ -444,8 +443,7 @@ public class PrintPanel : MonoBehaviour {
     {
         int val = 0;
         _printNum.value = _printNum.label.text.Trim();
-        bool b = int.TryParse(_printNum.value, out val);
-        if (b)
+        if (int.TryParse(_printNum.value, out val))
         {
             val--;
         }
@@ -473,8 +471,7 @@ public class PrintPanel : MonoBehaviour {
         {
             int val = 0;
             _printNum.value = _printNum.label.text.Trim();
-            bool b = int.TryParse(_printNum.value, out val);
-            if (b && val > 0)
+            if (int.TryParse(_printNum.value, out val) && val > 0)
             {
                 return val;
             }
