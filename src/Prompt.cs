@@ -26,8 +26,8 @@ public class Prompt : MonoBehaviour
             // Pads short text toward a width of 300, one space per 32 units: a width of 100 gives
             // ceil(200/32)=7 spaces on each side.
             int len = Mathf.CeilToInt((300 - width) * 0.03125f);
-            var tmp = new string(' ', len);
-            _content.text = tmp + s + tmp;
+            var padding = new string(' ', len);
+            _content.text = padding + s + padding;
         }
         // The Background collider blocks clicks beneath only when isOpenBox is true; a missing
         // child makes this throw.
