@@ -13,16 +13,16 @@ public class PromptText : MonoBehaviour
         _last = gameObject;
         gameObject.SetActive(true);
         // Width is capped at 1300; narrower screens get 300 less, e.g. 1000 becomes 700.
-        int _width = Screen.width;
-        if (_width >= 1300)
+        int width = Screen.width;
+        if (width >= 1300)
         {
-            _width = 1300;
+            width = 1300;
         }
         else
         {
-            _width -= 300;
+            width -= 300;
         }
-        _text.width = _width;
+        _text.width = width;
         _text.text = content;
         _text.fontSize = fontSize;
         // A fully transparent color, including the default, is replaced by UIManager.Color47.
