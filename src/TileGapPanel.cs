@@ -35,7 +35,7 @@ public class TileGapPanel : MonoBehaviour
     public System.Action backEvent;
     public System.Action openEvent;
 
-    private Renderer _cacheMaterial;
+    private Renderer _cachedRenderer;
     private bool _isClose;
     private void Awake()
     {
@@ -91,7 +91,7 @@ public class TileGapPanel : MonoBehaviour
     {
         // Every later shader read and write in this panel targets this renderer, so it must be
         // cached before the panel opens.
-        _cacheMaterial = render;
+        _cachedRenderer = render;
         // When tile gaps are disabled the renderer is still cached, but the panel stays closed and
         // openEvent is not raised.
         if (AppConfig.IsEnableTileGap)
@@ -159,7 +159,7 @@ public class TileGapPanel : MonoBehaviour
 
     private void _InitBrickSize()
     {
-        var v = ShaderUtility.GetGapWidth(_cacheMaterial);
+        var v = ShaderUtility.GetGapWidth(_cachedRenderer);
         _slider.value = v;
         // The slider runs 0..1 and is shown times ten, for example 0.35 displays as "3.5 ".
         _sliderValue.text = (v * 10f).ToString("f1") + " ";
@@ -174,7 +174,7 @@ public class TileGapPanel : MonoBehaviour
         // Unlike the initial display this is not rounded, so a value such as 0.35 may show extra
         // float digits.
         _sliderValue.text = (v * 10f).ToString() + " ";
-        ShaderUtility.SetGapWidth(_cacheMaterial, v);
+        ShaderUtility.SetGapWidth(_cachedRenderer, v);
     }
 
     /// <summary>
@@ -200,7 +200,7 @@ public class TileGapPanel : MonoBehaviour
     /// </summary>
     private void _InitBrickColor()
     {
-        _currentColor.color = ShaderUtility.GetGapColor(_cacheMaterial).ToColor32();
+        _currentColor.color = ShaderUtility.GetGapColor(_cachedRenderer).ToColor32();
         // The colour list arrives asynchronously; the name is matched against the swatch colour as
         // it stands when the callback runs.
         ModelInfo.GetSeamColorList(kv =>
@@ -234,7 +234,7 @@ public class TileGapPanel : MonoBehaviour
     /// <param name="color"></param>
     private void _SetBrickColor(Color32 color)
     {
-        ShaderUtility.SetGapColor(_cacheMaterial, color.ToColor());
+        ShaderUtility.SetGapColor(_cachedRenderer, color.ToColor());
         _currentColor.color = color.ToColor();
         // The name is taken from BrickColor's last selection, not looked up from the colour passed
         // in.
@@ -403,8 +403,8 @@ public class TileGapPanel : MonoBehaviour
     {
         // The pattern type is written first; the texture swap that follows only runs when the
         // current texture name does not already fit the type.
-        ShaderUtility.SetGapImageType(_cacheMaterial, type);
-        Texture tex = _cacheMaterial.sharedMaterial.GetTexture(_cGapTex);
+        ShaderUtility.SetGapImageType(_cachedRenderer, type);
+        Texture tex = _cachedRenderer.sharedMaterial.GetTexture(_cGapTex);
         if (CheckNeedUpdateGapImage(type, tex))
         {
             string name = tex.name;
@@ -418,7 +418,7 @@ public class TileGapPanel : MonoBehaviour
             Debug.Log("最终名:" + gapImageName);
             // The texture is downloaded asynchronously and applied to the renderer that asked
             // for it, even if another area is selected by then.
-            Renderer target = _cacheMaterial;
+            Renderer target = _cachedRenderer;
             PavingManager.Instance.DownloadImage(tex2D =>
             {
                 tex2D.name = gapImageName;
@@ -566,7 +566,7 @@ public class TileGapPanel : MonoBehaviour
     {
         // Opening replays the click handlers so that the selection frame, the shader pattern and
         // the texture all follow the material.
-        switch (ShaderUtility.GetGapImageType(_cacheMaterial.sharedMaterial))
+        switch (ShaderUtility.GetGapImageType(_cachedRenderer.sharedMaterial))
         {
             case 1:
                 // Any unknown pattern value is treated as cross.
@@ -599,7 +599,7 @@ public class TileGapPanel : MonoBehaviour
         SetSliderInfo(true);
         // Type codes written to the shader: 1 normal, 2 matched to the V button, 3 matched to the
         // U button.
-        ShaderUtility.SetGapType(_cacheMaterial, 1);
+        ShaderUtility.SetGapType(_cachedRenderer, 1);
     }
 
     /// <summary>
@@ -610,7 +610,7 @@ public class TileGapPanel : MonoBehaviour
     {
         SetTitleName("方向");
         SetSliderInfo(false);
-        ShaderUtility.SetGapType(_cacheMaterial, 3);
+        ShaderUtility.SetGapType(_cachedRenderer, 3);
     }
 
     /// <summary>
@@ -621,7 +621,7 @@ public class TileGapPanel : MonoBehaviour
     {
         SetTitleName("切割方向");
         SetSliderInfo(false);
-        ShaderUtility.SetGapType(_cacheMaterial, 2);
+        ShaderUtility.SetGapType(_cachedRenderer, 2);
     }
 
     private void SetTitleName(string name)
@@ -657,7 +657,7 @@ public class TileGapPanel : MonoBehaviour
     /// </summary>
     private void SetGapTitleInfo()
     {
-        int type = ShaderUtility.GetGapType(_cacheMaterial.sharedMaterial);
+        int type = ShaderUtility.GetGapType(_cachedRenderer.sharedMaterial);
         Debug.Log(type);
         switch (type)
         {
