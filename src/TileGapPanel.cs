@@ -183,9 +183,9 @@ public class TileGapPanel : MonoBehaviour
     /// <param name="g"></param>
     private void _SwitchMoreColor(GameObject g)
     {
-        // _isOpenMoreColor is true while the list is folded, meaning "may open", so true opens it
+        // _canOpenMoreColor is true while the list is folded, so true opens it
         // and false closes it.
-        if (_isOpenMoreColor)
+        if (_canOpenMoreColor)
         {
             _OpenMoreColor(g);
         }
@@ -242,20 +242,20 @@ public class TileGapPanel : MonoBehaviour
     }
 
     #region
-    private bool _isOpenMoreColor = true;
+    private bool _canOpenMoreColor = true;
     /// <summary>
     /// 打开更多颜色
     /// </summary>
     /// <param name="g"></param>
     private void _OpenMoreColor(GameObject g)
     {
-        if (!_isOpenMoreColor)
+        if (!_canOpenMoreColor)
         {
             return;
         }
         // Each Rotate call flips the arrow by 180 degrees, so open and close must stay paired or
         // it ends up pointing the wrong way.
-        _isOpenMoreColor = false;
+        _canOpenMoreColor = false;
         _brickColorGroup.Play(true);
         _currentColor.transform.Find("Arrow").Rotate(0, 0, 180, Space.Self);
         // The current swatch is marked before the list is rebuilt.
@@ -269,11 +269,11 @@ public class TileGapPanel : MonoBehaviour
     /// <param name="g"></param>
     private void _CloseMoreColor(GameObject g)
     {
-        if (_isOpenMoreColor)
+        if (_canOpenMoreColor)
         {
             return;
         }
-        _isOpenMoreColor = true;
+        _canOpenMoreColor = true;
         _brickColorGroup.Play(false);
         _currentColor.transform.Find("Arrow").Rotate(0, 0, 180, Space.Self);
     }
