@@ -507,7 +507,7 @@ public class TileGapPanel : MonoBehaviour
     /// <param name="type"></param>
     /// <param name="name"></param>
     /// <returns></returns>
-    private string GetGapImageName(int type, string name, string extension)
+    private string GetGapImageName(int type, string name, string versionSuffix)
     {
         // An unrecognised type, or a cross name with neither marker, returns an empty name.
         string finalName = string.Empty;
@@ -529,18 +529,18 @@ public class TileGapPanel : MonoBehaviour
             if (name.Contains(AppConfig.Vertical))
             {
                 Debug.Log("这里的名称:" + name);
-                // Swaps the vertical marker before "<extension>." for the horizontal one; with a
-                // null extension Format renders it as empty, giving "<Vertical>.".
-                finalName = name.Replace(string.Format("{0}{1}.", AppConfig.Vertical,extension), string.Format("{0}{1}.", AppConfig.Horizon, extension));
+                // Swaps the vertical marker before "<versionSuffix>." for the horizontal one; with a
+                // null versionSuffix Format renders it as empty, giving "<Vertical>.".
+                finalName = name.Replace(string.Format("{0}{1}.", AppConfig.Vertical,versionSuffix), string.Format("{0}{1}.", AppConfig.Horizon, versionSuffix));
                 Debug.Log("替换后的名称:" + finalName);
             }
             else
             {
-                Debug.Log("这里的名称:" + string.Format("{0}.", extension));
-                Debug.Log("这里的名称:" + string.Format("{0}{1}.", AppConfig.Horizon, extension));
-                // With no marker the horizontal one goes before the first "<extension>." match;
+                Debug.Log("这里的名称:" + string.Format("{0}.", versionSuffix));
+                Debug.Log("这里的名称:" + string.Format("{0}{1}.", AppConfig.Horizon, versionSuffix));
+                // With no marker the horizontal one goes before the first "<versionSuffix>." match;
                 // Replace changes every match, not only the last.
-                finalName = name.Replace(string.Format("{0}.", extension), string.Format("{0}{1}.", AppConfig.Horizon,extension));
+                finalName = name.Replace(string.Format("{0}.", versionSuffix), string.Format("{0}{1}.", AppConfig.Horizon,versionSuffix));
                 Debug.Log("替换后的名称:" + finalName);
             }
         }
@@ -549,11 +549,11 @@ public class TileGapPanel : MonoBehaviour
             Debug.Log("66666666666666666666666666666");
             if (name.Contains(AppConfig.Horizon))
             {
-                finalName = name.Replace(string.Format("{0}{1}.",AppConfig.Horizon,extension), string.Format("{0}{1}.", AppConfig.Vertical, extension));
+                finalName = name.Replace(string.Format("{0}{1}.",AppConfig.Horizon,versionSuffix), string.Format("{0}{1}.", AppConfig.Vertical, versionSuffix));
             }
             else
             {
-                finalName = name.Replace(string.Format("{0}.", extension), string.Format("{0}{1}.", AppConfig.Vertical, extension));
+                finalName = name.Replace(string.Format("{0}.", versionSuffix), string.Format("{0}{1}.", AppConfig.Vertical, versionSuffix));
             }
         }
         return finalName;
