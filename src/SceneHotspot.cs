@@ -21,7 +21,7 @@ public class SceneHotspot : MonoBehaviour
 	int _fIndex;
 	int _nIndex;
 	List<NavigateSpots> _naviSpotList = new List<NavigateSpots>();
-	bool _isOpenScene = true;
+	bool _canOpenScene = true;
 
 	List<FurnitureSpots> _furnSpotList = new List<FurnitureSpots>();
 	
@@ -148,7 +148,7 @@ public class SceneHotspot : MonoBehaviour
 		
 		// Re-armed per click; the download progress callback can fire many times, and this flag
 		// lets the room open only once.
-		_isOpenScene = true;
+		_canOpenScene = true;
 		model.GetNavigationRoom(delegate(RoomSceneListItem room)
 		{
 			if (room==null)
@@ -180,9 +180,9 @@ public class SceneHotspot : MonoBehaviour
 								{
 									// Opening waits for full progress (1) and is guarded so
 									// repeated completion reports do not reopen the room.
-									if (f >= 1 && _isOpenScene)
+									if (f >= 1 && _canOpenScene)
 									{
-										_isOpenScene = false;
+										_canOpenScene = false;
 										room.OpenRoomScene(delegate
 										{
 											Loading.Close();
@@ -197,9 +197,9 @@ public class SceneHotspot : MonoBehaviour
 							}
 							else
 							{
-								if (!_isOpenScene) return;
+								if (!_canOpenScene) return;
 					
-								_isOpenScene = false;
+								_canOpenScene = false;
 								room.OpenRoomScene(delegate
 								{
 									Loading.Close();
