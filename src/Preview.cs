@@ -247,7 +247,7 @@ public class Preview : MonoBehaviour
 			_hotsoptSp.color = UIManager.Color47;
 		}
 		
-		SceneHotspot.instance.OnSwitchSpot1(_showHotspot);
+		SceneHotspot.instance.ShowSpots(_showHotspot);
 	}
 	
 	public void SwitchHotspotBtn(bool isShow)

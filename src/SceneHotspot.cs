@@ -160,7 +160,7 @@ public class SceneHotspot : MonoBehaviour
 
 			// The spot root is hidden before the screenshot so the captured frame shown during the
 			// transition excludes hotspots.
-			OnSwitchSpot1(false);
+			ShowSpots(false);
 
 			ScreenshotUtility.CaptureScreenWithoutUI(delegate(Texture2D tex)
 			{
@@ -213,7 +213,7 @@ public class SceneHotspot : MonoBehaviour
 				else
 				{
 					Loading.Close();
-					OnSwitchSpot1(true);
+					ShowSpots(true);
 				}
 			}, false);
 		});
@@ -265,7 +265,7 @@ public class SceneHotspot : MonoBehaviour
 	}
 	
 	/*     提供外部接口的方法     */
-	public void OnSwitchSpot1(bool open)
+	public void ShowSpots(bool open)
 	{
 		_root.SetActive(open);
 	}
