@@ -24,7 +24,7 @@ public class SchemePanel : MonoBehaviour
     /// Slot count for the primary layout, parsed from the scheme count; stays 0 if that lookup
     /// fails, which hides every slot.
     /// </summary>
-    private int _postion = 0;
+    private int _slotCount = 0;
 
     [SerializeField]
     private Transform _texParent;
@@ -158,16 +158,16 @@ public class SchemePanel : MonoBehaviour
                 {
                     if (kv.Key)
                     {
-                        int.TryParse(kv.Value.number, out _postion);
+                        int.TryParse(kv.Value.number, out _slotCount);
                     }
                     // Sized before the list arrives so the slots are laid out while the request is
                     // pending.
-                    _SetTexBgWidth(_postion, 108);
+                    _SetTexBgWidth(_slotCount, 108);
                     AppConfig.CurrentRoomSceneInstance.GetPaveSchemeList((list) =>
                     {
                         _isStart = false;
                         int num = list.Count;
-                        for (int i = 0; i < _postion; i++)
+                        for (int i = 0; i < _slotCount; i++)
                         {
                             if (i < num)
                             {
@@ -196,7 +196,7 @@ public class SchemePanel : MonoBehaviour
                int num = list.Count;
                if (isPrimary)
                {
-                   for (int i = 0; i < _postion; i++)
+                   for (int i = 0; i < _slotCount; i++)
                    {
                        if (i < num)
                        {
