@@ -236,17 +236,17 @@ public class SchemePanel : MonoBehaviour
     }
 
     /// <summary>
-    /// Background width is num cells plus 10, plus the extra width. For example, 3 cells of width
+    /// Background width is count cells plus 10, plus extraWidth. For example, 3 cells of width
     /// 100 with extra 48 give 3*100+10+48 = 358.
     /// </summary>
-    private void _SetTexBgWidth(int num, int width = 0)
+    private void _SetTexBgWidth(int count, int extraWidth = 0)
     {
 
-        _texSp.width = (int)(num * _grid.cellWidth + 10) + width;
+        _texSp.width = (int)(count * _grid.cellWidth + 10) + extraWidth;
  
         for (int i = 0, max = _schemeList.Count; i < max; i++)
         {
-            if (i < num)
+            if (i < count)
             {
                 _schemeList[i].gameObject.SetActive(true);
             }
