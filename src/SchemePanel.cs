@@ -141,10 +141,10 @@ public class SchemePanel : MonoBehaviour
                 AppConfig.CurrentRoomSceneInstance.GetPaveSchemeList((list) =>
                 {
                     _isStart = false;
-                    int num = list.Count;
+                    int count = list.Count;
 
-                    _SetTexBgWidth(num, 48);
-                    for (int i = 0; i < num; i++)
+                    _SetTexBgWidth(count, 48);
+                    for (int i = 0; i < count; i++)
                     {
                         _schemeList[i].InfoSet(list[i]);
                     }
@@ -166,10 +166,10 @@ public class SchemePanel : MonoBehaviour
                     AppConfig.CurrentRoomSceneInstance.GetPaveSchemeList((list) =>
                     {
                         _isStart = false;
-                        int num = list.Count;
+                        int count = list.Count;
                         for (int i = 0; i < _slotCount; i++)
                         {
-                            if (i < num)
+                            if (i < count)
                             {
                                 _schemeList[i].InfoSet(list[i]);
                             }
@@ -193,12 +193,12 @@ public class SchemePanel : MonoBehaviour
         {
             AppConfig.CurrentRoomSceneInstance.GetPaveSchemeList((list) =>
            {
-               int num = list.Count;
+               int count = list.Count;
                if (isPrimary)
                {
                    for (int i = 0; i < _slotCount; i++)
                    {
-                       if (i < num)
+                       if (i < count)
                        {
                            _schemeList[i].InfoSet(list[i]);
                        }
@@ -210,8 +210,8 @@ public class SchemePanel : MonoBehaviour
                }
                else
                {
-                   _SetTexBgWidth(num, 48);
-                   for (int i = 0; i < num; i++)
+                   _SetTexBgWidth(count, 48);
+                   for (int i = 0; i < count; i++)
                    {
                        _schemeList[i].InfoSet(list[i]);
                    }
