@@ -386,7 +386,7 @@ public class SchemePanel : MonoBehaviour
         }
         _root.SetActive(true);
 
-        _CloseOrderPanel();
+        _ClosePreview();
 
         _isPrimary = isPrimary;
         _schemeDataList = schemeList;
@@ -412,7 +412,7 @@ public class SchemePanel : MonoBehaviour
         _tweenP.Play(false);
         _tweenS.Play(false);
 
-        _ShowOrderPanel();
+        _OpenPreview();
     }
 
     /// <summary>
@@ -430,12 +430,12 @@ public class SchemePanel : MonoBehaviour
         }
     }
 
-    private void _CloseOrderPanel()
+    private void _ClosePreview()
     {
         Preview.instance.Close();
     }
 
-    private void _ShowOrderPanel()
+    private void _OpenPreview()
     {
         Preview.instance.Open();
     }
