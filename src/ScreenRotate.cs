@@ -5,14 +5,14 @@ using UnityEngine;
 /// </summary>
 public class ScreenRotate : MonoBehaviour
 {
-	ScreenOrientation _scot = ScreenOrientation.Portrait;
+	ScreenOrientation _lastOrientation = ScreenOrientation.Portrait;
 	
 	void OnEnable()
 	{
 		Screen.orientation = ScreenOrientation.AutoRotation;
 		// Seeded right after the set, so the first Update compares against the auto-rotation
 		// value, not a physical orientation.
-		_scot = Screen.orientation;
+		_lastOrientation = Screen.orientation;
 
 		Debug.Log("设为自动旋转");
 	}
@@ -21,14 +21,14 @@ public class ScreenRotate : MonoBehaviour
 	{
 		// Logs every frame, not just on change.
 		Debug.Log("orientation = "+Screen.orientation);
-		if (Screen.orientation == _scot) return;
-		_scot = Screen.orientation;
+		if (Screen.orientation == _lastOrientation) return;
+		_lastOrientation = Screen.orientation;
 
-		if (_scot == ScreenOrientation.Portrait)
+		if (_lastOrientation == ScreenOrientation.Portrait)
 		{
 			Debug.LogWarning("竖屏");
 		}
-		else if (_scot == ScreenOrientation.LandscapeLeft || _scot == ScreenOrientation.LandscapeRight)
+		else if (_lastOrientation == ScreenOrientation.LandscapeLeft || _lastOrientation == ScreenOrientation.LandscapeRight)
 		{
 			Debug.LogWarning("横屏");
 		}
