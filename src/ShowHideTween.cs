@@ -35,7 +35,7 @@ public class ShowHideTween : MonoBehaviour
 		}
 	}
 
-	public void Hide1()
+	public void HideWithoutCallback()
 	{
 		Hide();
 	}

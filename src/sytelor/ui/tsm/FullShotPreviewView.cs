@@ -42,7 +42,7 @@ namespace sytelor.ui.tsm
             UIEventListener.Get(_showQrCode).onClick += _OnOpenQrcode;
             UIEventListener.Get(_saveQrCode).onClick += _OnSave;
             // Tapping the QR overlay's background hides it.
-            _openQrcode.onFgEvent = _openQrcode.Hide1;
+            _openQrcode.onFgEvent = _openQrcode.HideWithoutCallback;
         }
 
         public void InfoSet(LocalPanoramaModel localModel,bool isPreview)
