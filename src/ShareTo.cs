@@ -260,9 +260,9 @@ public class ShareTo : MonoBehaviour
                 else if (ModelManager.OnGetAccountType() == AccountType.Tryout)
                 {
                     //如果是试用账号，则自动删除全景仓位，无感知
-                    ModelManager.OnGetPanoramaList((List<PanoramaListItem> pokv) =>
+                    ModelManager.OnGetPanoramaList((List<PanoramaListItem> panoramaList) =>
                     {
-                        if (pokv != null && pokv.Count > 0)
+                        if (panoramaList != null && panoramaList.Count > 0)
                         {
                             //删除全景仓位第一位
                             ModelInfo.DeletePanorama((KeyValuePair<bool, PanoramaListResponseModel> keyValue) =>
@@ -282,7 +282,7 @@ public class ShareTo : MonoBehaviour
                                 {
                                     PopupManager.ShowTitleBtn("您的全景仓位已满，请到“我的-我的设计“，长按删除部分全景，或者购买仓位", "知道了", null);
                                 }
-                            }, pokv[0].id);
+                            }, panoramaList[0].id);
                         }
                         else
                         {
