@@ -311,8 +311,7 @@ public class ShareTo : MonoBehaviour
     private int _StrToInt(string s)
     {
         int t = 0;
-        bool b = int.TryParse(s, out t);
-        return b ? t : 0;
+        return int.TryParse(s, out t) ? t : 0;
     }
 
 
