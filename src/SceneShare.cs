@@ -138,8 +138,7 @@ public class SceneShare : MonoBehaviour
         // Returns 0 for null, empty, non-numeric or out-of-range text, so a bad quota value counts
         // as no space left.
         int t = 0;
-        bool b = int.TryParse(s, out t);
-        return b ? t : 0;
+        return int.TryParse(s, out t) ? t : 0;
     }
 
 
