@@ -26,11 +26,10 @@ public class TitleIconContentBtns : MonoBehaviour
         float size = this._title.fontSize;
         // Estimates where the title's last line ends: total character advance modulo label width,
         // e.g. 10 chars × (30+2) % 200 = 120.
-        float tmpValue = title.Length * (size + this._title.spacingX) % this._title.width;
+        float titleEndX = title.Length * (size + this._title.spacingX) % this._title.width;
         float lineValue = size * 0.5f;
         // The icon sits 30 units after the title end and half a font size up.
-        Vector3 tmpPos = new Vector3(tmpValue + 30, lineValue, 0);
-        _icon.localPosition = tmpPos;
+        _icon.localPosition = new Vector3(titleEndX + 30, lineValue, 0);
         this._content.text = content;
         this._confirm.text = confirm;
         this._cancel.text = cancel;
