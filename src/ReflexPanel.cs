@@ -35,8 +35,7 @@ public class ReflexPanel : MonoBehaviour
     /// </summary>
     public void ValueSet()
     {
-        float val = ShaderUtility.GlobalReflection;
-        _slider.value = val;
+        _slider.value = ShaderUtility.GlobalReflection;
     }
 
     private void _ChangeSliderValue()
