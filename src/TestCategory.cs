@@ -22,8 +22,8 @@ public class TestCategory : MonoBehaviour
 
 	private void _Inst(Transform parent, int index)
 	{
-		Transform obj = (Transform)Instantiate(_prefab);
-		obj.parent = parent;
-		obj.localScale = Vector3.one;
+		Transform copy = Instantiate(_prefab);
+		copy.parent = parent;
+		copy.localScale = Vector3.one;
 	}
 }
