@@ -28,10 +28,10 @@ public class SwitchArea : MonoBehaviour {
 
         // The collider is placed from the label's left edge: it spans the label plus 60 in width
         // and is 80 high.
-        float x = _name.width + 60;
+        float colliderWidth = _name.width + 60;
         BoxCollider col = this.gameObject.GetComponent<BoxCollider>();
-        col.size = new Vector3(x, 80, 1);
-        col.center = new Vector3(x * 0.5f, 0, 0);
+        col.size = new Vector3(colliderWidth, 80, 1);
+        col.center = new Vector3(colliderWidth * 0.5f, 0, 0);
     }
 
     private void _SwitchState(bool isShow)
