@@ -13,7 +13,7 @@ public class NguiDragItem : MonoBehaviour
 
 	private UIRoot mRoot;
 
-	private NguiShaderTest test;
+	private NguiShaderTest _shader;
     
 
 
@@ -24,7 +24,7 @@ public class NguiDragItem : MonoBehaviour
 
 		mRoot = _oriImage.transform.root.GetComponent<UIRoot>();
 
-		test = _oriImage.GetComponent<NguiShaderTest>();
+		_shader = _oriImage.GetComponent<NguiShaderTest>();
 	}
 
 	void Update () {
@@ -35,11 +35,10 @@ public class NguiDragItem : MonoBehaviour
 	{
 	}
 
-	public void OnDrag (Vector2 v2)
+	public void OnDrag (Vector2 delta)
 	{
 		//获取方框的相对画布的偏移量
-		Vector2 pos = v2;
-		CheckPos(pos);
+		CheckPos(delta);
 	}
 
 	public void OnDragEnd ()
@@ -50,47 +49,47 @@ public class NguiDragItem : MonoBehaviour
 	/// <summary>
 	/// 移动时拿到这次拖拽的起始位置
 	/// </summary>
-	/// <param name="v2"></param>
-	private void CheckPos(Vector2 v2)
+	/// <param name="delta"></param>
+	private void CheckPos(Vector2 delta)
 	{
 
-		var temp = _transform.localPosition + _imageTex.localCorners[0];
-		var temp4 = _transform.localPosition + _imageTex.localCorners[2];
+		var frameLowerLeft = _transform.localPosition + _imageTex.localCorners[0];
+		var frameUpperRight = _transform.localPosition + _imageTex.localCorners[2];
 
 		// The NGUI drag delta is in screen pixels; pixelSizeAdjustment turns it into UI units.
-		float x = v2.x * mRoot.pixelSizeAdjustment;
-		float y = v2.y * mRoot.pixelSizeAdjustment;
+		float x = delta.x * mRoot.pixelSizeAdjustment;
+		float y = delta.y * mRoot.pixelSizeAdjustment;
 
-		Vector2 tempv2 = new Vector2(temp.x, temp.y);
-		Vector2 tempv4 = new Vector2(temp4.x, temp4.y);
+		Vector2 lowerLeft = new Vector2(frameLowerLeft.x, frameLowerLeft.y);
+		Vector2 upperRight = new Vector2(frameUpperRight.x, frameUpperRight.y);
 
 		// Each clamp acts only when moving toward that edge, so a frame already outside can still
 		// move back.
-		if (tempv2.x + x <= _oriImageTex.localCorners[0].x && x < 0)
+		if (lowerLeft.x + x <= _oriImageTex.localCorners[0].x && x < 0)
 		{
 			// Left edge: shrinks the step so the frame's lower left corner stops at the picture's
 			// corner.
-			x = _oriImageTex.localCorners[0].x - tempv2.x;
+			x = _oriImageTex.localCorners[0].x - lowerLeft.x;
 		}
-	    if (tempv2.y + y <= _oriImageTex.localCorners[0].y && y < 0)
+	    if (lowerLeft.y + y <= _oriImageTex.localCorners[0].y && y < 0)
 	    {
-	        y = _oriImageTex.localCorners[0].y - tempv2.y;
+	        y = _oriImageTex.localCorners[0].y - lowerLeft.y;
 	    }
         // Right and top edges are checked with the frame's upper right corner against the
         // picture's.
-        if (tempv4.x + x >= _oriImageTex.localCorners[2].x && x>0)
+        if (upperRight.x + x >= _oriImageTex.localCorners[2].x && x>0)
         {
-            x = _oriImageTex.localCorners[2].x - tempv4.x;
+            x = _oriImageTex.localCorners[2].x - upperRight.x;
         }
-        if (tempv4.y + y >= _oriImageTex.localCorners[2].y && y>0)
+        if (upperRight.y + y >= _oriImageTex.localCorners[2].y && y>0)
         {
-            y = _oriImageTex.localCorners[2].y - tempv4.y;
+            y = _oriImageTex.localCorners[2].y - upperRight.y;
         }
 
 
         _transform.localPosition += _transform.InverseTransformDirection(new Vector3(x, y, 0));
-		var temp2 = _transform.localPosition + _imageTex.localCorners[0];
+		var movedLowerLeft = _transform.localPosition + _imageTex.localCorners[0];
 		// The corner is read after the move so the shader gets the clamped position.
-		test.SetPos(new Vector2(temp2.x, temp2.y));
+		_shader.SetPos(new Vector2(movedLowerLeft.x, movedLowerLeft.y));
 	}
 }

@@ -81,12 +81,12 @@ public class NguiShaderTest : MonoBehaviour
 		_oriImageTex = _oriImage.GetComponent<UITexture>();
 		_cullFrame = _oriImage.transform.Find ("CullFrame").GetComponent<UITexture>();
 
-		_oriImageTex.onRender += CheckPos;
+		_oriImageTex.onRender += InitMaterial;
 	}
 
 	private void OnDisable()
 	{
-		_oriImageTex.onRender -= CheckPos;
+		_oriImageTex.onRender -= InitMaterial;
 	}
 
 	void Update()
@@ -109,14 +109,14 @@ public class NguiShaderTest : MonoBehaviour
 
 	    // Clamped so a crop larger than the picture covers the whole image rather than
 	    // overflowing.
-	    var tempWidth = Mathf.Clamp01((float) width/oriWidth);
-        var tempHeight = Mathf.Clamp01((float) height / oriHeight);
+	    var widthRatio = Mathf.Clamp01((float) width/oriWidth);
+        var heightRatio = Mathf.Clamp01((float) height / oriHeight);
        
         // Centres the region; e.g. a width ratio of 0.4 puts the start at 0.3.
-        var tempxp = 0.5f - tempWidth / 2;
-        var tempyp = 0.5f - tempHeight / 2;
+        var startX = 0.5f - widthRatio / 2;
+        var startY = 0.5f - heightRatio / 2;
 		// _Vector holds the start x, start y, width and height, all as fractions of the picture.
-		_mat.SetVector("_Vector", new Vector4(tempxp, tempyp, tempWidth, tempHeight));
+		_mat.SetVector("_Vector", new Vector4(startX, startY, widthRatio, heightRatio));
 	}
 
 	public void CullPic(Texture2D tex,string id)
@@ -124,12 +124,12 @@ public class NguiShaderTest : MonoBehaviour
 			
 		// The region is read back from the material, so it reflects SetSize and every later
 		// SetPos.
-		var temp = _mat.GetVector("_Vector");
+		var region = _mat.GetVector("_Vector");
 
-		float xp = temp.x;
-		float yp = temp.y;
-		float endxp = temp.x + temp.z;
-		float endyp = temp.y + temp.w;
+		float xp = region.x;
+		float yp = region.y;
+		float endxp = region.x + region.z;
+		float endyp = region.y + region.w;
 
 
         int xMin = Mathf.RoundToInt(tex.width * xp);
@@ -175,7 +175,7 @@ public class NguiShaderTest : MonoBehaviour
 	/// Runs on every render of the picture but only initializes once, when the material first
 	/// arrives.
 	/// </summary>
-	public void CheckPos(Material mat)
+	public void InitMaterial(Material mat)
 	{
 		if (_mat == null)
 		{
@@ -196,15 +196,15 @@ public class NguiShaderTest : MonoBehaviour
 
 	public void SetPos(Vector2 p)
 	{
-		var temp = _mat.GetVector("_Vector");
+		var region = _mat.GetVector("_Vector");
 
 		float oriWidth = _oriImageTex.width;
 		float oriHeight = _oriImageTex.height;
         // Turns a centred local position into a fraction; e.g. -200 on a 400 wide picture gives 0.
-        var tempWidth = (p.x + oriWidth / 2) / (oriWidth);
-        var tempHeight = (p.y + oriHeight / 2) / (oriHeight);
+        var startX = (p.x + oriWidth / 2) / (oriWidth);
+        var startY = (p.y + oriHeight / 2) / (oriHeight);
 
-        _mat.SetVector("_Vector", new Vector4(tempWidth, tempHeight, temp.z, temp.w));
+        _mat.SetVector("_Vector", new Vector4(startX, startY, region.z, region.w));
     }
 
     //截图
@@ -266,8 +266,7 @@ public class NguiShaderTest : MonoBehaviour
 			i = list.Count;
 		}
 		string exName = ".jpg";
-		string path = folderPath + id + "-" + i + exName;
-		return path;
+		return folderPath + id + "-" + i + exName;
 	}
 
 	private void SaveImageToCache(string path, Texture2D texture)

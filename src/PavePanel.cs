@@ -117,9 +117,9 @@ public class PavePanel : MonoBehaviour
 	/// <summary>
 	/// 实例化全部铺贴面板
 	/// </summary>
-	/// <param name="productModel">铺贴产品数据 </param>
-	public void InstPave (PavingCategoryItem productModel) {
-		ModelManager.OnGetPavingTypeByProductType (productModel, (List<PavingTypeItem> list) => {
+	/// <param name="category">铺贴产品数据 </param>
+	public void InstPave (PavingCategoryItem category) {
+		ModelManager.OnGetPavingTypeByProductType (category, (List<PavingTypeItem> list) => {
 			if (list == null || list.Count < 1) {
 				CurrentPaveGroup.instance._hasMorePave = false;
 				foreach (Paving item in _paveingItem) {
@@ -144,7 +144,7 @@ public class PavePanel : MonoBehaviour
 			if (aimCount == 1) {
 				CurrentPaveGroup.instance.CurrentPaveingSet (list[0], true);
 			} else {
-				CurrentPaveGroup.instance.CurrentPaveingSet ((PavingTypeItem) null, true);
+				CurrentPaveGroup.instance.CurrentPaveingSet (null, true);
 			}
 			return;
 		}
@@ -169,10 +169,10 @@ public class PavePanel : MonoBehaviour
 				_paveingItem[i].ShowVsHeid (true);
 				_paveingItem[i].InfoSet (list[i], i == 0);
 			} else {
-				Paving temp = _Inst ();
-				temp.InfoSet (list[i], i == 0);
-				_paveingItem.Add (temp);
-				temp._selectDel = (PavingTypeItem pave) => {
+				Paving row = _Inst ();
+				row.InfoSet (list[i], i == 0);
+				_paveingItem.Add (row);
+				row._selectDel = (PavingTypeItem pave) => {
 					_ClickPave (pave);
 				};
 			}
@@ -181,12 +181,12 @@ public class PavePanel : MonoBehaviour
 	}
 
 	private Paving _Inst () {
-		var go = GameObject.Instantiate (_pavePrefab);
-		Transform tran = go.transform;
+		var row = GameObject.Instantiate (_pavePrefab);
+		Transform tran = row.transform;
 		tran.parent = _paveParent;
 		tran.localScale = Vector3.one;
 		tran.localPosition = Vector3.zero;
-		return go;
+		return row;
 	}
 
 	/// <summary>

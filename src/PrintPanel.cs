@@ -14,8 +14,8 @@ public class Printer : MonoBehaviour
     public static string curName;
     public static string curNum;
 
-    private static string _mCurName;
-    private static string _mCurNum;
+    private static string _pendingName;
+    private static string _pendingNum;
 
     [SerializeField]
     private UILabel _name;
@@ -44,8 +44,8 @@ public class Printer : MonoBehaviour
         }
         _OnSelect();
 
-        _mCurName = _name.text;
-        _mCurNum = _num;
+        _pendingName = _name.text;
+        _pendingNum = _num;
         last = this;
 
     }
@@ -87,8 +87,8 @@ public class Printer : MonoBehaviour
 
     public static void Confirm()
     {
-        curName = _mCurName;
-        curNum = _mCurNum;
+        curName = _pendingName;
+        curNum = _pendingNum;
     }
 
 
@@ -360,11 +360,11 @@ public class PrintPanel : MonoBehaviour {
         Debug.Log("实例化打印机 " + list.Count);
         Printer.last = null;
 
-        int pNum = _parent.childCount;
-        if (pNum > 0)
+        int childCount = _parent.childCount;
+        if (childCount > 0)
         {
             //清理列表
-            for (int i = 0; i < pNum; i++)
+            for (int i = 0; i < childCount; i++)
             {
                 GameObject.Destroy(_parent.GetChild(i).gameObject);
             }
@@ -429,8 +429,7 @@ public class PrintPanel : MonoBehaviour {
         // The value is taken from the label text, so the count follows what is displayed; anything
         // that does not parse becomes 1.
         _printNum.value = _printNum.label.text.Trim();
-        bool b = int.TryParse(_printNum.value, out val);
-        if (b)
+        if (int.TryParse(_printNum.value, out val))
         {
             val++;
         }
@@ -438,15 +437,13 @@ public class PrintPanel : MonoBehaviour {
         {
             val = 1;
         }
-        string str = val.ToString();
-        _printNum.value = str;
+        _printNum.value = val.ToString();
     }
     private void _OnReduce(GameObject g)
     {
         int val = 0;
         _printNum.value = _printNum.label.text.Trim();
-        bool b = int.TryParse(_printNum.value, out val);
-        if (b)
+        if (int.TryParse(_printNum.value, out val))
         {
             val--;
         }
@@ -461,8 +458,7 @@ public class PrintPanel : MonoBehaviour {
             val = 1;
         }
 
-        string str = val.ToString();
-        _printNum.value = str;
+        _printNum.value = val.ToString();
     }
 
     /// <summary>
@@ -475,8 +471,7 @@ public class PrintPanel : MonoBehaviour {
         {
             int val = 0;
             _printNum.value = _printNum.label.text.Trim();
-            bool b = int.TryParse(_printNum.value, out val);
-            if (b && val > 0)
+            if (int.TryParse(_printNum.value, out val) && val > 0)
             {
                 return val;
             }

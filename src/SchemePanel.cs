@@ -24,7 +24,7 @@ public class SchemePanel : MonoBehaviour
     /// Slot count for the primary layout, parsed from the scheme count; stays 0 if that lookup
     /// fails, which hides every slot.
     /// </summary>
-    private int _postion = 0;
+    private int _slotCount = 0;
 
     [SerializeField]
     private Transform _texParent;
@@ -141,10 +141,10 @@ public class SchemePanel : MonoBehaviour
                 AppConfig.CurrentRoomSceneInstance.GetPaveSchemeList((list) =>
                 {
                     _isStart = false;
-                    int num = list.Count;
+                    int count = list.Count;
 
-                    _SetTexBgWidth(num, 48);
-                    for (int i = 0; i < num; i++)
+                    _SetTexBgWidth(count, 48);
+                    for (int i = 0; i < count; i++)
                     {
                         _schemeList[i].InfoSet(list[i]);
                     }
@@ -158,18 +158,18 @@ public class SchemePanel : MonoBehaviour
                 {
                     if (kv.Key)
                     {
-                        int.TryParse(kv.Value.number, out _postion);
+                        int.TryParse(kv.Value.number, out _slotCount);
                     }
                     // Sized before the list arrives so the slots are laid out while the request is
                     // pending.
-                    _SetTexBgWidth(_postion, 108);
+                    _SetTexBgWidth(_slotCount, 108);
                     AppConfig.CurrentRoomSceneInstance.GetPaveSchemeList((list) =>
                     {
                         _isStart = false;
-                        int num = list.Count;
-                        for (int i = 0; i < _postion; i++)
+                        int count = list.Count;
+                        for (int i = 0; i < _slotCount; i++)
                         {
-                            if (i < num)
+                            if (i < count)
                             {
                                 _schemeList[i].InfoSet(list[i]);
                             }
@@ -193,12 +193,12 @@ public class SchemePanel : MonoBehaviour
         {
             AppConfig.CurrentRoomSceneInstance.GetPaveSchemeList((list) =>
            {
-               int num = list.Count;
+               int count = list.Count;
                if (isPrimary)
                {
-                   for (int i = 0; i < _postion; i++)
+                   for (int i = 0; i < _slotCount; i++)
                    {
-                       if (i < num)
+                       if (i < count)
                        {
                            _schemeList[i].InfoSet(list[i]);
                        }
@@ -210,8 +210,8 @@ public class SchemePanel : MonoBehaviour
                }
                else
                {
-                   _SetTexBgWidth(num, 48);
-                   for (int i = 0; i < num; i++)
+                   _SetTexBgWidth(count, 48);
+                   for (int i = 0; i < count; i++)
                    {
                        _schemeList[i].InfoSet(list[i]);
                    }
@@ -236,17 +236,17 @@ public class SchemePanel : MonoBehaviour
     }
 
     /// <summary>
-    /// Background width is num cells plus 10, plus the extra width. For example, 3 cells of width
+    /// Background width is count cells plus 10, plus extraWidth. For example, 3 cells of width
     /// 100 with extra 48 give 3*100+10+48 = 358.
     /// </summary>
-    private void _SetTexBgWidth(int num, int width = 0)
+    private void _SetTexBgWidth(int count, int extraWidth = 0)
     {
 
-        _texSp.width = (int)(num * _grid.cellWidth + 10) + width;
+        _texSp.width = (int)(count * _grid.cellWidth + 10) + extraWidth;
  
         for (int i = 0, max = _schemeList.Count; i < max; i++)
         {
-            if (i < num)
+            if (i < count)
             {
                 _schemeList[i].gameObject.SetActive(true);
             }
@@ -386,7 +386,7 @@ public class SchemePanel : MonoBehaviour
         }
         _root.SetActive(true);
 
-        _CloseOrderPanel();
+        _ClosePreview();
 
         _isPrimary = isPrimary;
         _schemeDataList = schemeList;
@@ -412,7 +412,7 @@ public class SchemePanel : MonoBehaviour
         _tweenP.Play(false);
         _tweenS.Play(false);
 
-        _ShowOrderPanel();
+        _OpenPreview();
     }
 
     /// <summary>
@@ -430,12 +430,12 @@ public class SchemePanel : MonoBehaviour
         }
     }
 
-    private void _CloseOrderPanel()
+    private void _ClosePreview()
     {
         Preview.instance.Close();
     }
 
-    private void _ShowOrderPanel()
+    private void _OpenPreview()
     {
         Preview.instance.Open();
     }

@@ -35,7 +35,7 @@ public class TileGapPanel : MonoBehaviour
     public System.Action backEvent;
     public System.Action openEvent;
 
-    private Renderer _cacheMaterial;
+    private Renderer _cachedRenderer;
     private bool _isClose;
     private void Awake()
     {
@@ -91,7 +91,7 @@ public class TileGapPanel : MonoBehaviour
     {
         // Every later shader read and write in this panel targets this renderer, so it must be
         // cached before the panel opens.
-        _cacheMaterial = render;
+        _cachedRenderer = render;
         // When tile gaps are disabled the renderer is still cached, but the panel stays closed and
         // openEvent is not raised.
         if (AppConfig.IsEnableTileGap)
@@ -159,7 +159,7 @@ public class TileGapPanel : MonoBehaviour
 
     private void _InitBrickSize()
     {
-        var v = ShaderUtility.GetGapWidth(_cacheMaterial);
+        var v = ShaderUtility.GetGapWidth(_cachedRenderer);
         _slider.value = v;
         // The slider runs 0..1 and is shown times ten, for example 0.35 displays as "3.5 ".
         _sliderValue.text = (v * 10f).ToString("f1") + " ";
@@ -174,7 +174,7 @@ public class TileGapPanel : MonoBehaviour
         // Unlike the initial display this is not rounded, so a value such as 0.35 may show extra
         // float digits.
         _sliderValue.text = (v * 10f).ToString() + " ";
-        ShaderUtility.SetGapWidth(_cacheMaterial, v);
+        ShaderUtility.SetGapWidth(_cachedRenderer, v);
     }
 
     /// <summary>
@@ -183,9 +183,9 @@ public class TileGapPanel : MonoBehaviour
     /// <param name="g"></param>
     private void _SwitchMoreColor(GameObject g)
     {
-        // _isOpenMoreColor is true while the list is folded, meaning "may open", so true opens it
+        // _canOpenMoreColor is true while the list is folded, so true opens it
         // and false closes it.
-        if (_isOpenMoreColor)
+        if (_canOpenMoreColor)
         {
             _OpenMoreColor(g);
         }
@@ -200,7 +200,7 @@ public class TileGapPanel : MonoBehaviour
     /// </summary>
     private void _InitBrickColor()
     {
-        _currentColor.color = ShaderUtility.GetGapColor(_cacheMaterial).ToColor32();
+        _currentColor.color = ShaderUtility.GetGapColor(_cachedRenderer).ToColor32();
         // The colour list arrives asynchronously; the name is matched against the swatch colour as
         // it stands when the callback runs.
         ModelInfo.GetSeamColorList(kv =>
@@ -234,7 +234,7 @@ public class TileGapPanel : MonoBehaviour
     /// <param name="color"></param>
     private void _SetBrickColor(Color32 color)
     {
-        ShaderUtility.SetGapColor(_cacheMaterial, color.ToColor());
+        ShaderUtility.SetGapColor(_cachedRenderer, color.ToColor());
         _currentColor.color = color.ToColor();
         // The name is taken from BrickColor's last selection, not looked up from the colour passed
         // in.
@@ -242,20 +242,20 @@ public class TileGapPanel : MonoBehaviour
     }
 
     #region
-    private bool _isOpenMoreColor = true;
+    private bool _canOpenMoreColor = true;
     /// <summary>
     /// 打开更多颜色
     /// </summary>
     /// <param name="g"></param>
     private void _OpenMoreColor(GameObject g)
     {
-        if (!_isOpenMoreColor)
+        if (!_canOpenMoreColor)
         {
             return;
         }
         // Each Rotate call flips the arrow by 180 degrees, so open and close must stay paired or
         // it ends up pointing the wrong way.
-        _isOpenMoreColor = false;
+        _canOpenMoreColor = false;
         _brickColorGroup.Play(true);
         _currentColor.transform.Find("Arrow").Rotate(0, 0, 180, Space.Self);
         // The current swatch is marked before the list is rebuilt.
@@ -269,11 +269,11 @@ public class TileGapPanel : MonoBehaviour
     /// <param name="g"></param>
     private void _CloseMoreColor(GameObject g)
     {
-        if (_isOpenMoreColor)
+        if (_canOpenMoreColor)
         {
             return;
         }
-        _isOpenMoreColor = true;
+        _canOpenMoreColor = true;
         _brickColorGroup.Play(false);
         _currentColor.transform.Find("Arrow").Rotate(0, 0, 180, Space.Self);
     }
@@ -403,8 +403,8 @@ public class TileGapPanel : MonoBehaviour
     {
         // The pattern type is written first; the texture swap that follows only runs when the
         // current texture name does not already fit the type.
-        ShaderUtility.SetGapImageType(_cacheMaterial, type);
-        Texture tex = _cacheMaterial.sharedMaterial.GetTexture(_cGapTex);
+        ShaderUtility.SetGapImageType(_cachedRenderer, type);
+        Texture tex = _cachedRenderer.sharedMaterial.GetTexture(_cGapTex);
         if (CheckNeedUpdateGapImage(type, tex))
         {
             string name = tex.name;
@@ -418,7 +418,7 @@ public class TileGapPanel : MonoBehaviour
             Debug.Log("最终名:" + gapImageName);
             // The texture is downloaded asynchronously and applied to the renderer that asked
             // for it, even if another area is selected by then.
-            Renderer target = _cacheMaterial;
+            Renderer target = _cachedRenderer;
             PavingManager.Instance.DownloadImage(tex2D =>
             {
                 tex2D.name = gapImageName;
@@ -507,7 +507,7 @@ public class TileGapPanel : MonoBehaviour
     /// <param name="type"></param>
     /// <param name="name"></param>
     /// <returns></returns>
-    private string GetGapImageName(int type, string name, string extension)
+    private string GetGapImageName(int type, string name, string versionSuffix)
     {
         // An unrecognised type, or a cross name with neither marker, returns an empty name.
         string finalName = string.Empty;
@@ -529,18 +529,18 @@ public class TileGapPanel : MonoBehaviour
             if (name.Contains(AppConfig.Vertical))
             {
                 Debug.Log("这里的名称:" + name);
-                // Swaps the vertical marker before "<extension>." for the horizontal one; with a
-                // null extension Format renders it as empty, giving "<Vertical>.".
-                finalName = name.Replace(string.Format("{0}{1}.", AppConfig.Vertical,extension), string.Format("{0}{1}.", AppConfig.Horizon, extension));
+                // Swaps the vertical marker before "<versionSuffix>." for the horizontal one; with a
+                // null versionSuffix Format renders it as empty, giving "<Vertical>.".
+                finalName = name.Replace(string.Format("{0}{1}.", AppConfig.Vertical,versionSuffix), string.Format("{0}{1}.", AppConfig.Horizon, versionSuffix));
                 Debug.Log("替换后的名称:" + finalName);
             }
             else
             {
-                Debug.Log("这里的名称:" + string.Format("{0}.", extension));
-                Debug.Log("这里的名称:" + string.Format("{0}{1}.", AppConfig.Horizon, extension));
-                // With no marker the horizontal one goes before the first "<extension>." match;
+                Debug.Log("这里的名称:" + string.Format("{0}.", versionSuffix));
+                Debug.Log("这里的名称:" + string.Format("{0}{1}.", AppConfig.Horizon, versionSuffix));
+                // With no marker the horizontal one goes before the first "<versionSuffix>." match;
                 // Replace changes every match, not only the last.
-                finalName = name.Replace(string.Format("{0}.", extension), string.Format("{0}{1}.", AppConfig.Horizon,extension));
+                finalName = name.Replace(string.Format("{0}.", versionSuffix), string.Format("{0}{1}.", AppConfig.Horizon,versionSuffix));
                 Debug.Log("替换后的名称:" + finalName);
             }
         }
@@ -549,11 +549,11 @@ public class TileGapPanel : MonoBehaviour
             Debug.Log("66666666666666666666666666666");
             if (name.Contains(AppConfig.Horizon))
             {
-                finalName = name.Replace(string.Format("{0}{1}.",AppConfig.Horizon,extension), string.Format("{0}{1}.", AppConfig.Vertical, extension));
+                finalName = name.Replace(string.Format("{0}{1}.",AppConfig.Horizon,versionSuffix), string.Format("{0}{1}.", AppConfig.Vertical, versionSuffix));
             }
             else
             {
-                finalName = name.Replace(string.Format("{0}.", extension), string.Format("{0}{1}.", AppConfig.Vertical, extension));
+                finalName = name.Replace(string.Format("{0}.", versionSuffix), string.Format("{0}{1}.", AppConfig.Vertical, versionSuffix));
             }
         }
         return finalName;
@@ -566,7 +566,7 @@ public class TileGapPanel : MonoBehaviour
     {
         // Opening replays the click handlers so that the selection frame, the shader pattern and
         // the texture all follow the material.
-        switch (ShaderUtility.GetGapImageType(_cacheMaterial.sharedMaterial))
+        switch (ShaderUtility.GetGapImageType(_cachedRenderer.sharedMaterial))
         {
             case 1:
                 // Any unknown pattern value is treated as cross.
@@ -599,7 +599,7 @@ public class TileGapPanel : MonoBehaviour
         SetSliderInfo(true);
         // Type codes written to the shader: 1 normal, 2 matched to the V button, 3 matched to the
         // U button.
-        ShaderUtility.SetGapType(_cacheMaterial, 1);
+        ShaderUtility.SetGapType(_cachedRenderer, 1);
     }
 
     /// <summary>
@@ -610,7 +610,7 @@ public class TileGapPanel : MonoBehaviour
     {
         SetTitleName("方向");
         SetSliderInfo(false);
-        ShaderUtility.SetGapType(_cacheMaterial, 3);
+        ShaderUtility.SetGapType(_cachedRenderer, 3);
     }
 
     /// <summary>
@@ -621,7 +621,7 @@ public class TileGapPanel : MonoBehaviour
     {
         SetTitleName("切割方向");
         SetSliderInfo(false);
-        ShaderUtility.SetGapType(_cacheMaterial, 2);
+        ShaderUtility.SetGapType(_cachedRenderer, 2);
     }
 
     private void SetTitleName(string name)
@@ -657,7 +657,7 @@ public class TileGapPanel : MonoBehaviour
     /// </summary>
     private void SetGapTitleInfo()
     {
-        int type = ShaderUtility.GetGapType(_cacheMaterial.sharedMaterial);
+        int type = ShaderUtility.GetGapType(_cachedRenderer.sharedMaterial);
         Debug.Log(type);
         switch (type)
         {
